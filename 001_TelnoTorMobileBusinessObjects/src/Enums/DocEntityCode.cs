@@ -1,0 +1,29 @@
+namespace TelnoTor.Mobile.BusinessObjects.Enums
+{
+    /// <summary>
+    /// Equals to track which fields can be used as links to open page.
+    /// </summary>
+    public enum DocEntityCode
+    {
+        /// <summary>
+        /// Values are explicit and nonconsecutive, so they must match the stored codes; do not
+        /// renumber them.
+        /// </summary>
+        Site = 2,
+
+        Job = 6
+    }
+
+    /// <summary>
+    /// The values are explicit and out of order: 0, 1, 2, 10, 100. TimeOffAppointment.TimeOffState
+    /// holds them as a byte.
+    /// </summary>
+    public enum ETimeOffAppointmentState
+    {
+        ReadOnly = 100,
+        Skipped = 10,
+        Scheduled = 0,
+        Started = 1, // tech arrived, but did not complete
+        Finished = 2 // tech arrived and completed
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelnoTor.Mobile.BusinessObjects.Enums
+{
+    /// <summary>
+    /// Kronos is 0, so it is the default for an unset value.
+    /// </summary>
+    public enum TimeCardsSystem
+    {
+        Kronos,
+        As400
+    }
+}

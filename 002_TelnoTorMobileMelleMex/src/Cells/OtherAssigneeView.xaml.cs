@@ -1,0 +1,60 @@
+using TelnoTor.Mobile.MelleMex.Models.SQL;
+using TelnoTor.Mobile.MelleMex.Resources;
+using Xamarin.Forms.Xaml;
+
+namespace TelnoTor.Mobile.MelleMex.Cells
+{
+    public partial class OtherAssigneeView
+    {
+        public OtherAssigneeView()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            // Phone rows depend on the bound model, so they are added here.
+            AddPhones();
+        }
+
+        private void AddPhones()
+        {
+            // Any other context adds nothing.
+            if (!(BindingContext is AssignedEmployeeModel contact))
+            {
+                return;
+            }
+            // The last row shown is never underlined; without phones that is the last name.
+            if (string.IsNullOrWhiteSpace(contact.PhoneNo))
+            {
+                lastName.IsUnderlined = false;
+                return;
+            }
+            if (contact.PhoneNo.Contains(","))
+            {
+                // "111,222" gives two rows; only the first is underlined.
+                var phones = contact.PhoneNo.Split(',');
+                for (int phoneNo = 0; phoneNo < phones.Length; phoneNo++)
+                {
+                    AddPhone(phones[phoneNo], phoneNo != phones.Length - 1);
+                }
+            }
+            else
+            {
+                AddPhone(contact.PhoneNo, false);
+            }
+        }
+
+        private void AddPhone(string phoneNo, bool underlined)
+        {
+            layout1.Children.Add(new Controls.FixedTitleWithLabelAndPhone
+            {
+                Title = Texts.PhoneNo,
+                Text = phoneNo,
+                IsUnderlined = underlined,
+                PhoneNumber = phoneNo
+            });
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using Xamarin.Forms;
+
+namespace TelnoTor.Mobile.MelleMex.Controls
+{
+    /// <summary>
+    /// Date picker exposed through IDateTimePicker so callers can set format, colour and font
+    /// without knowing the concrete picker.
+    /// </summary>
+    public class ExtendedDatePicker: DatePicker, IDateTimePicker
+    {
+        public ExtendedDatePicker(): base()
+        {}
+        #region IDateTimePicker implementation
+
+        /// <summary>
+        /// Explicit implementation: these members are reachable only through the interface and
+        /// forward to the inherited picker properties.
+        /// </summary>
+        string IDateTimePicker.Format
+        {
+            get { return Format; }
+            set { Format = value; }
+        }
+
+        Color IDateTimePicker.TextColor
+        {
+            set { TextColor = value; }
+        }
+
+        FontAttributes IDateTimePicker.FontAttributes
+        {
+            set { FontAttributes = value; }
+        }
+
+        string IDateTimePicker.FontFamily
+        {
+            set { FontFamily = value; }
+        }
+
+        double IDateTimePicker.FontSize
+        {
+            set { FontSize = value; }
+        }
+
+
+        #endregion
+    }
+}

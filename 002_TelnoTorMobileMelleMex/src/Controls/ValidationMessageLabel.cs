@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace TelnoTor.Mobile.MelleMex.Controls
+{
+    /// <summary>
+    /// Empty subclass; exists only so styles can target it as a distinct type.
+    /// </summary>
+    class ValidationMessageLabel : Label
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelnoTor.Mobile.MelleMex.Models.Enums
+{
+    /// <summary>
+    /// Tabs of the notification screen.
+    /// </summary>
+    public enum NotificationTabType
+    {
+        Job,
+        Data,
+        Message
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelnoTor.Mobile.MelleMex.Pages.Job
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class SystemConfigurationPage : BaseJobPage
+	{
+		public SystemConfigurationPage() : base()
+		{
+			// Builds the XAML layout; cnvBoolToYesNo must resolve from resources outside this
+			// page.
+			InitializeComponent();
+		}
+
+	}
+}

@@ -1,0 +1,37 @@
+using TelnoTor.Mobile.MelleMex.Controls;
+using TelnoTor.Mobile.MelleMex.Converters;
+using TelnoTor.Mobile.MelleMex.Extensions;
+using TelnoTor.Mobile.MelleMex.Pages.Base;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.Services.Collections;
+using TelnoTor.Mobile.MelleMex.Services.Data;
+using TelnoTor.Mobile.MelleMex.Services.Device;
+using TelnoTor.Mobile.MelleMex.Services.Navigation;
+using TelnoTor.Mobile.MelleMex.Validation;
+
+using TechPortal.Common.DTO.Dropdown;
+using TechPortal.Common.DTO.User;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Texts = TelnoTor.Mobile.MelleMex.Resources.Texts;
+using TechPortal.Common.Commands.V1_3;
+
+namespace TelnoTor.Mobile.MelleMex.Pages.TimeCard {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TrainerReportPage : CustomizedBackButtonPage {
+
+        /// <summary>
+        /// No BindingContext is set here, so the XAML bindings, such as IsAlreadyClaimedToday, stay
+        /// unresolved until one is assigned.
+        /// </summary>
+        public TrainerReportPage() {
+
+            // This page declares neither cnvInvBool nor cnvListToEmptyStateVisible, so both must
+            // resolve from application resources or loading the XAML throws.
+            InitializeComponent ();
+
+        }
+
+    }
+
+}

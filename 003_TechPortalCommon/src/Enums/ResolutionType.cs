@@ -1,0 +1,10 @@
+namespace TechPortal.Common.Enums
+{
+    /// <summary>
+    /// Resolution kinds.
+    /// </summary>
+    public enum ResolutionType
+    {
+        Mdn = 0
+    }
+}

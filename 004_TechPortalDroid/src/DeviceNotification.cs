@@ -1,0 +1,65 @@
+using Android.App;
+using Android.Content;
+using AndroidX.Core.App;
+using Plugin.CurrentActivity;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helper;
+using System;
+using Xamarin.Forms;
+
+namespace TechPortal.Droid
+{
+	public class DeviceNotification : IDeviceNotification
+	{
+		/// <summary>
+		/// Each notification gets a new id so it does not replace the previous one. The counter
+		/// belongs to this instance only.
+		/// </summary>
+		int NOTIFY_ID = 1;
+		Activity CurrentActivity => CrossCurrentActivity.Current.Activity;
+
+		public void SendNotification(string title, string message)
+		{
+			try
+			{
+				// The builder uses the "miscellaneous" channel id.
+				var builder = new NotificationCompat.Builder(CurrentActivity, "miscellaneous")
+					.SetAutoCancel(true) // dismiss the notification from the notification area when the user clicks on it
+					.SetContentTitle(title) // set the title for notification
+					.SetDefaults((int)NotificationDefaults.Sound) //to set default notification options that will be used
+					.SetSmallIcon(Resource.Mipmap.Icon_notification);
+				// Messages over 50 characters are shown expanded. The collapsed summary is the
+				// first 49 characters plus "...", so an 80-character message shows 52 characters
+				// collapsed.
+				if (message.Length > 50)
+				{
+					NotificationCompat.BigTextStyle bigTextStyle = new NotificationCompat.BigTextStyle();
+					bigTextStyle.BigText(message);
+					bigTextStyle.SetSummaryText(message.Substring(0, 49) + "...");
+					builder.SetStyle(bigTextStyle);
+				}
+				else
+				{
+					builder.SetContentText(message);
+				}
+
+				var notification = builder.Build();
+
+				var notificationManager = CurrentActivity.GetSystemService(Context.NotificationService) as NotificationManager;
+				notificationManager.Notify(NOTIFY_ID, notification);
+
+				NOTIFY_ID++;
+			}
+			catch (Exception ex)
+			{
+				ReportService.Report(ex);
+			}
+		}
+
+		public void SendNotification(string message)
+		{
+			SendNotification(NotificationMessages.DefaultPopupTitle, message);
+		}
+	}
+}

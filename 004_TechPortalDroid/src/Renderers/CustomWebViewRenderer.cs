@@ -1,0 +1,23 @@
+using Android.Content;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace TechPortal.Droid.Renderers
+{
+    public class CustomWebViewRenderer : WebViewRenderer
+    {
+        public CustomWebViewRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            base.OnElementChanged(e);
+
+            // JavaScript is switched off for every web view this renderer creates; Control is null
+            // until the native view exists.
+            if (Control != null)
+                Control.Settings.JavaScriptEnabled = false;
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Widget;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using Uri = Android.Net.Uri;
+using Plugin.CurrentActivity;
+
+namespace TechPortal.Droid.Services
+{
+    class EmailService : IEmailService
+    {
+        /// <summary>
+        /// Copies a local database file to the external storage root. Returns null when storage is
+        /// not writable; once the target path is set, that path is returned even if the copy fails.
+        /// </summary>
+        public string PreparePrivateFileToSend(string fileName)
+        {
+            string path = null;
+            try
+            {
+                var directory = Android.OS.Environment.ExternalStorageDirectory;
+                if (directory.CanWrite())
+                {
+                    var localFilePath = FileAccessHelper.GetLocalDbFilePath(fileName);
+                    path = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, fileName);
+
+                    // A previous copy is deleted first so the file is written fresh.
+                    if (System.IO.File.Exists(path))
+                        System.IO.File.Delete(path);
+
+                    var localStream = new FileStream(localFilePath, FileMode.Open);
+                    FileAccessHelper.CopyFile(path, localStream);
+                }
+            }
+            catch (Exception e)
+            {
+                ReportService.Report(e);
+            }
+
+            return path;
+        }
+
+        public void Send(string subject, string text, string[] recipients)
+        {
+            SendWithAttachment(null, null, subject, text, recipients);
+        }
+
+        public void SendWithAttachment(string filePath, string fileMimeType, string subject, string text, string[] recipients)
+        {
+            var email = new Intent(Intent.ActionSendto);
+
+            // Without a file, the intent has no type and no stream; only the mailto data is set.
+            if (!string.IsNullOrEmpty(filePath))
+            {
+                email.SetType(fileMimeType);
+                email.PutExtra(Intent.ExtraStream, Uri.Parse("file://" + filePath));
+            }
+
+            // ActionSendto with mailto data limits the handlers to e-mail apps.
+            email.SetData(Uri.Parse("mailto:"));
+            email.PutExtra(Intent.ExtraSubject, subject);
+            email.PutExtra(Intent.ExtraText, text);
+            email.PutExtra(Intent.ExtraEmail, recipients);
+
+            // The chooser asks the user to pick the app each time.
+            CrossCurrentActivity.Current.Activity.StartActivity(Intent.CreateChooser(email, "Select Destination"));
+        }
+    }
+}
