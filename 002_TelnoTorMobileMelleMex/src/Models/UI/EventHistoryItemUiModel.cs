@@ -1,0 +1,14 @@
+namespace TelnoTor.Mobile.MelleMex.Models.UI
+{
+    using System;
+    using TelnoTor.Mobile.BusinessObjects;
+
+    /// <summary>
+    /// One row of a system's event history as the list shows it; EventDateTime is parsed from the
+    /// EventDate text after the row is received.
+    /// </summary>
+    public class EventHistoryItemUiModel : EventHistoryItem
+    {
+        public DateTime EventDateTime { get; set; }
+    }
+}
