@@ -148,7 +148,7 @@ namespace TelnoTor.Mobile.MelleMex.Models
         public bool IsDatabaseCompactEnabled { get; set; }
 
         /// <summary>
-        /// Set at login for the demo account, which hides the features that reach real customers.
+        /// Set at login when the demo account signs in; several features are hidden for it.
         /// </summary>
         public bool IsDemoUser { get; set; }
 
