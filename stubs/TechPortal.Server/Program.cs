@@ -842,7 +842,9 @@ Post(Site + "UpdateSite", c =>
     var posted = (JObject)c.B("site");
     var site = c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == (int)posted["SiteNo"]);
     if (site == null) return Api(false, false);
-    site.Merge(posted);
+    // The app sends only the fields it changed (e.g. SubDivision) beside its own entity fields.
+    foreach (var f in posted.Properties().Where(f => f.Name != "SiteNo" && site.ContainsKey(f.Name) && f.Value.Type != JTokenType.Null))
+        site[f.Name] = f.Value;
     foreach (var j in c.S.All("jobs").Where(j => (int)j["SiteNo"] == (int)site["SiteNo"]))
     {
         j["Sitename"] = site["Name"]; j["SiteAddress"] = site["Address1"]; j["SiteAddress2"] = site["Address2"]; j["siteCity"] = site["City"];
@@ -918,11 +920,13 @@ Post(Sys + "UpdateSystemType", c =>
 Post(Sys + "Update", c =>
 {
     var r = (JObject)c.B("updateRequest");
-    var entity = (string)r["Entity_Type"] == "Site"
-        ? c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == (int)r["Entity_Id"])
-        : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == (int)r["Entity_Id"]);
-    if (entity == null) return Api(false, false);
-    entity[(string)r["Property_Name"]] = r["Property_Value"];
+    var id = (int?)(r["Entity_Id"] ?? r["EntityId"]) ?? 0;
+    var entity = (string)(r["Entity_Type"] ?? r["EntityType"]) == "Site"
+        ? c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == id)
+        : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == id);
+    var property = (string)(r["Property_Name"] ?? r["PropertyName"]);
+    if (entity == null || property == null) return Api(false, false);
+    entity[property] = r["Property_Value"] ?? r["PropertyValue"];
     return Api(true);
 });
 Post(JDoc + "UploadSystemUpdateImage", c =>
