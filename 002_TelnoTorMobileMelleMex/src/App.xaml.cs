@@ -11,7 +11,7 @@ using Xamarin.Forms;
 
 using TelnoTor.Mobile.BusinessObjects.Enums;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;

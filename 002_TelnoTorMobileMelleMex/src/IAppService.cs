@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TelnoTor.Mobile.MelleMex.BusinessLogic;
 using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Local;
@@ -12,6 +11,22 @@ using TelnoTor.Mobile.MelleMex.ViewModels;
 
 namespace TelnoTor.Mobile.MelleMex
 {
+    /// <summary>
+    /// The signed-in technician and the online state, as App holds them.
+    /// </summary>
+    public interface IAppService
+    {
+        bool IsOnline { get; }
+
+        Task RestoreTech(int employeeNo);
+
+        void ResetTech();
+
+        Task SetTech(TechnicianModel technicianModel, SQLiteClient dataClient);
+
+        void RegisterPunchOutPage();
+    }
+
     public class DisplayActionSheetArguments
     {
         /// <summary>

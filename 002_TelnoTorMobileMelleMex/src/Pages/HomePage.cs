@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Plugin.Badge.Abstractions;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.Effects;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Resources;

@@ -5,7 +5,7 @@ using AutoMapper;
 using Newtonsoft.Json;
 
 using TelnoTor.Mobile.BusinessObjects.Enums;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Data.Sync;

@@ -8,7 +8,7 @@ using System.Windows.Input;
 
 using Microsoft.AppCenter.Analytics;
 
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
 using TelnoTor.Mobile.MelleMex.Helpers;

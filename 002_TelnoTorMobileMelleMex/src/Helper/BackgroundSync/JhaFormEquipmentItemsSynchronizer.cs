@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync.Interfaces;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Services;

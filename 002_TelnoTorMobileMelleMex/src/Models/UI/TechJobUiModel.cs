@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 using PropertyChanged;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using System.ComponentModel;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 
 namespace TelnoTor.Mobile.MelleMex.Models.UI
 {

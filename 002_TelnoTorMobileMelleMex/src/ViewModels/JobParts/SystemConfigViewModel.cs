@@ -1,6 +1,6 @@
 using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.BusinessObjects.Responses;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Interfaces;

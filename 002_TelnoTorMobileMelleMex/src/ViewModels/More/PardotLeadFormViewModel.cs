@@ -1,4 +1,4 @@
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.ViewModels.More.Base;
 
