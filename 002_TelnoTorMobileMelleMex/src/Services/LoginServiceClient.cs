@@ -5,13 +5,6 @@ using TelnoTor.Mobile.MelleMex.Models.SQL;
 
 namespace TelnoTor.Mobile.MelleMex.Services
 {
-    public interface ILoginServiceClient
-    {
-        Task<TechnicianModel> TechLoginByPhone(string phoneNo, string strPin, int appVersion);
-        Task<int> CellPhoneLogin(string phoneNo, string strPin, int appVersion);
-        Task<int> GetBranchNo();
-    }
-
     public class LoginServiceClient : TechMobileClient, ILoginServiceClient
     {
         public Task<TechnicianModel> TechLoginByPhone(string phoneNo, string strPin, int appVersion) =>

@@ -18,6 +18,7 @@ using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TechPortal.Common.Helpers;
 using TechPortal.Common.Models;
+using DocManagementResponse = TechPortal.Common.Models.DocManagementResponse;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -11,7 +11,6 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using TechPortal.Common.Models;
 using Xamarin.Forms;
 
 namespace TelnoTor.Mobile.MelleMex.Services

@@ -1,5 +1,4 @@
 using System;
-using TelnoTor.Mobile.BusinessObjects;
 using System.Diagnostics.CodeAnalysis;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Helper;
