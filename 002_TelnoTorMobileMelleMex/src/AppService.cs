@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
-using TechPortal.Common.TelnoTor.Mobile.Rest;
 
 namespace TelnoTor.Mobile.MelleMex
 {

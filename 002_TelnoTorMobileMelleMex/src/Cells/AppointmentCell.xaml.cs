@@ -1,9 +1,7 @@
 using TelnoTor.Mobile.MelleMex.Extensions;
-using TelnoTor.Mobile.MelleMex.PopupPage;
 using Shiny.Jobs;
 using Shiny.Stores;
 using System;
-using TechPortal.Common.Interfaces;
 using TechPortal.Common.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

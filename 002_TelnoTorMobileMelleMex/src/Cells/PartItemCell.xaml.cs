@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using TelnoTor.Mobile.MelleMex.Cells.Base;
-using TelnoTor.Mobile.MelleMex.Cells.ViewModels;
 using TelnoTor.Mobile.MelleMex.Controls;
 using TelnoTor.Mobile.MelleMex.Styles;
 

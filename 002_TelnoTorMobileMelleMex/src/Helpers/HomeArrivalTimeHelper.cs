@@ -1,4 +1,3 @@
-using TelnoTor.Mobile.MelleMex.CrossPlatFormUtilities.Extensions;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.BusinessObjects;

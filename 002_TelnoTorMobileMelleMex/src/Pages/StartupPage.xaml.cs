@@ -1,5 +1,4 @@
 using TelnoTor.Mobile.MelleMex.Helpers;
-using TelnoTor.Mobile.MelleMex.Helpers.Logger;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -8,20 +8,12 @@ using TelnoTor.Mobile.BusinessObjects.Enums;
 using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Data;
-using TelnoTor.Mobile.MelleMex.Data.Sync;
 using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
-using TelnoTor.Mobile.MelleMex.Helper.StaticServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
-using TelnoTor.Mobile.MelleMex.Helpers.AppSettings;
-using TelnoTor.Mobile.MelleMex.Helpers.Attributes;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.UI;
-using TelnoTor.Mobile.MelleMex.Resx;
 using TelnoTor.Mobile.MelleMex.Views;
-using TelnoTor.Mobile.MelleMex.Views.Components;
-using TelnoTor.Mobile.MelleMex.Views.Main;
-using TelnoTor.Mobile.MelleMex.Views.SurveyViews;
 
 using System;
 using System.Collections.Generic;
@@ -31,8 +23,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-using TechPortal.Common.Models.Device.Location;
-using TechPortal.Common.Models.P1Tech;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Pages.Job;
-using TelnoTor.Mobile.MelleMex.Properties;
 using TelnoTor.Mobile.MelleMex.Services;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels

@@ -14,7 +14,6 @@ using TelnoTor.Mobile.MelleMex.Services.JobParts;
 
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
-using TelnoTor.Mobile.MelleMex.Views.Popup;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels
 {

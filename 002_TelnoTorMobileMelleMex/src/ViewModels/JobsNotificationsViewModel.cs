@@ -6,7 +6,6 @@ using System.Windows.Input;
 using AutoMapper;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using TelnoTor.Mobile.MelleMex.Common.DataServices;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
@@ -18,8 +17,6 @@ using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels.Base;
-using TelnoTor.Mobile.MelleMex.Common.Interfaces;
-using TelnoTor.Mobile.MelleMex.Common.Models;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels
 {

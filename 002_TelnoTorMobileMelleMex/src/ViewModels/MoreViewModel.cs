@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using System.Threading.Tasks;
-using GARTARO.Helpers.Utils;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;

@@ -11,7 +11,6 @@ using TelnoTor.Mobile.MelleMex.Models.System;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
-using TelnoTor.Mobile.MelleMex.SqlLite;
 using TelnoTor.Mobile.MelleMex.ViewModels.Base;
 
 

@@ -10,7 +10,6 @@ using Xamarin.Forms;
 
 using TelnoTor.Mobile.BusinessObjects.Enums;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
-using TelnoTor.Mobile.MelleMex.Database;
 using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Helpers.Translation;

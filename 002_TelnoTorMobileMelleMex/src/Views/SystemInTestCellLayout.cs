@@ -6,7 +6,6 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.Styles;
-using TelnoTor.Mobile.MelleMex.Views.DataEntry;
 
 namespace TelnoTor.Mobile.MelleMex.Views
 {

@@ -10,8 +10,6 @@ using Xamarin.Forms;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Data;
-using TelnoTor.Mobile.Data.Client;
-using TelnoTor.Mobile.MelleMex.Services.Messages;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Services;

@@ -1,6 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
-using TelnoTor.Mobile.MelleMex.Models.Responses;
 using TelnoTor.Mobile.MelleMex.Resources;
 
 namespace TelnoTor.Mobile.MelleMex.Helpers.Translation

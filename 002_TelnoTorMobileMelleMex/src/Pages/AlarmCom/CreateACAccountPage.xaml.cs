@@ -1,9 +1,7 @@
 using TelnoTor.Mobile.MelleMex.Extensions;
-using TelnoTor.Mobile.MelleMex.Common.Core.Data.Processes;
 
 using TelnoTor.Mobile.MelleMex.Services;
 
-using TelnoTor.Mobile.MelleMex.ViewModel.AlarmCom;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.AlarmCom
 {

@@ -1,6 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Cells;
 using TelnoTor.Mobile.MelleMex.Services;
-using TelnoTor.Mobile.MelleMex.Utils;
 using TelnoTor.Mobile.MelleMex.ViewModels.Inventory;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using PortableMobileBusinessObjects.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using TelnoTor.Mobile.MelleMex.Services.HelperServices;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.Job

@@ -1,5 +1,4 @@
 using TelnoTor.Mobile.MelleMex.Cells;
-using TelnoTor.Mobile.MelleMex.Core.ViewModels.Job;
 using TelnoTor.Mobile.MelleMex.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

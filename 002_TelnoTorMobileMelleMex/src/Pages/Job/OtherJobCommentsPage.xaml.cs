@@ -1,4 +1,3 @@
-using TelnoTor.Mobile.MelleMex.Common;
 using TelnoTor.Mobile.MelleMex.Resources;
 
 using Xamarin.Forms;

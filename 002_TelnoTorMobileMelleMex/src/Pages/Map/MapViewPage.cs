@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using TelnoTor.Mobile.MelleMex.Util;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.Map

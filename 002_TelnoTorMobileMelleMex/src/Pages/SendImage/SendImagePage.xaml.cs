@@ -2,7 +2,6 @@ using TelnoTor.Mobile.MelleMex.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelnoTor.Mobile.MelleMex.Extensions;
-using TelnoTor.Mobile.MelleMex.Interfaces;
 using TelnoTor.Mobile.MelleMex.Styles;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.SendImage

@@ -1,6 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.ViewModels;
-using TelnoTor.Mobile.MelleMex.ViewModels.Jobs.Tests;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Cells;
 using TelnoTor.Mobile.MelleMex.Resources;
-using TelnoTor.Mobile.MelleMex.Services.Pages;
-using TelnoTor.Mobile.MelleMex.Services.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using Xamarin.Forms;
 

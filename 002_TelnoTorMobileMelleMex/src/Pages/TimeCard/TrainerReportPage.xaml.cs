@@ -3,18 +3,10 @@ using TelnoTor.Mobile.MelleMex.Converters;
 using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Pages.Base;
 using TelnoTor.Mobile.MelleMex.Services;
-using TelnoTor.Mobile.MelleMex.Services.Collections;
-using TelnoTor.Mobile.MelleMex.Services.Data;
-using TelnoTor.Mobile.MelleMex.Services.Device;
-using TelnoTor.Mobile.MelleMex.Services.Navigation;
-using TelnoTor.Mobile.MelleMex.Validation;
 
-using TechPortal.Common.DTO.Dropdown;
-using TechPortal.Common.DTO.User;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Texts = TelnoTor.Mobile.MelleMex.Resources.Texts;
-using TechPortal.Common.Commands.V1_3;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.TimeCard {
     [XamlCompilation(XamlCompilationOptions.Compile)]

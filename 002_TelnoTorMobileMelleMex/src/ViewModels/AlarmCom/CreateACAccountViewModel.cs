@@ -1,12 +1,10 @@
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models.UI;
-using TechPortal.Common.SMS;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TechPortal.Common.TLA.APIs;
 using TechPortal.Common.Models;
 using TelnoTor.Mobile.MelleMex.Services;
 

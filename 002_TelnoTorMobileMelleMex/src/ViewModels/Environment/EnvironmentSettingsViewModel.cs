@@ -5,7 +5,6 @@ using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Services;
-using TelnoTor.Mobile.MelleMex.Utility.Constants;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels.Environment
 {

@@ -1,7 +1,6 @@
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Helpers;
-using TelnoTor.Mobile.MelleMex.Interfaces;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;

@@ -1,6 +1,5 @@
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helper;
-using TelnoTor.Mobile.MelleMex.Leak_Detection;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;

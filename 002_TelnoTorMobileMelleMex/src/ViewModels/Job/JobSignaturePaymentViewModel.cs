@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex.Helper;
-using TelnoTor.Mobile.MelleMex.Leak_Detection;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Resources;
 

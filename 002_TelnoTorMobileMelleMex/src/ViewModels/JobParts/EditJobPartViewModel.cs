@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
-using TelnoTor.Mobile.MelleMex.ViewModels.TechJobs;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
 {

@@ -1,5 +1,4 @@
 using TelnoTor.Mobile.BusinessObjects;
-using TelnoTor.Mobile.BusinessObjects.Responses;
 using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
@@ -7,7 +6,6 @@ using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
-using TelnoTor.Mobile.MelleMex.Models.Exceptions;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;

@@ -20,7 +20,6 @@ using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
-using TelnoTor.Mobile.TechPortal.Common.Projection.Models;
 using Xamarin.Essentials;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels.Print

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using PortableMobileBusinessObjects;
 using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Managers;
-using TelnoTor.Mobile.MelleMex.MobileBusinessObjects;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Services;
-using TechPortal.Common.Core;
 using TelnoTor.Mobile.MelleMex.Styles;
 
 namespace TelnoTor.Mobile.MelleMex.Pages.More.Settings
