@@ -4,8 +4,8 @@ namespace TelnoTor.Mobile.MelleMex.Services
     using Fusillade;
 
     /// <summary>
-    /// The message handler of the app's service clients: requests are queued and rate limited by
-    /// priority, and identical GET requests in flight are sent once.
+    /// The message handler of the app's service clients: requests go through Fusillade's
+    /// rate-limited queue at the priority given.
     /// </summary>
     public class TechPortalHttpMessageHandler : RateLimitedHttpMessageHandler
     {
