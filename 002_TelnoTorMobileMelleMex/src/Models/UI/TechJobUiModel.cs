@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using PropertyChanged;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using System.ComponentModel;
-using static TelnoTor.Mobile.MelleMex.Configuration;
 
 namespace TelnoTor.Mobile.MelleMex.Models.UI
 {
@@ -52,7 +51,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
         {
             get
             {
-                if (!ClientOptions.IsShowingTimeSinceStatusChangeLabel)
+                if (!Configuration.ClientOptions.IsShowingTimeSinceStatusChangeLabel)
                     return string.Empty;
 
                 UpdateTimeGoneFromLastStatusChange();
