@@ -1,16 +1,12 @@
 namespace TelnoTor.Mobile.MelleMex.Models.ClientOptions
 {
-    using Constants;
-
     /// <summary>
-    /// Pay type ids used until the server's PAYTYPES option gives others.
+    /// Pay type ids used until the PAYTYPES client option gives others.
     /// </summary>
     public static class PaymentClientOptionDefault
     {
-        public const string CheckPayType = PaymentTypeConsts.Check;
-
-        public const string ECheckPayType = "Job-ECheck";
-
-        public const string CreditCardPayType = PaymentTypeConsts.Card;
+        public const string CheckPayType = "CK";
+        public const string ECheckPayType = "EC";
+        public const string CreditCardPayType = "CC";
     }
 }

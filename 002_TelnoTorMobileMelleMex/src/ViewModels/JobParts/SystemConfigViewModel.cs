@@ -1,13 +1,11 @@
 using TelnoTor.Mobile.BusinessObjects;
-using TelnoTor.Mobile.BusinessObjects.Responses;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
-using TelnoTor.Mobile.MelleMex.Models.Exceptions;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;

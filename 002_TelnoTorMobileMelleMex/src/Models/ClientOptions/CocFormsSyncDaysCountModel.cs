@@ -1,8 +1,8 @@
-namespace TelnoTor.Mobile.MelleMex.Models
+namespace TelnoTor.Mobile.MelleMex.Models.ClientOptions
 {
     /// <summary>
-    /// Range of job assign dates, in days from today, whose COC forms are kept in sync: PastTab
-    /// (e.g. -4) for the past jobs tab and FutureTab (e.g. 4) for the future jobs tab.
+    /// Days from today that bound the jobs whose COC forms are synced: PastTab back (negative),
+    /// FutureTab ahead.
     /// </summary>
     public class CocFormsSyncDaysCountModel
     {
@@ -13,7 +13,6 @@ namespace TelnoTor.Mobile.MelleMex.Models
         }
 
         public int PastTab { get; }
-
         public int FutureTab { get; }
     }
 }
