@@ -1,0 +1,7 @@
+namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
+{
+    public interface IMapService
+    {
+        void OpenMap(string address);
+    }
+}
