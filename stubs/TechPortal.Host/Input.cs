@@ -1,0 +1,84 @@
+// The user's side of the stand-in phone: lines typed on the input. A line answers the oldest question
+// that waits (an alert, an action sheet, a file pick); with none waiting it is a touch on the screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace TechPortal.Host
+{
+    public class Input
+    {
+        readonly object gate = new object();
+        readonly Queue<TaskCompletionSource<string>> waiting = new Queue<TaskCompletionSource<string>>();
+        readonly Action<string> onTouch;
+        bool closed;
+
+        public Input(Action<string> onTouch)
+        {
+            this.onTouch = onTouch;
+        }
+
+        /// <summary>
+        /// The next line typed, or null once the input is closed.
+        /// </summary>
+        public Task<string> NextAnswerAsync()
+        {
+            lock (gate)
+            {
+                if (closed)
+                    return Task.FromResult<string>(null);
+
+                var answer = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+                waiting.Enqueue(answer);
+                return answer.Task;
+            }
+        }
+
+        /// <summary>
+        /// Reads the lines until the input closes; then every question still waiting gets null.
+        /// </summary>
+        public void Run(TextReader reader)
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                TaskCompletionSource<string> answer = null;
+                lock (gate)
+                {
+                    if (waiting.Count > 0)
+                        answer = waiting.Dequeue();
+                }
+
+                if (answer != null)
+                    answer.SetResult(line);
+                else
+                    onTouch(line);
+            }
+
+            lock (gate)
+            {
+                closed = true;
+                while (waiting.Count > 0)
+                    waiting.Dequeue().SetResult(null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Console.In for the rest of the program (the device's own pickers read it): each line read is
+    /// the next answer.
+    /// </summary>
+    public class AnswerReader : TextReader
+    {
+        readonly Input input;
+
+        public AnswerReader(Input input)
+        {
+            this.input = input;
+        }
+
+        public override string ReadLine() => input.NextAnswerAsync().GetAwaiter().GetResult();
+    }
+}

@@ -1,0 +1,70 @@
+// The program that starts the app here, in place of the Android head (004's MainApplication and
+// MainActivity): the stand-in platform, the device's services, then the app itself, pointed at the
+// server given by --server. It runs until its input closes.
+using System;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+
+namespace TechPortal.Host
+{
+    public static class Program
+    {
+        public const string DefaultServer = "http://127.0.0.1:5080/TechPortalGEN2/";
+
+        /// <summary>
+        /// Options: --server URL (the web service, default DefaultServer), --phone NUMBER (the
+        /// device's own phone number, none by default).
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            var server = DefaultServer;
+            var phone = string.Empty;
+            for (var i = 0; i < args.Length; i += 2)
+            {
+                var value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (value == null ? null : args[i])
+                {
+                    case "--server": server = value; break;
+                    case "--phone": phone = value; break;
+                    default:
+                        Console.Error.WriteLine("usage: TechPortal.Host [--server URL] [--phone NUMBER]");
+                        return 2;
+                }
+            }
+
+            var stdin = Console.In;
+            var looper = new Looper();
+            var screen = new Screen();
+            var input = new Input(line => looper.Post(() => screen.Touch(line)));
+            Console.SetIn(new AnswerReader(input));
+
+            looper.Post(() => Start(looper, screen, input, server, phone));
+            input.Run(stdin);
+            return 0;
+        }
+
+        /// <summary>
+        /// On the main thread, what the phone does at launch: MainApplication starts Shiny with the
+        /// app's startup; MainActivity inits Forms, registers the device services and loads the app,
+        /// which then starts.
+        /// </summary>
+        public static App Start(Looper looper, Screen screen, Input input, string server, string phone)
+        {
+            AndroidPlatformServices.Init(looper);
+            Dialogs.Init(input);
+            DeviceServices.Register(phone);
+            Shiny.ShinyHost.Init(new TechPortalBackgroundJobStartup(), services => { });
+
+            var app = new App();
+
+            // The app's environment, with its address moved to the server given.
+            var environment = EnvironmentService.EnvironmentSettings;
+            environment.Url = server;
+            EnvironmentService.SetEnvironment(environment);
+
+            app.SendStart();
+            screen.Start(looper);
+            return app;
+        }
+    }
+}
