@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace TechPortal.Host
@@ -12,11 +11,13 @@ namespace TechPortal.Host
     {
         readonly object gate = new object();
         readonly Queue<TaskCompletionSource<string>> waiting = new Queue<TaskCompletionSource<string>>();
+        readonly Looper looper;
         readonly Action<string> onTouch;
         bool closed;
 
-        public Input(Action<string> onTouch)
+        public Input(Looper looper, Action<string> onTouch)
         {
+            this.looper = looper;
             this.onTouch = onTouch;
         }
 
@@ -30,39 +31,50 @@ namespace TechPortal.Host
                 if (closed)
                     return Task.FromResult<string>(null);
 
-                var answer = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var answer = new TaskCompletionSource<string>();
                 waiting.Enqueue(answer);
                 return answer.Task;
             }
         }
 
         /// <summary>
-        /// Reads the lines until the input closes; then every question still waiting gets null.
+        /// Reads the lines until the input closes. Each line is taken on the main thread, where the
+        /// answer goes on at once (a dialog that it brings up asks before the next line is taken).
+        /// Once the input is closed every question still waiting gets null.
         /// </summary>
         public void Run(TextReader reader)
         {
             string line;
             while ((line = reader.ReadLine()) != null)
             {
-                TaskCompletionSource<string> answer = null;
+                var typed = line;
+                looper.Post(() => Take(typed));
+            }
+
+            looper.Send(_ =>
+            {
                 lock (gate)
                 {
-                    if (waiting.Count > 0)
-                        answer = waiting.Dequeue();
+                    closed = true;
+                    while (waiting.Count > 0)
+                        waiting.Dequeue().SetResult(null);
                 }
+            }, null);
+        }
 
-                if (answer != null)
-                    answer.SetResult(line);
-                else
-                    onTouch(line);
-            }
-
+        void Take(string line)
+        {
+            TaskCompletionSource<string> answer = null;
             lock (gate)
             {
-                closed = true;
-                while (waiting.Count > 0)
-                    waiting.Dequeue().SetResult(null);
+                if (waiting.Count > 0)
+                    answer = waiting.Dequeue();
             }
+
+            if (answer != null)
+                answer.SetResult(line);
+            else
+                onTouch(line);
         }
     }
 

@@ -35,7 +35,7 @@ namespace TechPortal.Host
             var stdin = Console.In;
             var looper = new Looper();
             var screen = new Screen();
-            var input = new Input(line => looper.Post(() => screen.Touch(line)));
+            var input = new Input(looper, screen.Touch);
             Console.SetIn(new AnswerReader(input));
 
             looper.Post(() => Start(looper, screen, input, server, phone));
