@@ -2,8 +2,10 @@
 // MainActivity): the stand-in platform, the device's services, then the app itself, pointed at the
 // server given by --server. It runs until its input closes.
 using System;
+using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using Xamarin.Forms;
 
 namespace TechPortal.Host
 {
@@ -45,15 +47,34 @@ namespace TechPortal.Host
 
         /// <summary>
         /// On the main thread, what the phone does at launch: MainApplication starts Shiny with the
-        /// app's startup; MainActivity inits Forms, registers the device services and loads the app,
-        /// which then starts.
+        /// app's startup; the device services are there; then the activity is made.
         /// </summary>
-        public static App Start(Looper looper, Screen screen, Input input, string server, string phone)
+        public static void Start(Looper looper, Screen screen, Input input, string server, string phone)
         {
-            AndroidPlatformServices.Init(looper);
             Dialogs.Init(input);
             DeviceServices.Register(phone);
             Shiny.ShinyHost.Init(new TechPortalBackgroundJobStartup(), services => { });
+
+            CreateActivity(looper, server);
+            screen.Start(looper);
+        }
+
+        /// <summary>
+        /// MainActivity's part: Forms is inited, the app is loaded and started, and its window has the
+        /// focus. When the app asks for it (a new theme or language) the activity is made again,
+        /// which loads a new app.
+        /// </summary>
+        static void CreateActivity(Looper looper, string server)
+        {
+            AndroidPlatformServices.Init(looper);
+            App.IsInitalizedFormsContainer = true;
+
+            MessagingCenter.Subscribe<RecreateAndroidActivityMessage>(typeof(Program), "RecreateAndroidActivityMessage", async sender =>
+            {
+                MessagingCenter.Unsubscribe<RecreateAndroidActivityMessage>(typeof(Program), "RecreateAndroidActivityMessage");
+                await Task.Delay(200);
+                CreateActivity(looper, server);
+            });
 
             var app = new App();
 
@@ -63,8 +84,7 @@ namespace TechPortal.Host
             EnvironmentService.SetEnvironment(environment);
 
             app.SendStart();
-            screen.Start(looper);
-            return app;
+            App.WindowIsFocused = true;
         }
     }
 }

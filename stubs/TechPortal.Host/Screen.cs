@@ -30,6 +30,7 @@ namespace TechPortal.Host
         List<Action<string>> printedTargets = new List<Action<string>>();
         List<Action<string>> targets;
         StringBuilder text;
+        string lastFault;
 
         /// <summary>
         /// Looks at the screen every half second from the main thread.
@@ -44,7 +45,10 @@ namespace TechPortal.Host
                 }
                 catch (Exception ex)
                 {
-                    Console.WriteLine($"[host] the screen could not be drawn: {ex}");
+                    // The same fault comes back at every look: it is printed once.
+                    if (ex.ToString() != lastFault)
+                        Console.WriteLine($"[host] the screen could not be drawn: {ex}");
+                    lastFault = ex.ToString();
                 }
                 return true;
             });
