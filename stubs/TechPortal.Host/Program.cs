@@ -5,6 +5,8 @@ using System;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helper;
+using TelnoTor.Mobile.MelleMex.ViewModels;
 using Xamarin.Forms;
 
 namespace TechPortal.Host
@@ -60,8 +62,8 @@ namespace TechPortal.Host
         }
 
         /// <summary>
-        /// MainActivity's part: Forms is inited, the app is loaded and started, and its window has the
-        /// focus. When the app asks for it (a new theme or language) the activity is made again,
+        /// MainActivity's part: Forms is inited, the app is loaded, the device's phone number read, the
+        /// app started, and its window has the focus. When the app asks for it (a new theme or language) the activity is made again,
         /// which loads a new app.
         /// </summary>
         static void CreateActivity(Looper looper, string server)
@@ -77,6 +79,16 @@ namespace TechPortal.Host
             });
 
             var app = new App();
+
+            // The device's own number is read as the app starts; it also fills the login page's
+            // user name when that page is shown by then.
+            _ = DevicePhoneHelper.GetDevicePhoneWithPermissionsAsync(number =>
+            {
+                App.DevicePhone = number;
+
+                if (App.CurrentViewModel is LoginViewModel loginViewModel)
+                    Device.BeginInvokeOnMainThread(() => loginViewModel.UserName = number);
+            });
 
             // The app's environment, with its address moved to the server given.
             var environment = EnvironmentService.EnvironmentSettings;
