@@ -63,8 +63,8 @@ namespace TechPortal.Host
 
         /// <summary>
         /// MainActivity's part: Forms is inited, the app is loaded, the device's phone number read, the
-        /// app started, and its window has the focus. When the app asks for it (a new theme or language) the activity is made again,
-        /// which loads a new app.
+        /// app started, and its window has the focus. When the app asks for it (a new theme or
+        /// language) the activity is made again, which loads a new app.
         /// </summary>
         static void CreateActivity(Looper looper, string server)
         {
