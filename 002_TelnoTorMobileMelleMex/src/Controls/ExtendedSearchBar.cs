@@ -58,11 +58,9 @@ namespace TelnoTor.Mobile.MelleMex.Controls
       set { base.Text = value; }
     }
 
-    /// <summary>
-    /// Setter only: through ITextInput the colour can be set but not read.
-    /// </summary>
     Color ITextInput.BackgroundColor
     {
+      get { return base.BackgroundColor; }
       set { base.BackgroundColor = value; }
     }
 
