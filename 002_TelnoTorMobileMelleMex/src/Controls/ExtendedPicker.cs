@@ -1,0 +1,24 @@
+using Xamarin.Forms;
+
+namespace TelnoTor.Mobile.MelleMex.Controls
+{
+    /// <summary>
+    /// Picker styled by the platform renderer like the app's text fields, with inner padding.
+    /// </summary>
+    public class ExtendedPicker : Picker
+    {
+        public static readonly BindableProperty PaddingProperty =
+            BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ExtendedPicker), default(Thickness), BindingMode.OneWay);
+
+        public Thickness Padding
+        {
+            get => (Thickness)GetValue(PaddingProperty);
+            set
+            {
+                if (Padding == value) return;
+                SetValue(PaddingProperty, value);
+                OnPropertyChanged(nameof(Padding));
+            }
+        }
+    }
+}
