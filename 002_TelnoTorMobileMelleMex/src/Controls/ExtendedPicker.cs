@@ -1,9 +1,12 @@
+using System;
+using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 
 namespace TelnoTor.Mobile.MelleMex.Controls
 {
     /// <summary>
-    /// Picker styled by the platform renderer like the app's text fields, with inner padding.
+    /// Picker styled by the platform renderer like the app's text fields, with inner padding; it
+    /// tells when its selected item changes.
     /// </summary>
     public class ExtendedPicker : Picker
     {
@@ -18,6 +21,18 @@ namespace TelnoTor.Mobile.MelleMex.Controls
                 if (Padding == value) return;
                 SetValue(PaddingProperty, value);
                 OnPropertyChanged(nameof(Padding));
+            }
+        }
+
+        public event EventHandler SelectedItemChanged;
+
+        protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+
+            if (propertyName == SelectedItemProperty.PropertyName)
+            {
+                SelectedItemChanged?.Invoke(this, EventArgs.Empty);
             }
         }
     }

@@ -11,7 +11,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
     /// row, and the columns derived controls add for their content. Rows 0 and 2 are the spacing
     /// above and below the content.
     /// </summary>
-    public class FixedTitle : Grid
+    public class FixedTitle : Grid, IUnderlined
     {
         public static readonly BindableProperty TitleProperty =
             BindableProperty.Create(nameof(Title), typeof(string), typeof(FixedTitle), null, BindingMode.OneWay);

@@ -1,4 +1,3 @@
-using TelnoTor.Mobile.MelleMex.Base;
 using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Styles;
 using System;

@@ -50,7 +50,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
                     HorizontalOptions = LayoutOptions.End
                 };
             
-            Control.SetBinding(Image.SourceProperty, nameof(ImageSource));
+            Control.SetBinding(Xamarin.Forms.Image.SourceProperty, nameof(ImageSource));
             
             base.CreateControl();
         }

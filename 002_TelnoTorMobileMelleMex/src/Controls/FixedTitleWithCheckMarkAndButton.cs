@@ -63,7 +63,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
 
             // The path "Checked" resolves because the image's BindingContext is this control; the
             // converter maps the bool to a marker image.
-            Control.SetBinding(Image.SourceProperty, new Binding(nameof(Checked), BindingMode.Default, new BoolToStatusMarkerConverter()));
+            Control.SetBinding(Xamarin.Forms.Image.SourceProperty, new Binding(nameof(Checked), BindingMode.Default, new BoolToStatusMarkerConverter()));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
             base.CreateExtraView();
             // The path resolves against the image's binding context, so the picture follows a
             // Marker property on that context.
-            ExtraView.SetBinding(Image.SourceProperty, nameof(Marker));
+            ExtraView.SetBinding(Xamarin.Forms.Image.SourceProperty, nameof(Marker));
         }
 
         public static readonly BindableProperty MarkerProperty =

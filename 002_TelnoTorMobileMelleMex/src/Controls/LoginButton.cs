@@ -7,7 +7,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
 {
   public class LoginButton : Button
   {
-    public LoginButton() => this.SetStyleWithClass(nameof(LoginButtonStyle));
+    public LoginButton() => this.SetStyleWithClass(nameof(StyleKeys.LoginButtonStyle));
 
     protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
     {

@@ -26,7 +26,7 @@ namespace TelnoTor.Mobile.MelleMex.Extensions
             var value = referenceProvider?.FindByName(Name);
             if (value == null)
             {
-                throw new XamlParseException($"Can not find the object referenced by `{Name}`", serviceProvider);
+                throw new XamlParseException($"Can not find the object referenced by `{Name}`");
             }
 
             if (string.IsNullOrEmpty(Path))

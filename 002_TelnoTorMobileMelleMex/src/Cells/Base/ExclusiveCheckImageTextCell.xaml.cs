@@ -27,7 +27,7 @@ namespace TelnoTor.Mobile.MelleMex.Cells.Base
 			InitializeComponent();
 			// Mark opacity follows the item's Selected value through the converter, so the mark
 			// changes when the parent view model updates selection.
-			ImageView.SetBinding(OpacityProperty, new Binding(
+			ImageView.SetBinding(VisualElement.OpacityProperty, new Binding(
 				"Selected", BindingMode.TwoWay, AppStyles.GetConverter("cnvBoolToOpacity")));
 		}
 

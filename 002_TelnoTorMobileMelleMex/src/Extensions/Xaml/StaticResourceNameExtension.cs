@@ -24,15 +24,13 @@ namespace TelnoTor.Mobile.MelleMex.Extensions.Xaml
 
             // Looks in the element's own resources and its parents' first, then the application's,
             // as StaticResource does.
-            if (serviceProvider.GetService(typeof(IProvideValueTarget)) is IProvideParentValues parentValues)
+            var element = (serviceProvider.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget)?.TargetObject as Element;
+            for (; element != null; element = element.Parent)
             {
-                foreach (var parent in parentValues.ParentObjects)
+                if (element is VisualElement visualElement && visualElement.Resources != null
+                    && visualElement.Resources.TryGetValue(key, out var value))
                 {
-                    var resources = (parent as VisualElement)?.Resources ?? (parent as Application)?.Resources;
-                    if (resources != null && resources.TryGetValue(key, out var value))
-                    {
-                        return value;
-                    }
+                    return value;
                 }
             }
 
@@ -41,7 +39,7 @@ namespace TelnoTor.Mobile.MelleMex.Extensions.Xaml
                 return appValue;
             }
 
-            throw new XamlParseException($"StaticResource not found for key {key}", serviceProvider);
+            throw new XamlParseException($"StaticResource not found for key {key}");
         }
 
         private string GetKey(IServiceProvider serviceProvider)
@@ -49,11 +47,11 @@ namespace TelnoTor.Mobile.MelleMex.Extensions.Xaml
             var dot = Member?.LastIndexOf('.') ?? -1;
             if (dot < 0)
             {
-                throw new XamlParseException($"{nameof(Member)} must be given as Type.Member", serviceProvider);
+                throw new XamlParseException($"{nameof(Member)} must be given as Type.Member");
             }
 
             var typeResolver = (IXamlTypeResolver)serviceProvider.GetService(typeof(IXamlTypeResolver));
-            var type = typeResolver.Resolve(Member.Substring(0, dot), serviceProvider);
+            var type = typeResolver.Resolve(Member.Substring(0, dot));
             var memberName = Member.Substring(dot + 1);
 
             var field = type.GetRuntimeFields().FirstOrDefault(f => f.Name == memberName && f.IsStatic);
@@ -68,7 +66,7 @@ namespace TelnoTor.Mobile.MelleMex.Extensions.Xaml
                 return property.GetValue(null)?.ToString();
             }
 
-            throw new XamlParseException($"No static member {memberName} found on {type.Name}", serviceProvider);
+            throw new XamlParseException($"No static member {memberName} found on {type.Name}");
         }
     }
 }
