@@ -2,13 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.UI;
-using TelnoTor.Mobile.MelleMex.Controls.Models;
-using TelnoTor.Mobile.MelleMex.Views.TestForms;
 using TelnoTor.Mobile.MelleMex.Converters;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
-using TelnoTor.Mobile.MelleMex.Views.Components;
-using TelnoTor.Mobile.MelleMex.Views.DataEntry;
 using TelnoTor.Mobile.MelleMex.Controls;
 
 namespace TelnoTor.Mobile.MelleMex.Views
