@@ -301,7 +301,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
 
             if (control != null)
             {
-                var InspectionRow = control.BindingContext as InspectionRow;
+                var InspectionRow = control.BindingContext as Models.UI.InspectionRow;
                 if (InspectionRow != null)
                 {
                     if (InspectionRow.IsOther && InspectionRow.IsUnchecked)
@@ -321,7 +321,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
             {
                 if (!(bool)newValue)
                 {
-                    var InspectionRow = control.BindingContext as InspectionRow;
+                    var InspectionRow = control.BindingContext as Models.UI.InspectionRow;
 
                     if (InspectionRow != null)
                     {
