@@ -8,6 +8,7 @@ using TelnoTor.Mobile.MelleMex.Helper;
 using System;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.DeviceNotification))]
 namespace TechPortal.Droid
 {
 	public class DeviceNotification : IDeviceNotification

@@ -17,6 +17,7 @@ using TelnoTor.Mobile.MelleMex.Resources;
 using Xamarin.Forms;
 using Size = System.Drawing.Size;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.ImageService))]
 namespace TechPortal.Droid
 {
 	public class ImageService : IImageService

@@ -15,6 +15,7 @@ using ZXing;
 using File = Java.IO.File;
 using static TelnoTor.Mobile.MelleMex.CrossPlatformServices.ReportService;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.InfoService))]
 namespace TechPortal.Droid
 {
     /// <summary>

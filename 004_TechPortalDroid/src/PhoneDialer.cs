@@ -6,6 +6,7 @@ using Net = Android.Net;
 using System;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.PhoneDialer))]
 namespace TechPortal.Droid
 {
 	public class PhoneDialer : IDialer

@@ -10,6 +10,7 @@ using TechPortal.Droid.Helpers;
 using File = Java.IO.File;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.SystemServiceDroid))]
 namespace TechPortal.Droid
 {
     /// <summary>

@@ -4,6 +4,7 @@ using TelnoTor.Mobile.MelleMex.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelnoTor.Mobile.MelleMex.Controls.LoginButton), typeof(TechPortal.Droid.Controls.LoginButtonRenderer))]
 namespace TechPortal.Droid.Controls
 {
 	public class LoginButtonRenderer : ButtonRenderer

@@ -24,6 +24,7 @@ using ColorExtensions = Xamarin.Forms.Platform.Android.ColorExtensions;
 using TextView = Android.Widget.TextView;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelnoTor.Mobile.MelleMex.Controls.MultilineTextPicker), typeof(TechPortal.Droid.Controls.MultilineTextPickerRenderer))]
 namespace TechPortal.Droid.Controls
 {
     /// <summary>

@@ -11,6 +11,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using TextView = Android.Widget.TextView;
 
+// 002's routing effects ask for "TechPortal.<effect name>"; the group is named once for the assembly.
+[assembly: Xamarin.Forms.ResolutionGroupName("TechPortal")]
+[assembly: Xamarin.Forms.ExportEffect(typeof(TechPortal.Droid.Effects.ClearEntryEffect), "ClearEntryEffect")]
 namespace TechPortal.Droid.Effects
 {
     /// <summary>

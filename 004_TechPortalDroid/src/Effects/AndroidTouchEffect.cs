@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(TechPortal.Droid.Effects.AndroidTouchEffect), "TouchEffect")]
 namespace TechPortal.Droid.Effects
 {
     /// <summary>

@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(TechPortal.Droid.Effects.NoShiftEffect), "NoShiftEffect")]
 namespace TechPortal.Droid.Effects
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(TechPortal.Droid.Effects.SelectAllOnFocusEffect), "SelectAllOnFocusEffect")]
 namespace TechPortal.Droid.Effects
 {
     public class SelectAllOnFocusEffect : PlatformEffect

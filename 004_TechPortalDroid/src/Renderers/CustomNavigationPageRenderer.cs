@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.NavigationPage), typeof(TechPortal.Droid.Renderers.CustomNavigationPageRenderer))]
 namespace TechPortal.Droid.Renderers
 {
 	class CustomNavigationPageRenderer : NavigationPageRenderer

@@ -2,6 +2,7 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelnoTor.Mobile.MelleMex.Controls.CustomWebView), typeof(TechPortal.Droid.Renderers.CustomWebViewRenderer))]
 namespace TechPortal.Droid.Renderers
 {
     public class CustomWebViewRenderer : WebViewRenderer

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelnoTor.Mobile.MelleMex.Pages.Base.ModalNavigationPage), typeof(TechPortal.Droid.Renderers.ModalNavigationPageRenderer))]
 namespace TechPortal.Droid.Renderers
 {
     internal partial class ModalNavigationPageRenderer : CustomNavigationPageRenderer

@@ -4,6 +4,7 @@ using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using System;
 using TechPortal.Droid.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.BackgroundPopupService))]
 namespace TechPortal.Droid.Services
 {
     class BackgroundPopupService : ABackgroundPopupService

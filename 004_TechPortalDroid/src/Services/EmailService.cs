@@ -8,6 +8,7 @@ using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using Uri = Android.Net.Uri;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.EmailService))]
 namespace TechPortal.Droid.Services
 {
     class EmailService : IEmailService

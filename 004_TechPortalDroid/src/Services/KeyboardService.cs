@@ -2,6 +2,7 @@ using Android.App;
 using Android.Views.InputMethods;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.KeyboardService))]
 namespace TechPortal.Droid.Services
 {
 	public class KeyboardService : IKeyboardService

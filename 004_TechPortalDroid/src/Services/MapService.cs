@@ -3,6 +3,7 @@ using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TechPortal.Droid.Helpers;
 using Android.Net;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.MapService))]
 namespace TechPortal.Droid.Services
 {
     class MapService : IMapService

@@ -4,6 +4,7 @@ using Android.Widget;
 using Plugin.CurrentActivity;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.MeasureService))]
 namespace TechPortal.Droid.Services
 {
     class MeasureService : IMeasureService

@@ -6,6 +6,7 @@ using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Models;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.PopupServiceEx))]
 namespace TechPortal.Droid.Services
 {
     class PopupServiceEx : IPopupServiceEx

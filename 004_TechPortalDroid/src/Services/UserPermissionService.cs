@@ -8,6 +8,7 @@ using TechPortal.Droid.Helpers;
 using Activity = Android.App.Activity;
 using String = System.String;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.Services.UserPermissionService))]
 namespace TechPortal.Droid.Services
 {
     /// <summary>
