@@ -449,4 +449,31 @@ namespace TechPortal.Droid
 		}
 
 	}
+
+	/// <summary>
+	/// Size arithmetic for resizing images.
+	/// </summary>
+	internal static class ImageHelper
+	{
+		/// <summary>
+		/// Scales both sides by one factor, the smaller of the two limits' ratios, so the result fits
+		/// both limits and keeps the aspect ratio: 4000x3000 within 1000x1000 gives 1000x750.
+		/// </summary>
+		public static (float width, float height) CalculateScaledImageSize(int width, int height, float maxWidth, float maxHeight)
+		{
+			float scaleFactor = Math.Min(maxWidth / width, maxHeight / height);
+			return (width * scaleFactor, height * scaleFactor);
+		}
+	}
+
+	/// <summary>
+	/// Names of the MessagingCenter messages that the image service sends.
+	/// </summary>
+	internal static class MessagingActionType
+	{
+		/// <summary>
+		/// Sent with the list of file paths picked in the gallery.
+		/// </summary>
+		public const string MultiImageSelect = nameof(MultiImageSelect);
+	}
 }

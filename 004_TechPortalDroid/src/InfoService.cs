@@ -108,6 +108,20 @@ namespace TechPortal.Droid
             }
         }
 
+        /// <summary>
+        /// The system's status_bar_height dimension in density-independent units; 0 when the system
+        /// has none.
+        /// </summary>
+        public double DeviceStatusBarHeight
+        {
+            get
+            {
+                var resources = CurrentActivity.Resources;
+                var resourceId = resources.GetIdentifier("status_bar_height", "dimen", "android");
+                return resourceId > 0 ? resources.GetDimensionPixelSize(resourceId) / resources.DisplayMetrics.Density : 0;
+            }
+        }
+
         public double DeviceScreenPxWidth
         {
             get

@@ -6,7 +6,7 @@ using Java.Security;
 using Microsoft.Extensions.DependencyInjection;
 using Plugin.CurrentActivity;
 using TelnoTor.Mobile.MelleMex;
-using TelnoTor.Mobile.MelleMex.Configuration;
+using static TelnoTor.Mobile.MelleMex.Configuration;
 using Shiny;
 using Xamarin.ANRWatchDog;
 

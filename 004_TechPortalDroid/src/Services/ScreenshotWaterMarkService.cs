@@ -22,7 +22,7 @@ namespace TechPortal.Droid.Services
         /// Watches only close-after-write events, so a screenshot is handled once its file is
         /// complete.
         /// </summary>
-        public ScreenshotWaterMarkService() : base(DirectoryPath, (int)FileObserverEvents.CloseWrite) { }
+        public ScreenshotWaterMarkService() : base(DirectoryPath, FileObserverEvents.CloseWrite) { }
 
         public override void OnEvent(FileObserverEvents e, string path)
         {

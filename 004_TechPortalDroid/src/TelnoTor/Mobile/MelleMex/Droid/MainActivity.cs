@@ -26,6 +26,7 @@ using TechPortal.Droid.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ImageSource = Xamarin.Forms.ImageSource;
+using Resource = TechPortal.Droid.Resource;
 
 namespace TelnoTor.Mobile.MelleMex.Droid
 {
