@@ -17,6 +17,7 @@ using TelnoTor.Mobile.MelleMex.Resources;
 using Xamarin.Forms;
 using Size = System.Drawing.Size;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.ImageService))]
 namespace TechPortal.Droid
 {
 	public class ImageService : IImageService
@@ -447,5 +448,32 @@ namespace TechPortal.Droid
 			return DonwloadFolder.Equals(uri.Authority);
 		}
 
+	}
+
+	/// <summary>
+	/// Size arithmetic for resizing images.
+	/// </summary>
+	internal static class ImageHelper
+	{
+		/// <summary>
+		/// Scales both sides by one factor, the smaller of the two limits' ratios, so the result fits
+		/// both limits and keeps the aspect ratio: 4000x3000 within 1000x1000 gives 1000x750.
+		/// </summary>
+		public static (float width, float height) CalculateScaledImageSize(int width, int height, float maxWidth, float maxHeight)
+		{
+			float scaleFactor = Math.Min(maxWidth / width, maxHeight / height);
+			return (width * scaleFactor, height * scaleFactor);
+		}
+	}
+
+	/// <summary>
+	/// Names of the MessagingCenter messages that the image service sends.
+	/// </summary>
+	internal static class MessagingActionType
+	{
+		/// <summary>
+		/// Sent with the list of file paths picked in the gallery.
+		/// </summary>
+		public const string MultiImageSelect = nameof(MultiImageSelect);
 	}
 }

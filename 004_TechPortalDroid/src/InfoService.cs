@@ -15,6 +15,7 @@ using ZXing;
 using File = Java.IO.File;
 using static TelnoTor.Mobile.MelleMex.CrossPlatformServices.ReportService;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.InfoService))]
 namespace TechPortal.Droid
 {
     /// <summary>
@@ -104,6 +105,20 @@ namespace TechPortal.Droid
             get
             {
                 return DeviceScreenPxHeight / CurrentActivity.Resources.DisplayMetrics.Density;
+            }
+        }
+
+        /// <summary>
+        /// The system's status_bar_height dimension in density-independent units; 0 when the system
+        /// has none.
+        /// </summary>
+        public double DeviceStatusBarHeight
+        {
+            get
+            {
+                var resources = CurrentActivity.Resources;
+                var resourceId = resources.GetIdentifier("status_bar_height", "dimen", "android");
+                return resourceId > 0 ? resources.GetDimensionPixelSize(resourceId) / resources.DisplayMetrics.Density : 0;
             }
         }
 
