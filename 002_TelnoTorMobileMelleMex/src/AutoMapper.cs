@@ -7,7 +7,7 @@ namespace TelnoTor.Mobile.MelleMex
     using MObject = TelnoTor.Mobile.BusinessObjects;
     using Local = TelnoTor.Mobile.MelleMex.Models.Local;
     using SQL = TelnoTor.Mobile.MelleMex.Models.SQL;
-    using System = TelnoTor.Mobile.MelleMex.Models.System;
+    using System = TelnoTor.Mobile.MelleMex.Models.SQL;
     using UI = TelnoTor.Mobile.MelleMex.Models.UI;
 
     /// <summary>

@@ -6,7 +6,6 @@ using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
-using TelnoTor.Mobile.MelleMex.Models.System;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 

@@ -11,7 +11,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper
         /// defaults.
         /// </summary>
         public static T Clone<T>(T source) => JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
-        public static TResult CloneTo<TSource, TResult>(TSource source) => JsonConvert.DeserializeObject<TResult>(JsonConvert.SerializeObject(source));
+        public static TResult CloneTo<TSource, TResult>(this TSource source) => JsonConvert.DeserializeObject<TResult>(JsonConvert.SerializeObject(source));
         public static T DeserializeObject<T>(string json) => JsonConvert.DeserializeObject<T>(json);
         /// <summary>
         /// Also true when both types are the same or impl derives from the given type.

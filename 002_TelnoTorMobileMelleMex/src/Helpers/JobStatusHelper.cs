@@ -1,5 +1,6 @@
 using TelnoTor.Mobile.MelleMex.Data;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using System;
 using System.Collections.Generic;

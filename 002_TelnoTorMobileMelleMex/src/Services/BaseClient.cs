@@ -5,7 +5,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
     using System.Net.Http;
     using System.Net.Http.Headers;
     using Fusillade;
-    using TelnoTor.Mobile.MelleMex.Models.System;
+    using TelnoTor.Mobile.MelleMex.Models.SQL;
     using System.Threading.Tasks;
 
     /// <summary>

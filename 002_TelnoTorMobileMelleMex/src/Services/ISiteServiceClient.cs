@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using TechPortal.Common.Models;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 
 namespace TelnoTor.Mobile.MelleMex.Services
 {

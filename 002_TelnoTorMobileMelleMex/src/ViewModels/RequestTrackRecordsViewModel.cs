@@ -7,7 +7,7 @@ using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
-using TelnoTor.Mobile.MelleMex.Models.System;
+using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;

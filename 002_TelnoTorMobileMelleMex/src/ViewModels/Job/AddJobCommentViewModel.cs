@@ -1,5 +1,6 @@
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Resources;

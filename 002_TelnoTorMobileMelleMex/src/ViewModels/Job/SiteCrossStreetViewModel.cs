@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Services;
