@@ -4,8 +4,10 @@ using TelnoTor.Mobile.BusinessObjects;
 namespace TelnoTor.Mobile.MelleMex.Models
 {
     /// <summary>
-    /// One item of the catalogue that a job part is made of, kept by its server id.
+    /// One item of the catalogue that a job part is made of, kept by its server id; the active
+    /// flag is stored as 0 or 1 in IsActiveSqlInt.
     /// </summary>
+    [Table("SqliteJobItem")]
     public class JobItemModel : JobItem, ISqlModel
     {
         [PrimaryKey, Column("_id")]
@@ -13,6 +15,20 @@ namespace TelnoTor.Mobile.MelleMex.Models
         {
             get => base.Id;
             set => base.Id = value;
+        }
+
+        [Ignore]
+        public new bool IsActive
+        {
+            get => base.IsActive;
+            set => base.IsActive = value;
+        }
+
+        [Indexed]
+        public int IsActiveSqlInt
+        {
+            get => IsActive ? 1 : 0;
+            set => IsActive = value != 0;
         }
     }
 }

@@ -2,7 +2,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
 {
     using System;
     using SQLite;
-    using TelnoTor.Mobile.BusinessObjects.Enums;
+    using TechPortal.Common.Enums;
 
     /// <summary>
     /// Points at the file of a job document kept on the device, one per job and document type.

@@ -581,7 +581,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
             List<TechJobModel> jobRepsonse = IsOnCallPhoneCall
                 ? await StorageClient.GetJobsByDatesRangeAsync(clearDateStart, clearDateend, empNo)
                     .ConfigureAwait(false)
-                : await StorageClient.GetJobsByClearedDatesRangeAsync(clearDateStart, clearDateend, empNo)
+                : await StorageClient.GetJobsByClearDatesRangeAsync(clearDateStart, clearDateend, empNo)
                     .ConfigureAwait(false);
 
             List<TechJobClearedUiModel> jobs = 
