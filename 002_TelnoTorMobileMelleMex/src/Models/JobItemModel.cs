@@ -1,5 +1,6 @@
 using SQLite;
 using TelnoTor.Mobile.BusinessObjects;
+using TelnoTor.Mobile.MelleMex.Models.Base;
 
 namespace TelnoTor.Mobile.MelleMex.Models
 {
@@ -8,7 +9,7 @@ namespace TelnoTor.Mobile.MelleMex.Models
     /// flag is stored as 0 or 1 in IsActiveSqlInt.
     /// </summary>
     [Table("SqliteJobItem")]
-    public class JobItemModel : JobItem, ISqlModel
+    public class JobItemModel : JobItem, ISqlModel, ISearchModel, IInventoryItem
     {
         [PrimaryKey, Column("_id")]
         public new int Id
@@ -30,5 +31,18 @@ namespace TelnoTor.Mobile.MelleMex.Models
             get => IsActive ? 1 : 0;
             set => IsActive = value != 0;
         }
+
+        public string Item_No => Code;
+
+        public string Descr => Description;
+
+        /// <summary>
+        /// Catalogue items carry no serial numbers; those are on the truck.
+        /// </summary>
+        public bool AreSerialNumbersPresent => false;
+
+        public string SearchItem1 => Code;
+
+        public string SearchItem2 => Description;
     }
 }

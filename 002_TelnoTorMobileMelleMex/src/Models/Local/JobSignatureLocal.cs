@@ -5,7 +5,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.Local
     /// </summary>
     public class JobSignatureLocal : LocallyStoredEntity
     {
-        public short seqNo { get; set; }
+        public int seqNo { get; set; }
 
         public string JobSignatureType { get; set; }
 

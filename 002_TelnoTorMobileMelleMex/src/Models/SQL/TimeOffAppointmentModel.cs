@@ -21,6 +21,11 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
             set => base.EmpNo = value;
         }
 
+        /// <summary>
+        /// What the appointment is about, as the notifications list shows it.
+        /// </summary>
+        public string Details { get; set; }
+
         public EntityStatus EntityStatus { get; set; }
 
         public DateTime FirstSendTime { get; set; }

@@ -2,6 +2,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
 {
     using System.Collections.Generic;
     using System.Linq;
+    using Base;
     using Newtonsoft.Json;
     using SQLite;
     using TelnoTor.Mobile.BusinessObjects;
@@ -9,7 +10,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
     /// <summary>
     /// One item in the technician's truck stock, with what the jobs need of it.
     /// </summary>
-    public class TruckItemModel : TruckItem, ISqlModel, IInventoryItem
+    public class TruckItemModel : TruckItem, ISqlModel, IInventoryItem, ISearchModel
     {
         [PrimaryKey, AutoIncrement, Column("_id")]
         public int Id { get; set; }
@@ -60,5 +61,9 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
         public bool Missing => QtyRequired > Qty;
 
         public string QtyLbl => Required ? $"{QtyRequired}/{Qty}" : Qty.ToString();
+
+        public string SearchItem1 => Item_No;
+
+        public string SearchItem2 => Descr;
     }
 }
