@@ -101,7 +101,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             return response.Result;
         }
 
-        protected async Task<List<T>> GetListFromServiceAsync<T>(string methodName, string parameters)
+        protected async Task<List<T>> GetListFromServiceAsync<T>(string methodName, string parameters = null)
         {
             // Unlike GetListFromServiceBaseAsync, this overload prefixes ApiUrl itself, so callers
             // pass only the method name.
@@ -310,16 +310,16 @@ namespace TelnoTor.Mobile.MelleMex.Services
             return new TpApiResponse<T>();
         }
 
-        protected virtual Task<List<T>> GetListFromService<T>(string methodName, string parameters) =>
+        protected virtual Task<List<T>> GetListFromService<T>(string methodName, string parameters = null) =>
             ProcessGetRequest<List<T>>(methodName, parameters);
 
-        protected virtual Task<TpApiResponse<List<T>>> GetSafeListFromService<T>(string methodName, string parameters) =>
+        protected virtual Task<TpApiResponse<List<T>>> GetSafeListFromService<T>(string methodName, string parameters = null) =>
             ProcessSafeGetRequest<List<T>>(methodName, parameters);
 
         protected virtual Task<List<T>> GetListFromService<T>(string methodName, JObject json) =>
             ProcessPostRequest<List<T>>(methodName, json);
 
-        protected virtual Task<T> GetObjectFromService<T>(string methodName, string parameters, string baseParameters = null) =>
+        protected virtual Task<T> GetObjectFromService<T>(string methodName, string parameters = null, string baseParameters = null) =>
             ProcessGetRequest<T>(methodName, parameters, baseParameters);
 
         protected virtual Task<TpApiResponse<T>> GetSafeObjectFromService<T>(string methodName, string parameters, string baseParameters = null) =>

@@ -38,7 +38,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         /// Failures are reported and turned into an empty list, so callers cannot tell an error
         /// from a real empty result.
         /// </summary>
-        protected override async Task<List<T>> GetListFromService<T>(string methodName, string parameters)
+        protected override async Task<List<T>> GetListFromService<T>(string methodName, string parameters = null)
         {
             var url = ApiUrl + methodName;
             var trackRecord = GetTrackRecord(methodName);
@@ -120,7 +120,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             return resp;
         }
 
-        protected override async Task<T> GetObjectFromService<T>(string methodName, string parameters, string baseParameters = null)
+        protected override async Task<T> GetObjectFromService<T>(string methodName, string parameters = null, string baseParameters = null)
         {
             // When offline, no request is made and no track record is created. The caller gets
             // default(T), which is null for reference types.
