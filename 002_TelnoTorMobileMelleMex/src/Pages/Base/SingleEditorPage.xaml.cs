@@ -6,7 +6,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Base
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SingleEditorPage : BaseJobPage
     {
-        public virtual string ToolbarItemName { get => Resources.Texts.ButtonSave; }
+        public virtual string ToolbarItemName { get => MelleMex.Resources.Texts.ButtonSave; }
 
         protected Controls.AddEditFieldPageLayout PageLayout { get { return this.layout; } }
 
