@@ -592,6 +592,24 @@ Post(T + "SubmitTrainerTime", c =>
 Get(T + "GetTimeOffTypes", c => c.S["timeOffTypes"]);
 Get(T + "GetTimeOffSubTypes", c => c.S["timeOffSubTypes"]);
 Get(T + "GetTimeZones", c => c.S["timeZones"]);
+Get(T + "GetTimeCardSystemState", c => (int?)c.Tech["TimeCardsSystemState"] ?? 0);
+// The pay periods that have begun, from the one the technician started in; GetLastNPayPeriods keeps the last n of them.
+IEnumerable<JObject> StartedPeriods(Ctx c) => c.S.All("payPeriods")
+    .Where(p => Store.Date(p["Start"]) <= DateTime.Today && Store.Date(p["End"]) >= (Store.Date(c.Tech["EmployeeStartDate"]) ?? DateTime.MinValue))
+    .OrderBy(p => Store.Date(p["Start"]));
+Get(T + "GetPayPeriods", c => Arr(StartedPeriods(c).Select(p => new JObject
+{
+    ["Start"] = Store.Iso(Store.Date(p["Start"]).Value), ["End"] = Store.Iso(Store.Date(p["End"]).Value),
+})));
+Get(T + "GetLastNPayPeriods", c =>
+{
+    var periods = StartedPeriods(c).ToList();
+    return Arr(periods.Skip(Math.Max(0, periods.Count - c.Qi("n"))).Select(p => new JObject
+    {
+        ["Start"] = Store.Iso(Store.Date(p["Start"]).Value), ["End"] = Store.Iso(Store.Date(p["End"]).Value),
+        ["IsSubmitted"] = Submitted(c, Store.Date(p["End"]).Value),
+    }));
+});
 Get(T + "GetClassesToSync", c =>
 {
     var since = c.Qd("changeDate");
@@ -630,6 +648,16 @@ Get(T + "GetCustomerEmailAddresses", c => Customer(c, c.Qi("custNo"))?["Emails"]
 Get(T + "GetCustomerEmailAddressesBySiteNo", c => new JArray(((JArray)Customer(c, c.Qi("custNo"))?["Emails"] ?? new JArray())
     .Concat(c.S.All("sites").Where(s => (int)s["SiteNo"] == c.Qi("siteNo")).SelectMany(s => s["Emails"] ?? new JArray())).Distinct(JToken.EqualityComparer).ToArray()));
 Get(T + "GetUnreadP1Messages", c => Arr(c.S.All("techMessages").Where(m => m["EmpNo"] == null || (int)m["EmpNo"] == c.EmpNo)));
+// A message is handed out once: the read marks it as read for this technician.
+Get(T + "GetUnreadTechMessages", c =>
+{
+    var read = c.S.All("readTechMessages").Where(r => (int)r["EmpNo"] == c.EmpNo).Select(r => (int)r["MessageID"]).ToList();
+    var unread = c.S.All("techMessages")
+        .Where(m => (m["EmpNo"] == null || (int)m["EmpNo"] == c.EmpNo) && !read.Contains((int)m["MessageID"])).ToList();
+    foreach (var m in unread)
+        c.S["readTechMessages"].Add(new JObject { ["EmpNo"] = c.EmpNo, ["MessageID"] = m["MessageID"], ["DateRead"] = Store.Iso(DateTime.Now) });
+    return Arr(unread);
+});
 Get(T + "GetDocumentCodes", c => Arr(c.S.All("documentCodes").Where(d => Since(d, "ChangeDate", c.Qd("changedDate")))));
 Get(T + "GetChangedBusinessOptions", c => Arr(c.S.All("businessOptions").Where(d => Since(d, "ChangeDate", c.Qd("changeDate")))));
 string Receipt(Ctx c, int jobNo)
@@ -739,6 +767,24 @@ Post(T + "UpdateZone", c =>
     zone["ZoneEquipmentLocationId"] = c.B("equipLocationId");
     return true;
 });
+Get(T + "GetSiteNotes", c => Arr(c.S.All("siteNotes").Where(n => (int)n["SiteNo"] == c.Qi("siteNo")).OrderByDescending(n => Store.Date(n["StartDate"]))));
+Post(T + "InsertSiteNote", c =>
+{
+    if (!c.S.All("sites").Any(s => (int)s["SiteNo"] == c.Bi("siteNo"))) return false;
+    c.S["siteNotes"].Add(new JObject
+    {
+        ["SiteNo"] = c.Bi("siteNo"), ["CsNo"] = c.B("csNo"),
+        ["SeqNo"] = c.S.All("siteNotes").Where(n => (int)n["SiteNo"] == c.Bi("siteNo")).Select(n => (int)n["SeqNo"]).DefaultIfEmpty(0).Max() + 1,
+        ["StartDate"] = Str(Store.Date(c.B("startDate")) ?? DateTime.Now), ["EndDate"] = Str(Store.Date(c.B("endDate"))),
+        ["Note"] = c.B("note"), ["Author"] = string.IsNullOrEmpty(c.Bs("author")) ? c.EmpName : c.Bs("author"), ["Offline"] = c.B("offline"),
+    });
+    return true;
+});
+// An approval names its job and, when it is for one system only, that system.
+Get(T + "GetSystemApproval", c => c.S.All("systemApprovals")
+    .Where(a => (int)a["JobNo"] == c.Qi("jobNo") && ((int?)a["SystemNo"] == null || (int?)a["SystemNo"] == c.Qi("systemNo")))
+    .OrderByDescending(a => (int?)a["SystemNo"] != null).FirstOrDefault());
+Post(T + "GetSystemApprovals", c => Arr(c.S.All("systemApprovals").Where(a => c.B("jobNos").Values<int>().Contains((int)a["JobNo"]))));
 Get(T + "GetEquipmentLocationsSinceChangeDate", c => Arr(c.S.All("equipmentLocations").Where(e => Since(e, "change_date", c.Qd("changedDate")))));
 Get(T + "GetEventHistory", c => Arr(c.S.All("events").Where(e => (int)e["SystemNo"] == c.Qi("systemNo")
     && Store.Date(e["EventDate"]) >= DateTime.Now.AddHours(-c.Qi("numHours")))));
