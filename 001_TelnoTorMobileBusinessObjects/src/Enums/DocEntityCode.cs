@@ -15,7 +15,7 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
     }
 
     /// <summary>
-    /// The values are explicit and out of order: 0, 1, 2, 10, 100. TimeOffAppointment.TimeOffState
+    /// The values are explicit and out of order: 0 to 7, 10, 100. TimeOffAppointment.TimeOffState
     /// holds them as a byte.
     /// </summary>
     public enum ETimeOffAppointmentState
@@ -24,6 +24,22 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         Skipped = 10,
         Scheduled = 0,
         Started = 1, // tech arrived, but did not complete
-        Finished = 2 // tech arrived and completed
+        Finished = 2, // tech arrived and completed
+
+        // Other names the app reads for the states above.
+        Todo = Scheduled,
+        Standby = Scheduled,
+        StartAppointment = Started,
+        InProgress = Started,
+        EndAppointment = Finished,
+        Completed = Finished,
+        SkippedAppointment = Skipped,
+        System = ReadOnly,
+
+        EmpActive = 3,
+        ForServer = 4,
+        LocationDowntime = 5,
+        ForScheduling = 6,
+        EmpActiveMobile = 7
     }
 }

@@ -15,6 +15,15 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         LiftInspection = 7,
         PackingSlipsForMaterials = 8,
         Firewatch = 9,
+        FljCertificate = 10,
+        LiftLog = 11,
+        FormSC = 12,
+        SummaryOfWorkPerformed = 13,
+        Unknown = 14,
+
+        // Other names the app reads for the codes above.
+        Image = Picture,
+        PackingSlip = PackingSlipsForMaterials,
     }
 
     /// <summary>
@@ -41,6 +50,21 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         /// Latest state of PTR for Police, as it is currently in the app
         /// </summary>
         Detailed = 3,
+
+        /// <summary>
+        /// Same template as BasicWithAdditionalComments
+        /// </summary>
+        BasicWithComments = BasicWithAdditionalComments,
+
+        CheckSystemFunctionality = 4,
+
+        MaintainSystem = 5,
+
+        TelnoTorsystem = 6,
+
+        ServiceRectificationsYesCheck = 7,
+
+        Client = 8,
     }
 
 
@@ -57,6 +81,12 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         /// <summary>
         /// CCI Service Work Order report
         /// </summary>
-        CciServiceWorkOrder
+        CciServiceWorkOrder,
+
+        BillableReport,
+
+        CCIReport,
+
+        ServiceInvoice_Pdf
     }
 }

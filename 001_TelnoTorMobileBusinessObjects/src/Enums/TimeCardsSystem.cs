@@ -6,6 +6,7 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
     public enum TimeCardsSystem
     {
         Kronos,
-        As400
+        As400,
+        TechPortal
     }
 }

@@ -7,6 +7,8 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
     {
         NotAvailable,
         Available,
-        SubContractorMode
+        SubContractorMode,
+        // The name the app reads for Available.
+        Online = Available
     }
 }

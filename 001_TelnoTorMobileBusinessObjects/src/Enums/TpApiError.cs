@@ -33,6 +33,23 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         /// <summary>
         /// Technician does not contain a valid Kronos/AS400 EmpId 
         /// </summary>
-        TimeOffTechHasNoEmpId = 105
+        TimeOffTechHasNoEmpId = 105,
+
+        /// <summary>
+        /// Other names the app reads for the codes above
+        /// </summary>
+        TimeOffDoesNotExist = TimeOffNotFound,
+        OfflineMode = TimeOffSubmittedInOfflineMode,
+
+        AppointmentRemovedOrDoesNotExist = 106,
+
+        AppointmentDriveTimeCodeConflows = 107,
+
+        NonProductiveActivityCannotBeChanged = 108,
+
+        /// <summary>
+        /// Set by the app itself: the call needs the server and the device is offline
+        /// </summary>
+        OperationImpossibleFromLocalDb = 109
     }
 }

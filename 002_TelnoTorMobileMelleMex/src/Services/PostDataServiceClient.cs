@@ -614,7 +614,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
                 return true;
 
             // Error keys are strings, so the error code is compared in its string form.
-            if (response is { Errors: { } } && response.Errors.Any(x => x.Key.Equals(((int)TPErrorCode.Incorrect_Seq_No).ToString())))
+            if (response is { Errors: { } } && response.Errors.Any(x => x.Key.Equals(((int)BusinessObjects.Enums.TpApiError.IncorrectSequenceNo).ToString())))
             {
                 // Marking SynchronizedWithError stops further retries. A resend would fail the
                 // same way until the job list is refreshed.

@@ -7,6 +7,10 @@ namespace TechPortal.Common.Enums
     {
         CertificateOfCompletion = 0,
 
-        WorkOrderSummary = 1
+        WorkOrderSummary = 1,
+
+        CocForm = CertificateOfCompletion,
+
+        SUB602 = WorkOrderSummary
     }
 }

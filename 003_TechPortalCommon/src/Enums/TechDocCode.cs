@@ -23,6 +23,9 @@ namespace TechPortal.Common.Enums
 
         PackingSlipsForMaterials = 8,
 
-        Firewatch = 9
+        Firewatch = 9,
+
+        // 10 to 14 are the codes added to the business objects' TechDocCode.
+        SmartPhoneOneTime = 15
     }
 }

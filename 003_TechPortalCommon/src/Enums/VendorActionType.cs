@@ -9,6 +9,8 @@ namespace TechPortal.Common.Enums
 
         Url = 1,
 
-        Phone = 2
+        Phone = 2,
+
+        Website = Url
     }
 }

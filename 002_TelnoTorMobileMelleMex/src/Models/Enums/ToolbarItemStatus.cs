@@ -6,6 +6,8 @@ namespace TelnoTor.Mobile.MelleMex.Models.Enums
     public enum ToolbarItemStatus
     {
         Add,
-        Edit
+        Edit,
+        Sync,
+        None
     }
 }
