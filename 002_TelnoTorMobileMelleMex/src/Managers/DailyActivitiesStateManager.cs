@@ -77,9 +77,9 @@ namespace TelnoTor.Mobile.MelleMex.Managers
             {
                 var jobResult = await _jobServiceClient
                     .GetAssignedJobsByDateRange(
-                        daysBefore: Configuration.OnSiteEnrouteJobsPeriod, 
+                        fromDate: Configuration.OnSiteEnrouteJobsPeriod, 
                         toDate: DateTime.Today, 
-                        isHistory: false)
+                        calculateInventory: false)
                     .ConfigureAwait(false);
 
                 if (jobResult != null && jobResult.Any())

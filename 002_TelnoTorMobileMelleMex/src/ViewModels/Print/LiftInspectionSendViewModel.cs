@@ -125,7 +125,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                     // notification, then the modal closes.
                     _postDataService.PostObjectTask(sendEmail, 
                         PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification, 
-                        showDialog: false);
+                        notifyOnlyOnSuccess: false);
 
                     await PopModalAsync();
 
