@@ -707,13 +707,16 @@ namespace TelnoTor.Mobile.MelleMex.Data
         #region Records waiting to be sent
 
         /// <summary>
-        /// Ids of the technician's records that still wait to be sent, oldest first.
+        /// Ids of the technician's records that still wait to be sent, oldest first. Plain
+        /// records (of no *Local kind, such as the notice of a customer form) are not sent.
         /// </summary>
         public Task<List<LocallyStoredEntitySyncItem>> GetPendingEntityIds(int empNo)
         {
             return Connection.QueryAsync<LocallyStoredEntitySyncItem>(
-                "SELECT \"_id\" AS Id, TimeStamp FROM LocallyStoredEntity WHERE EmpNo = ? AND EntityStatus IN (?, ?, ?) ORDER BY TimeStamp, \"_id\"",
-                empNo, (int)EntityStatus.Pending, (int)EntityStatus.PendingRemains2Attempts, (int)EntityStatus.PendingRemains1Attempt);
+                "SELECT \"_id\" AS Id, TimeStamp FROM LocallyStoredEntity WHERE EmpNo = ? AND EntityType <> ? " +
+                "AND EntityStatus IN (?, ?, ?) ORDER BY TimeStamp, \"_id\"",
+                empNo, nameof(LocallyStoredEntity),
+                (int)EntityStatus.Pending, (int)EntityStatus.PendingRemains2Attempts, (int)EntityStatus.PendingRemains1Attempt);
         }
 
         /// <summary>
