@@ -467,7 +467,8 @@ namespace TelnoTor.Mobile.MelleMex.Data
         }
 
         /// <summary>
-        /// Removes the rows of the items from the named table, by the named key column.
+        /// Removes from the named table the rows whose key column holds the value of one of the
+        /// items (all rows that share it).
         /// </summary>
         public async Task DeleteAll<T>(IEnumerable<T> items, string tableName, string keyColumn) where T : class
         {
@@ -478,7 +479,8 @@ namespace TelnoTor.Mobile.MelleMex.Data
             }
 
             var map = await Connection.GetMappingAsync(typeof(T)).ConfigureAwait(false);
-            var keys = list.Select(i => map.PK.GetValue(i)).ToArray();
+            var key = map.FindColumn(keyColumn);
+            var keys = list.Select(i => key.GetValue(i)).Distinct().ToArray();
             var marks = string.Join(",", keys.Select(_ => "?"));
             await Connection.ExecuteAsync($"DELETE FROM \"{tableName}\" WHERE \"{keyColumn}\" IN ({marks})", keys)
                 .ConfigureAwait(false);
