@@ -467,7 +467,8 @@ namespace TelnoTor.Mobile.MelleMex.Data
         }
 
         /// <summary>
-        /// Removes the rows of the items from the named table, by the named key column.
+        /// Removes from the named table the rows whose key column holds the value of one of the
+        /// items (all rows that share it).
         /// </summary>
         public async Task DeleteAll<T>(IEnumerable<T> items, string tableName, string keyColumn) where T : class
         {
@@ -478,7 +479,8 @@ namespace TelnoTor.Mobile.MelleMex.Data
             }
 
             var map = await Connection.GetMappingAsync(typeof(T)).ConfigureAwait(false);
-            var keys = list.Select(i => map.PK.GetValue(i)).ToArray();
+            var key = map.FindColumn(keyColumn);
+            var keys = list.Select(i => key.GetValue(i)).Distinct().ToArray();
             var marks = string.Join(",", keys.Select(_ => "?"));
             await Connection.ExecuteAsync($"DELETE FROM \"{tableName}\" WHERE \"{keyColumn}\" IN ({marks})", keys)
                 .ConfigureAwait(false);
@@ -707,13 +709,16 @@ namespace TelnoTor.Mobile.MelleMex.Data
         #region Records waiting to be sent
 
         /// <summary>
-        /// Ids of the technician's records that still wait to be sent, oldest first.
+        /// Ids of the technician's records that still wait to be sent, oldest first. Plain
+        /// records (of no *Local kind, such as the notice of a customer form) are not sent.
         /// </summary>
         public Task<List<LocallyStoredEntitySyncItem>> GetPendingEntityIds(int empNo)
         {
             return Connection.QueryAsync<LocallyStoredEntitySyncItem>(
-                "SELECT \"_id\" AS Id, TimeStamp FROM LocallyStoredEntity WHERE EmpNo = ? AND EntityStatus IN (?, ?, ?) ORDER BY TimeStamp, \"_id\"",
-                empNo, (int)EntityStatus.Pending, (int)EntityStatus.PendingRemains2Attempts, (int)EntityStatus.PendingRemains1Attempt);
+                "SELECT \"_id\" AS Id, TimeStamp FROM LocallyStoredEntity WHERE EmpNo = ? AND EntityType <> ? " +
+                "AND EntityStatus IN (?, ?, ?) ORDER BY TimeStamp, \"_id\"",
+                empNo, nameof(LocallyStoredEntity),
+                (int)EntityStatus.Pending, (int)EntityStatus.PendingRemains2Attempts, (int)EntityStatus.PendingRemains1Attempt);
         }
 
         /// <summary>
