@@ -64,12 +64,12 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     },
                     new Setter
                     {
-                        Property = VisualElement.HorizontalOptionsProperty,
+                        Property = View.HorizontalOptionsProperty,
                         Value = LayoutOptions.Center
                     },
                     new Setter
                     {
-                        Property = VisualElement.VerticalOptionsProperty,
+                        Property = View.VerticalOptionsProperty,
                         Value = LayoutOptions.Center
                     },
                     new Setter
@@ -79,7 +79,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     },
                     new Setter
                     {
-                        Property = VisualElement.MarginProperty,
+                        Property = View.MarginProperty,
                         Value = 0
                     },
                     new Setter
@@ -135,7 +135,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                                 ? Dimensions.FontSizeL1
                                 : Dimensions.FontSizeL2
                     },
-                    new Setter { Property = VisualElement.MarginProperty, Value = new Thickness(0, 21) }
+                    new Setter { Property = View.MarginProperty, Value = new Thickness(0, 21) }
                 },
             };
 
@@ -151,7 +151,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                                 ? Dimensions.FontSizeL1
                                 : Dimensions.FontSizeL2
                     },
-                    new Setter { Property = VisualElement.MarginProperty, Value = new Thickness(0, 21) }
+                    new Setter { Property = View.MarginProperty, Value = new Thickness(0, 21) }
                 }
             };
 
@@ -164,7 +164,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 {
                     new Setter {Property = Button.FontSizeProperty, Value = Dimensions.FontSizeL2},
                     new Setter {Property = Button.PaddingProperty, Value = new Thickness(5, 3)},
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(0, 6)},
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(0, 6)},
                     new Setter {Property = Button.CornerRadiusProperty, Value = 10}
                 }
             };
@@ -182,7 +182,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     new Setter { Property = Button.BorderColorProperty, Value = Color.Transparent },
                     new Setter { Property = Button.CornerRadiusProperty, Value = 0 },
                     new Setter { Property = Button.FontSizeProperty, Value = Dimensions.FontSizeL2 },
-                    new Setter { Property = VisualElement.MarginProperty, Value = 0 },
+                    new Setter { Property = View.MarginProperty, Value = 0 },
                     new Setter { Property = Button.PaddingProperty, Value = 0 }
                 }
             };
@@ -194,7 +194,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 Setters =
                 {
                     new Setter { Property = Button.CornerRadiusProperty, Value = 5 },
-                    new Setter { Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand },
+                    new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand },
                     new Setter { Property = Button.BorderColorProperty,  Value = Color.Transparent },
                     new Setter { Property = Button.TextColorProperty,  Value = colorSet.MainSecondaryColor},
                     new Setter { Property = Button.BorderWidthProperty,  Value = 0 },
@@ -208,7 +208,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
             {
                 Setters =
                 {
-                    new Setter { Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand },
+                    new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = Dimensions.StackSpacing },
                     new Setter { Property = VisualElement.BackgroundColorProperty, Value = colorSet.MainSecondaryColor },
                     new Setter { Property = Layout.PaddingProperty, Value = Dimensions.TitleLabelPadding},
@@ -233,7 +233,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     new Setter { Property = Grid.RowSpacingProperty, Value = 0 },
                     new Setter { Property = Grid.ColumnSpacingProperty, Value = 0 },
                     new Setter { Property = Layout.PaddingProperty, Value = 0 },
-                    new Setter { Property = VisualElement.MarginProperty, Value = 0 }
+                    new Setter { Property = View.MarginProperty, Value = 0 }
                 }
             };
 
@@ -311,7 +311,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 {
                     new Setter {Property = StackLayout.SpacingProperty, Value = 0},
                     new Setter {Property = Layout.PaddingProperty, Value = 0},
-                    new Setter {Property = VisualElement.MarginProperty, Value = 0}
+                    new Setter {Property = View.MarginProperty, Value = 0}
                 }
             };
 
@@ -324,7 +324,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 Setters =
                 {
                     new Setter{Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal},
-                    new Setter{Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
+                    new Setter{Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
                     new Setter{Property = VisualElement.BackgroundColorProperty, Value = colorSet.MainSecondaryColor}
                 }
             };
@@ -343,7 +343,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 BasedOn = baseStackLayoutStyle,
                 Setters =
                 {
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(0, Dimensions.DefaultMargin)},
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(0, Dimensions.DefaultMargin)},
                     new Setter {Property = VisualElement.BackgroundColorProperty, Value = colorSet.MainSecondaryColor }
                 }
             };
@@ -357,7 +357,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 Setters =
                 {
                     new Setter {Property = StackLayout.SpacingProperty, Value = Dimensions.DefaultMargin*2},
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(0, Dimensions.DefaultMargin*2, 0, 0)}
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(0, Dimensions.DefaultMargin*2, 0, 0)}
                 }
             };
 
@@ -443,12 +443,12 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
             {
                 Setters =
                 {
-                    new Setter{Property = VisualElement.MarginProperty, Value = new Thickness(Dimensions.SeparatorHorizontalOffset, 0)},
+                    new Setter{Property = View.MarginProperty, Value = new Thickness(Dimensions.SeparatorHorizontalOffset, 0)},
                     new Setter{Property = Layout.PaddingProperty, Value = 0},
                     new Setter{Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent},
                     new Setter{Property = Frame.HasShadowProperty, Value = false},
                     new Setter{Property = Frame.BorderColorProperty, Value = colorSet.SeparatorBorderColor},
-                    new Setter{Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
+                    new Setter{Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
                     new Setter{Property = VisualElement.HeightRequestProperty, Value = Dimensions.SeparatorLineHeight}
                 }
             };
@@ -460,7 +460,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 BasedOn = baseSeparatorLineStyle,
                 Setters =
                 {
-                    new Setter { Property = VisualElement.MarginProperty,
+                    new Setter { Property = View.MarginProperty,
                         Value = new Thickness(Dimensions.SeparatorHorizontalOffset,
                                                      Dimensions.SeparatorHeight) },
                 }
@@ -481,7 +481,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 BasedOn = baseSeparatorLineStyle,
                 Setters =
                 {
-                    new Setter { Property = VisualElement.MarginProperty,
+                    new Setter { Property = View.MarginProperty,
                         Value = new Thickness(Dimensions.SeparatorHorizontalOffset,
                                               Dimensions.SeparatorHeight, Dimensions.SeparatorHorizontalOffset, 0) }
                 }
@@ -493,7 +493,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 BasedOn = baseSeparatorLineStyle,
                 Setters =
                 {
-                    new Setter { Property = VisualElement.MarginProperty,
+                    new Setter { Property = View.MarginProperty,
                         Value = new Thickness(Dimensions.SeparatorHorizontalOffset,
                                               0, Dimensions.SeparatorHorizontalOffset, Dimensions.SeparatorHeight) }
                 }
@@ -507,7 +507,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 BasedOn = baseSeparatorLineStyle,
                 Setters =
                 {
-                    new Setter { Property = VisualElement.MarginProperty,
+                    new Setter { Property = View.MarginProperty,
                         Value = new Thickness(Dimensions.SeparatorHorizontalOffset + Dimensions.DefaultControlLeftPadding,
                                               0, Dimensions.SeparatorHorizontalOffset, 0) }
                 }
@@ -549,7 +549,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
             {
                 Setters =
                 {
-                    new Setter {Property = VisualElement.MarginProperty, Value = 0 },
+                    new Setter {Property = View.MarginProperty, Value = 0 },
                     new Setter {Property = SearchBar.FontSizeProperty, Value = Dimensions.DefaultFontSize },
                     new Setter {Property = SearchBar.PlaceholderProperty, Value = Texts.PlaceholderSearch },
                     new Setter {Property = SearchBar.PlaceholderColorProperty, Value = colorSet.LightTextColor },
@@ -656,7 +656,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 {
                     new Setter {Property = StackLayout.SpacingProperty, Value = 6 },
                     new Setter {Property = Layout.PaddingProperty, Value = new Thickness(Dimensions.DefaultControlLeftPadding, 5)},
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(0, 10, 0, 0)},
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(0, 10, 0, 0)},
                     new Setter {Property = VisualElement.BackgroundColorProperty, Value = colorSet.MainSecondaryColor}
                 }
             };
@@ -703,10 +703,10 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                 Setters =
                 {
                     new Setter {Property = StackLayout.SpacingProperty, Value = Dimensions.DefaultMargin },
-                    new Setter {Property = VisualElement.MarginProperty, Value = 0 },
+                    new Setter {Property = View.MarginProperty, Value = 0 },
                     new Setter {Property = Layout.PaddingProperty, Value = new Thickness(7, 10)},
                     new Setter {Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal},
-                    new Setter {Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
+                    new Setter {Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
                     new Setter {Property = VisualElement.BackgroundColorProperty, Value = colorSet.LoginTextViewBgColor}
                 }
             };
@@ -718,7 +718,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     new Setter {Property = Frame.CornerRadiusProperty, Value = 5},
                     new Setter {Property = Layout.PaddingProperty, Value = 0},
                     new Setter {Property = Frame.HasShadowProperty, Value = false},
-                    new Setter {Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
+                    new Setter {Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
                     new Setter {Property = VisualElement.BackgroundColorProperty, Value = colorSet.MainSecondaryColor},
                     new Setter {Property = Frame.BorderColorProperty, Value = colorSet.LightTextColor},
                 }
@@ -734,9 +734,9 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     new Setter {Property = VisualElement.OpacityProperty, Value = .9},
                     new Setter {Property = Frame.HasShadowProperty, Value = false},
                     new Setter {Property = VisualElement.BackgroundColorProperty, Value = colorSet.ToastBgColor},
-                    new Setter {Property = VisualElement.VerticalOptionsProperty, Value = LayoutOptions.End},
-                    new Setter {Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.Center},
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(20)}
+                    new Setter {Property = View.VerticalOptionsProperty, Value = LayoutOptions.End},
+                    new Setter {Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center},
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(20)}
                 }
             };
 
@@ -761,8 +761,8 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
                     new Setter {Property = Layout.PaddingProperty, Value = Dimensions.ListViewCellPadding},
                     new Setter {Property = StackLayout.SpacingProperty, Value = 8},
                     new Setter {Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal},
-                    new Setter {Property = VisualElement.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
-                    new Setter {Property = VisualElement.MarginProperty, Value = new Thickness(0, 15, 0, 0)}
+                    new Setter {Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand},
+                    new Setter {Property = View.MarginProperty, Value = new Thickness(0, 15, 0, 0)}
                 }
             };
 
