@@ -1,5 +1,8 @@
 namespace TelnoTor.Mobile.MelleMex.Models
 {
+    using System.Collections.Generic;
+    using System.Linq;
+
     /// <summary>
     /// A site contact as the contacts page shows it, mapped from the server's MobileContactInfo.
     /// AuthorityLevel, Relationship and ContactType arrive as codes and are replaced by their
@@ -26,6 +29,15 @@ namespace TelnoTor.Mobile.MelleMex.Models
         public string Relationship { get; set; }
 
         public string ContactType { get; set; }
+
+        public List<PhoneInfoModel> PhoneNumbers { get; set; }
+
+        public string ContactName => string.Join(" ", new[] { FirstName?.Trim(), LastName?.Trim() }.Where(n => !string.IsNullOrEmpty(n)));
+
+        /// <summary>
+        /// Phone rows follow the contact's fields.
+        /// </summary>
+        public bool IsWithPhoneNumbers => PhoneNumbers?.Any(p => !string.IsNullOrWhiteSpace(p.Phone)) == true;
 
         /// <summary>
         /// The server's name for AuthorityLevel; mapping fills AuthorityLevel through it.

@@ -1,6 +1,7 @@
 namespace TelnoTor.Mobile.MelleMex.Models.UI
 {
     using System;
+    using TelnoTor.Mobile.MelleMex.Helper;
     using TelnoTor.Mobile.BusinessObjects;
 
     /// <summary>
@@ -10,5 +11,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
     public class EventHistoryItemUiModel : EventHistoryItem
     {
         public DateTime EventDateTime { get; set; }
+
+        public string EventDateTimeString => TimeHelper.ConvertDate(EventDateTime);
     }
 }

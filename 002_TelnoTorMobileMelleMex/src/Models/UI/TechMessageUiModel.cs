@@ -1,6 +1,7 @@
 namespace TelnoTor.Mobile.MelleMex.Models.UI
 {
     using System;
+    using TelnoTor.Mobile.MelleMex.Helper;
     using TechPortal.Common.Models;
 
     /// <summary>
@@ -10,5 +11,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
     public class TechMessageUiModel : TechMessage
     {
         public DateTime DateReceived { get; set; }
+
+        public string FormattedDateReceived => TimeHelper.ConvertDate(DateReceived);
     }
 }

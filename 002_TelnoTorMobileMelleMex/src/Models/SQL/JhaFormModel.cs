@@ -1,0 +1,76 @@
+namespace TelnoTor.Mobile.MelleMex.Models.SQL
+{
+    using System;
+    using Newtonsoft.Json;
+    using SQLite;
+    using TelnoTor.Mobile.MelleMex.Collections;
+    using TelnoTor.Mobile.MelleMex.Models.UI;
+
+    /// <summary>
+    /// The job hazard analysis (JHA) form of a job visit as the JHA page fills it in: job
+    /// description, tasks with their hazards and solutions, and the protective equipment by
+    /// group. A form kept on the device holds the whole form in JsonString; the lists are no
+    /// columns.
+    /// </summary>
+    public class JhaFormModel : ISqlModel
+    {
+        [PrimaryKey, AutoIncrement, Column("_id")]
+        public int Id { get; set; }
+
+        [Indexed]
+        public int JobNo { get; set; }
+
+        public int EmpNo { get; set; }
+
+        public int SeqNo { get; set; }
+
+        public string AdtDepartment { get; set; }
+
+        public DateTime? CreateDate { get; set; }
+
+        public string EmployeeName { get; set; }
+
+        public string JobDescription { get; set; }
+
+        public string JobComments { get; set; }
+
+        public bool PersonalInjury { get; set; }
+
+        /// <summary>
+        /// Equipment the technician adds in free text.
+        /// </summary>
+        public string CustomEquipmentItems { get; set; }
+
+        /// <summary>
+        /// A form filled in by hand and uploaded as a document.
+        /// </summary>
+        public byte[] DocumentBytes { get; set; }
+
+        public bool IsSubmitted { get; set; }
+
+        [Ignore]
+        public ObservableCollectionEx<JhaFormProtectiveEquipmentModel> RequiredEquipmentItems { get; set; }
+
+        [Ignore]
+        public ObservableCollectionEx<JhaFormTaskHazardModel> TasksHazards { get; set; }
+
+        /// <summary>
+        /// The whole form as JSON.
+        /// </summary>
+        public string JsonString { get; set; }
+
+        /// <summary>
+        /// The form holds its content in JsonString.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsValid => !string.IsNullOrWhiteSpace(JsonString);
+
+        /// <summary>
+        /// Fills the form from its JsonString; the lists are taken from there as they stand.
+        /// </summary>
+        public void LoadSerialized()
+        {
+            JsonConvert.PopulateObject(JsonString, this, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+        }
+    }
+}
