@@ -13,16 +13,13 @@ namespace TelnoTor.Mobile.MelleMex.Models
         [PrimaryKey, AutoIncrement, Column("_id")]
         public int Id { get; set; }
 
-        [Ignore]
         public string Status => IsActive ? "Active" : "Inactive";
 
-        [Ignore]
         public Color StatusColor => IsActive ? Color.Green : Color.Gray;
 
         /// <summary>
         /// The active environment cannot be switched off; another one is switched on instead.
         /// </summary>
-        [Ignore]
         public bool IsEnabled => !IsActive;
     }
 }
