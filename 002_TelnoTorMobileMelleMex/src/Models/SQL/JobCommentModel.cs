@@ -13,5 +13,10 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
 
         [Indexed]
         public int JobNo { get; set; }
+
+        /// <summary>
+        /// The app's own comment kinds, which its screens name.
+        /// </summary>
+        public new Enums.CommentTypes CommentType { get; set; }
     }
 }
