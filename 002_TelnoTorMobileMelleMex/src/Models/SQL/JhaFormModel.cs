@@ -66,11 +66,14 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
         public bool IsValid => !string.IsNullOrWhiteSpace(JsonString);
 
         /// <summary>
-        /// Fills the form from its JsonString; the lists are taken from there as they stand.
+        /// Fills the form from its JsonString, which it keeps; the lists are taken from there as
+        /// they stand.
         /// </summary>
         public void LoadSerialized()
         {
-            JsonConvert.PopulateObject(JsonString, this, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+            var json = JsonString;
+            JsonConvert.PopulateObject(json, this, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+            JsonString = json;
         }
     }
 }
