@@ -10,10 +10,23 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
     [AddINotifyPropertyChangedInterface]
     public class DataNotificationUiModel
     {
+        /// <summary>
+        /// The stored record as the list shows it: its key, send state and the message its last
+        /// send left.
+        /// </summary>
+        public DataNotificationUiModel(LocallyStoredEntity entity)
+        {
+            LocalEntityId = entity.Id;
+            EntityStatus = entity.EntityStatus;
+            Title = entity.Message;
+        }
+
         public int LocalEntityId { get; set; }
 
         public EntityStatus EntityStatus { get; set; }
 
         public bool IsNewNotification { get; set; }
+
+        public string Title { get; set; }
     }
 }
