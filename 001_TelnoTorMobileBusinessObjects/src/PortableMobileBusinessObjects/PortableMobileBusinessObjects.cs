@@ -403,7 +403,7 @@ namespace TelnoTor.Mobile.BusinessObjects
         public int JobNo { get; set; }
         public int SeqNo { get; set; }
 
-        public string BraranixDepartment { get; set; }
+        public string AdtDepartment { get; set; }
         public DateTime? CreateDate { get; set; }
         public string EmployeeName { get; set; }
         public string JobDescription { get; set; }
