@@ -28,7 +28,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Job
 
             // The command is bound by name, so it resolves against the page's binding context at
             // runtime; the parameter tells that command which action to open.
-            addButton.SetBinding(MenuItem.CommandProperty, nameof(GoToActionCommand));
+            addButton.SetBinding(MenuItem.CommandProperty, nameof(ViewModels.BaseViewModel.GoToActionCommand));
             this.ToolbarItems.Add(addButton);
         }
     }
