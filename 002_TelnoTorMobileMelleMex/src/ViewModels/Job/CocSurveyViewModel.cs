@@ -145,7 +145,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         {
             if (CocForm == null)
             {
-                await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, Environment.NewLine));
+                await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, System.Environment.NewLine));
                 return;
             }
 

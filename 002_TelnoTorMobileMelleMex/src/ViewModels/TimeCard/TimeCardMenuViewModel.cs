@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
 {
