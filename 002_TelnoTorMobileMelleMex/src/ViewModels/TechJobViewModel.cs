@@ -1,0 +1,227 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helper;
+using TelnoTor.Mobile.MelleMex.Helper.DataServices;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Helpers.Translation;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Managers.Base;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models.Local;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.MelleMex.Resources;
+using Xamarin.Forms;
+
+namespace TelnoTor.Mobile.MelleMex.ViewModels
+{
+    /// <summary>
+    /// One job of the technician: its details, the markers of its state, and the change of the
+    /// technician's status on it (assigned, en-route, on-site, cleared) through SetStatusService,
+    /// which also asks for what clearing still needs.
+    /// </summary>
+    internal class TechJobViewModel : JobStateBaseViewModel
+    {
+        private string _selectedStatus;
+        private string _employeeStatusDateTimeInfo;
+        private ClearedStatusModel _clearedStatusRequirements;
+        private ICommand _selectStatusCommand;
+        private ICommand _submitCommand;
+        private ICommand _refreshCommand;
+
+        public TechJobViewModel(TechJobModel job)
+        {
+            techJob = job;
+            SelectedStatus = GetNextStatus(job?.EmployeeStatus);
+            _ = RefreshAsync();
+        }
+
+        private TechJobUiModel UiJob => techJob as TechJobUiModel;
+
+        public string EmployeeStatus => techJob?.EmployeeStatus;
+
+        public string EmployeeStatusDateTimeInfo
+        {
+            get => _employeeStatusDateTimeInfo;
+            set
+            {
+                if (_employeeStatusDateTimeInfo == value) return;
+                _employeeStatusDateTimeInfo = value;
+                NotifyPropertyChanged();
+            }
+        }
+
+        public string StatusImage => techJob == null ? null : TechJobHelper.GetEmpStatusImage(techJob);
+
+        public Color UIStatusColor => TechJobHelper.GetUiColor(EmployeeStatus);
+
+        /// <summary>
+        /// The status the update button sets next; the picker offers the later ones too.
+        /// </summary>
+        public string SelectedStatus
+        {
+            get => _selectedStatus;
+            set
+            {
+                if (_selectedStatus == value) return;
+                _selectedStatus = value;
+                NotifyPropertyChanged();
+                NotifyPropertyChanged(nameof(IsUpdateStatusButtonEnabled));
+            }
+        }
+
+        public ClearedStatusModel ClearedStatusRequirements
+        {
+            get => _clearedStatusRequirements;
+            set
+            {
+                _clearedStatusRequirements = value;
+                NotifyPropertyChanged();
+            }
+        }
+
+        public bool EditAllowed => techJob?.ReadOnly == false;
+
+        public bool IsStatusPickerVisible => EditAllowed && GetLaterStatuses().Length > 1;
+
+        public bool IsUpdateStatusButtonEnabled => EditAllowed && !string.IsNullOrEmpty(SelectedStatus);
+
+        public bool IsIncompleteVisible => UiJob?.IsIncomplete == true;
+
+        public bool IsPartsPendingVisible => UiJob?.IsPartsPending == true;
+
+        public bool Is3GVisible => techJob?.Is3GOffer == true;
+
+        public bool IsReadOnlyVisible => UiJob?.IsReadOnlyJob == true;
+
+        public bool IsLockedVisible => UiJob?.IsLockedJob == true;
+
+        public bool IsMissingInventory => techJob?.IsMissingInventory == true;
+
+        public bool MaybeMissingInventory => techJob?.MaybeMissingInventory == true && !IsMissingInventory;
+
+        public bool IsSupportPhoneVisible => !string.IsNullOrEmpty(techJob?.SupportPhone);
+
+        public ICommand RefreshCommand => _refreshCommand ?? (_refreshCommand = GetThrottledCommand(async () =>
+        {
+            IsRefreshing = true;
+            await RefreshAsync();
+            IsRefreshing = false;
+        }));
+
+        public ICommand SelectStatusCommand => _selectStatusCommand ?? (_selectStatusCommand = GetThrottledCommand(async () =>
+        {
+            var statuses = GetLaterStatuses();
+            var answer = await PopupService.DisplayActionSheet(Texts.TechJobChangeStatusTo,
+                statuses.Select(JobStatusTranslationHelper.Translate).ToList());
+
+            var status = JobStatusTranslationHelper.TranslateBack(answer);
+            if (statuses.Contains(status))
+            {
+                SelectedStatus = status;
+            }
+        }));
+
+        public ICommand SubmitCommand => _submitCommand ?? (_submitCommand = GetThrottledCommand(SubmitStatusAsync));
+
+        /// <summary>
+        /// Called when the job page comes back into view, after the pages that fill what clearing
+        /// needs.
+        /// </summary>
+        public async Task RefreshClearedRequiredVariablesAsync()
+        {
+            if (techJob == null)
+                return;
+
+            var hasCocOrSignature = await SetStatusService.CheckSignature(techJob.JobNo, techJob.seqNo, empNo).ConfigureAwait(false);
+            var allJobPartsAreConsumed = await SetStatusService.CheckPartsComplete(techJob.JobNo).ConfigureAwait(false);
+
+            InvokeOnMainThread(() => ClearedStatusRequirements = new ClearedStatusModel
+            {
+                HasCocOrSignature = hasCocOrSignature,
+                AllJobPartsAreConsumed = allJobPartsAreConsumed
+            });
+        }
+
+        private async Task RefreshAsync()
+        {
+            try
+            {
+                var info = await TechJobHelper.GetFormattedEmployeeStatusDateTimeAsync(techJob).ConfigureAwait(false);
+                InvokeOnMainThread(() => EmployeeStatusDateTimeInfo = info);
+
+                await RefreshClearedRequiredVariablesAsync().ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                ReportService.Report(ex);
+            }
+        }
+
+        private string[] GetLaterStatuses()
+        {
+            var index = Array.IndexOf(TechJobHelper.JobStatuses, techJob?.EmployeeStatus);
+            return TechJobHelper.JobStatuses.Skip(index + 1).ToArray();
+        }
+
+        private static string GetNextStatus(string status)
+        {
+            var index = Array.IndexOf(TechJobHelper.JobStatuses, status);
+            return TechJobHelper.JobStatuses.Skip(index + 1).FirstOrDefault();
+        }
+
+        private async Task SubmitStatusAsync()
+        {
+            var newStatus = SelectedStatus;
+            if (string.IsNullOrEmpty(newStatus) || !EditAllowed)
+                return;
+
+            var employeeStatus = new EmployeeStatusLocal
+            {
+                JobNo = techJob.JobNo,
+                seqNo = (short)techJob.seqNo,
+                newStatus = newStatus,
+                jobLevel = techJob.joblevel_no
+            };
+
+            UpdateStatusResult result;
+            switch (newStatus)
+            {
+                case "Cleared":
+                    await RefreshClearedRequiredVariablesAsync();
+                    var approval = await DependencyResolutionManager.Resolve<ISystemApprovalManager>().GetLocalSystemApproval(techJob);
+                    Action<object[]> refresh = async args => await RefreshClearedRequiredVariablesAsync();
+                    result = await SetStatusService.SetClearedStatus(techJob, employeeStatus, ClearedStatusRequirements, approval, null,
+                        refresh, refresh, refresh, refresh, args => GoToJobListRoot());
+                    break;
+                case "On-site":
+                    result = await SetStatusService.SetOnsiteStatus(techJob, employeeStatus, async args => await RefreshAsync());
+                    break;
+                default:
+                    result = await SetStatusService.SubmitStatus(employeeStatus);
+                    break;
+            }
+
+            if (result != UpdateStatusResult.Continue && result != UpdateStatusResult.Success)
+                return;
+
+            // The job shows its new status at once; the server copy follows with the next sync.
+            techJob.EmployeeStatus = newStatus;
+            await StorageClient.Save(techJob).ConfigureAwait(false);
+
+            InvokeOnMainThread(() =>
+            {
+                SelectedStatus = GetNextStatus(newStatus);
+                NotifyPropertyChanged(nameof(EmployeeStatus));
+                NotifyPropertyChanged(nameof(StatusImage));
+                NotifyPropertyChanged(nameof(UIStatusColor));
+                NotifyPropertyChanged(nameof(IsStatusPickerVisible));
+            });
+
+            await RefreshAsync();
+        }
+    }
+}
