@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using TelnoTor.Mobile.MelleMex.Managers;
-using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 
 namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
 {
@@ -23,7 +22,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         /// the active punch.
         /// </summary>
         public ICommand TimeRecordInOutCommand => _timeRecordInOutCommand ?? (_timeRecordInOutCommand = GetThrottledCommand(async () =>
-            await DependencyResolutionManager.Resolve<ITimeRecordManager>().OpenTimeRecordPageAsync().ConfigureAwait(false)));
+            await new TimeRecordManager().OpenTimeRecordPageAsync().ConfigureAwait(false)));
 
         /// <summary>
         /// Opens the technician's current pay period (today before a technician is loaded).
