@@ -32,7 +32,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         private ICommand _submitCommand;
         private ICommand _refreshCommand;
 
-        public TechJobViewModel(TechJobModel job)
+        public TechJobViewModel(TechJobUiModel job)
         {
             techJob = job;
             SelectedStatus = GetNextStatus(job?.EmployeeStatus);

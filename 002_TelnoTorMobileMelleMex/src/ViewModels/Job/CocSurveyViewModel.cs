@@ -8,6 +8,7 @@ using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
+using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.ViewModels.Base;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job.Coc;
@@ -30,7 +31,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         private bool _isSignatureBlank = true;
         private string _customerSignature;
 
-        public CocSurveyViewModel(TechJobModel job, CocFormSqlModel cocForm, IContainerProvider containerProvider) : base(containerProvider)
+        public CocSurveyViewModel(TechJobUiModel job, CocFormSqlModel cocForm, IContainerProvider containerProvider) : base(containerProvider)
         {
             techJob = job;
             CocForm = cocForm;
