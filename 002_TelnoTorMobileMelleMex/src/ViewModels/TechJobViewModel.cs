@@ -89,9 +89,19 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
 
         public bool IsUpdateStatusButtonEnabled => EditAllowed && !string.IsNullOrEmpty(SelectedStatus);
 
-        public bool IsIncompleteVisible => UiJob?.IsIncomplete == true;
+        /// <summary>
+        /// The technician cleared the visit without clearing the job, and it is not waiting for
+        /// parts.
+        /// </summary>
+        public bool IsIncompleteVisible => Configuration.ClientOptions.AllowIncompletePartsPendingStatuses
+                                           && techJob?.EmployeeStatus == "Cleared" && techJob.JobStatus != "Cleared"
+                                           && !IsPartsPendingVisible;
 
-        public bool IsPartsPendingVisible => UiJob?.IsPartsPending == true;
+        /// <summary>
+        /// Clearing with parts pending puts the job on the parts-pending job level.
+        /// </summary>
+        public bool IsPartsPendingVisible => Configuration.ClientOptions.AllowIncompletePartsPendingStatuses
+                                             && techJob?.joblevel_no == Configuration.ClientOptions.PartsPendingJobLevelNo;
 
         public bool Is3GVisible => techJob?.Is3GOffer == true;
 
@@ -219,6 +229,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 NotifyPropertyChanged(nameof(StatusImage));
                 NotifyPropertyChanged(nameof(UIStatusColor));
                 NotifyPropertyChanged(nameof(IsStatusPickerVisible));
+                NotifyPropertyChanged(nameof(IsIncompleteVisible));
+                NotifyPropertyChanged(nameof(IsPartsPendingVisible));
             });
 
             await RefreshAsync();
