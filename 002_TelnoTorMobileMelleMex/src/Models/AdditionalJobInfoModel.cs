@@ -5,7 +5,7 @@ namespace TelnoTor.Mobile.MelleMex.Models
 
     /// <summary>
     /// What the server adds to a job when it is opened: the site's contacts, the technicians
-    /// assigned, the comments and the parts of the job. Each list may be null.
+    /// assigned, the comments, the parts and the resolutions chosen for the job. Each list may be null.
     /// </summary>
     public class AdditionalJobInfoModel
     {
@@ -16,5 +16,7 @@ namespace TelnoTor.Mobile.MelleMex.Models
         public List<JobCommentModel> JobComments { get; set; }
 
         public List<JobPartModel> JobParts { get; set; }
+
+        public List<SelectedJobResolutionModel> JobResolutions { get; set; }
     }
 }
