@@ -42,7 +42,8 @@ namespace TelnoTor.Mobile.MelleMex.Data
             typeof(ContactAuthorityLevelModel), typeof(PhoneTypeModel), typeof(ImageCategoryModel),
             typeof(ImageDescriptionModel), typeof(JhaFormModel), typeof(JhaFormEquipmentItemModel), typeof(FireWatchModel),
             typeof(EnvironmentSettingsModel), typeof(AppVersion), typeof(TechMessageModel), typeof(VendorSupportLinkModel),
-            typeof(UpcomingNotificationShowPermissionModel), typeof(RequestTrackRecordModel)
+            typeof(UpcomingNotificationShowPermissionModel), typeof(RequestTrackRecordModel),
+            typeof(JobRecalculationModel)
         };
 
         private static readonly EntityStatus[] PendingStatuses =
