@@ -52,6 +52,8 @@ namespace TelnoTor.Mobile.MelleMex.Models
 
         public bool PriceIsVisible => !PartBehaviorOptions.HasFlag(JobPartBehaviorOptions.ShowPriceDenied);
 
+        public bool PartCanBeAdded => !PartBehaviorOptions.HasFlag(JobPartBehaviorOptions.AddPartDenied);
+
         /// <summary>
         /// Worked out from the truck stock each time the list is loaded.
         /// </summary>
