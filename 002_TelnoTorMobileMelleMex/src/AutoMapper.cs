@@ -84,7 +84,7 @@ namespace TelnoTor.Mobile.MelleMex
                        .ForMember(dest => dest.SelectedResolutionId,
                            opt => opt.MapFrom(source => source.Id))
                       .ForMember(dest => dest.Id,
-                          opt => opt.UseValue(0));
+                          opt => opt.MapFrom(source => 0));
                     // Key becomes Code and Value becomes Description, for example Key "A1" with
                     // Value "Alarm" becomes Code "A1", Description "Alarm".
                     cfg.CreateMap<KeyValue, DocumentCodeModel>()
