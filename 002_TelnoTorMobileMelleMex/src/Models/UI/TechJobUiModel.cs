@@ -78,7 +78,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
                 var en = await App.DataClient.GetStatusLastDateAsync(EmpNo, JobNo, EmployeeStatus, seqNo)
                              .ConfigureAwait(false)
                          ?? TechJobHelper.GetValueBasedOnEmployeeStatus(EmployeeStatus, ScheduledDateOrder, enroute_date,
-                             onsite_date, clear_date);
+                             onsite_date, clear_date, null);
 
                 // Both times are shifted to the site's offset, so the elapsed time and the day
                 // comparison are in site time.
