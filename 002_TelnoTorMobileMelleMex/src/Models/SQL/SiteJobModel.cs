@@ -14,7 +14,7 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
         public int Id { get; set; }
 
         [TextBlob(nameof(CommentsBlobbed))]
-        public List<JobComment> Comments { get; set; }
+        public List<JobCommentModel> Comments { get; set; }
 
         public string CommentsBlobbed { get; set; }
     }
