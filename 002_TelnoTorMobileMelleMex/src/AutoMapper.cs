@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Reflection;
+using AutoMapper.Configuration;
 using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
@@ -37,6 +40,10 @@ namespace TelnoTor.Mobile.MelleMex
                 {
                     // Properties with a public or virtual getter take part in mapping.
                     cfg.ShouldMapProperty = p => p.GetMethod.IsPublic || p.GetMethod.IsVirtual;
+                    // Only public extension methods take part in flattening: the private generic ones
+                    // that System.Linq holds on net10.0 fail to bind for a string or list member whose
+                    // name begins a destination member's (Authority -> AuthorityLevel).
+                    ((List<MethodInfo>)((IProfileConfiguration)cfg).SourceExtensionMethods).RemoveAll(m => !m.IsPublic);
                     
                     cfg.CreateMap<System.RequestTrackRecordModel, ClientLogItem>();
 
