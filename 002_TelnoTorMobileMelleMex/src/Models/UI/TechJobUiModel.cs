@@ -17,8 +17,8 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
     /// This type is mapped onto the base type's SQLite table. The [Ignore] members are computed and
     /// are not stored as columns.
     /// </summary>
-    [Table("TechJobModel"), AddINotifyPropertyChangedInterface]
-    public class TechJobUiModel : TechJobModel, ITechJob
+    [Table("TechJobModel")]
+    public class TechJobUiModel : TechJobModel, ITechJob, INotifyPropertyChanged
     {
         [Ignore]
         public Color UiStatusColor => TechJobHelper.GetUiColor(EmployeeStatus);
