@@ -12,6 +12,7 @@ using TelnoTor.Mobile.MelleMex.Extensions;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Views;
 
@@ -447,7 +448,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             this.ShowViewModel<ViewModels.Inventory.TruckItemsViewModel>();
         }
 
-        public virtual Action<object[]> GetOnClosePageAction(string actionName, TechJobModel job)
+        public virtual Action<object[]> GetOnClosePageAction(string actionName, TechJobModel job = null)
         {
             // Null means no action runs after the page closes.
             return null;
@@ -462,7 +463,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         /// <param name="callbackName">The callback name of the action to process after the popup is closed.  Can be left null if there is no action after popup is closed.</param>
         /// <param name="args">The args to pass to the modal nav view.</param>
         /// <returns>A <see cref="ICommand"/> to show the modal nav view.</returns>
-        protected ICommand CreateShowModalVmCommand<TViewModelType>(string callbackName, params object[] args) where TViewModelType : BaseViewModel
+        protected ICommand CreateShowModalVmCommand<TViewModelType>(string callbackName = null, params object[] args) where TViewModelType : BaseViewModel
         {
             // techJob and the close callback are read when the command runs, not when it is
             // created.
@@ -478,7 +479,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         /// <typeparam name="TParam">The param type to be passed in to the view model constructor.</typeparam>
         /// <param name="callbackName">The callback name of the action to process after the popup is closed.  Can be left null if there is no action after popup is closed.</param>
         /// <returns>A <see cref="ICommand"/> with param to show the modal nav view.</returns>
-        protected ICommand CreateShowModalVmParamCommand<TViewModelType, TParam>(string callbackName) where TViewModelType : BaseViewModel
+        protected ICommand CreateShowModalVmParamCommand<TViewModelType, TParam>(string callbackName = null) where TViewModelType : BaseViewModel
         {
             // The command parameter must be a TParam; any other type throws inside the command and
             // is reported. The close callback, techJob and the parameter are passed in that order.

@@ -8,6 +8,7 @@ using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;

@@ -12,6 +12,7 @@ using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages.Job;
 using TelnoTor.Mobile.MelleMex.Pages.Print;
 using TelnoTor.Mobile.MelleMex.Resources;
+using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Services;
 using Xamarin.Forms;
 

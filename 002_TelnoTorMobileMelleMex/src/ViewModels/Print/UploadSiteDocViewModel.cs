@@ -2,7 +2,6 @@ using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.BusinessObjects.Enums;
 using System;
 using System.Collections.Generic;
-using System.Data.SqlTypes;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -12,6 +11,7 @@ using Xamarin.Essentials;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
@@ -349,7 +349,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
 
                 // The document is filed against the site entity, not the job, with EntityNo
                 // holding the site number; JobNo and JobSeqNo still link it to the job.
-                _jobDocument.EntityCodeNo = (int)GeneralCodeEntity.Site;
+                _jobDocument.EntityCodeNo = (int)DocEntityCode.Site;
                 _jobDocument.EntityNo = _siteNo;
 
                 var jobDocumentEntity = new JobDocumentEntityLocal
@@ -363,7 +363,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                 // The page navigates back only if this call does not throw.
                 await _postDataClient.PostObjectTask(jobDocumentEntity,
                                    PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification,
-                                   isSilent: false)
+                                   notifyOnlyOnSuccess: false)
                                .ConfigureAwait(false);
 
                 // Navigation has to run on the UI thread because ConfigureAwait(false) may have
