@@ -9,7 +9,7 @@ using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.Helper;
-using AutoMapper = TelnoTor.Mobile.MelleMex.Managers.AutoMapper;
+using AutoMapper = TelnoTor.Mobile.MelleMex.AutoMapper;
 using TelnoTor.Mobile.MelleMex.Services.JobParts;
 
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;

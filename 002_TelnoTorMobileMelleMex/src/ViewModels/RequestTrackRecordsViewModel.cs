@@ -36,7 +36,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                         this.IsBusy = true;
                         var pService = DependencyResolutionManager.Resolve<IPostDataServiceClient>();
                         
-                        var result = await pService.SubmitClientLog(TelnoTor.Mobile.MelleMex.Managers.AutoMapper.Map<IEnumerable<ClientLogItem>>(this.Trackrecords));
+                        var result = await pService.SubmitClientLog(TelnoTor.Mobile.MelleMex.AutoMapper.Map<IEnumerable<ClientLogItem>>(this.Trackrecords));
 
                         // Logs are marked as synced and saved only when the server reports
                         // success. On a false result they stay unsynced and nothing is shown to

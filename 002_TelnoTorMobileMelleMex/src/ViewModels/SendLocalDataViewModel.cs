@@ -53,7 +53,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 emailService.SendWithAttachment(temporaryAttachment,
                                                 attachmentMimeType,
                                                 $"{Device.RuntimePlatform} {Texts.EmailDataToSupportDataFromEmpNo}{empNo}",
-                                                Text + Environment.NewLine + Texts.EmailDataToSupportDatabaseFileAttached,
+                                                Text + System.Environment.NewLine + Texts.EmailDataToSupportDatabaseFileAttached,
                                                 Configuration.SupportEmailAddresses);
 
                 // The page closes only after the send call returns without throwing. If it throws,

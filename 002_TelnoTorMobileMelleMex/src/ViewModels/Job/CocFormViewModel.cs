@@ -560,7 +560,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                 // missing printed name leaves the form as it was and shows no message from here.
                 if (CocForm == null)
                 {
-                    await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, Environment.NewLine));
+                    await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, System.Environment.NewLine));
                     return;
                 }
 
@@ -618,7 +618,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         {
             if (CocForm == null)
             {
-                await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, Environment.NewLine));
+                await PopupService.ShowAlert(string.Format(Texts.CocCouldNotRetrieveCoc, System.Environment.NewLine));
                 return;
             }
 

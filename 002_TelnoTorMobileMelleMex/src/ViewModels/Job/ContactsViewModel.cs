@@ -32,7 +32,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             {
                 AddContactCommand = GetThrottledCommand(async () =>
                 {
-                    await ActionSheetService.GoToAction(Constants.ActionTitleConsts.AddContact.Text, async (args) =>
+                    await ActionSheetService.GoToAction(Models.Constants.ActionTitleConsts.AddContact.Text, async (args) =>
                     {
                         // Reloads the contact list after the add action completes so the new
                         // contact shows up.

@@ -12,7 +12,6 @@ using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.Services.JobParts;
-using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -19,7 +19,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.More
     /// <summary>
     /// Lists vendor support links, filters them by vendor name and opens a vendor's website.
     /// </summary>
-    public class VendorSupportLinksViewModel : BaseViewModel, Base.IInitializable
+    public class VendorSupportLinksViewModel : BaseViewModel, ViewModels.Base.IInitializable
     {
         private readonly IVendorSupportLinksManager _vendorSupportLinksManager;
         private List<VendorSupportLinkUiModel> _vendorSupportLinks;

@@ -2,6 +2,8 @@ using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
+using TelnoTor.Mobile.MelleMex.Services;
+using AutoMapper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -57,7 +57,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                 // notification, so navigation starts without waiting for the send.
                 _postDataService.PostObjectTask(_email,
                     PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification,
-                    showDialog: false);
+                    notifyOnlyOnSuccess: false);
 
                 // Loops stack count plus one times, enough to pop every matching page even if each
                 // one is on top in turn.
