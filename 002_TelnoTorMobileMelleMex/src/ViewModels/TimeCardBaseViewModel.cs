@@ -64,7 +64,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         /// The UI shows a translated reason, so all the Is* checks compare against this
         /// back-translated value, not PunchOutReasonUI.
         /// </summary>
-        public virtual string PunchOutReason => TimeOffTranslationHelper.TranslateBackTimeOffType(PunchOutReasonUI);
+        public virtual string PunchOutReason
+        {
+            get => TimeOffTranslationHelper.TranslateBackTimeOffType(PunchOutReasonUI);
+            set => PunchOutReasonUI = TimeOffTranslationHelper.TranslateTimeOffType(value);
+        }
         public string SubmitButtonCaption
         {
             get
@@ -247,7 +251,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         /// </summary>
         public virtual string CharCount => $"{(string.IsNullOrEmpty(AdditionalInfoText) ? MaxCharCount : MaxCharCount - AdditionalInfoText.Length)} symbols left";
         public virtual int MaxCharCount => 255;
-        public TimeCardsSystem TimeCardsSystem => base.Configuration.ClientOptions.TimeCardsSystem;
+        public TimeCardsSystem TimeCardsSystem => Configuration.ClientOptions.TimeCardsSystem;
         public override bool IsValid => base.IsValid;
 
         public object SelectedJobItem

@@ -239,7 +239,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
             {
                 return _punchCommand ?? (_punchCommand =
                     GetThrottledCommand(
-                        async delegate
+                        async delegate ()
                         {
                             await PunchOutOnCall();
                             return;
