@@ -35,6 +35,7 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
         Completed = Finished,
         SkippedAppointment = Skipped,
         System = ReadOnly,
+        RecordedPreviously = ReadOnly, // a record the list shows as already kept, no longer to start or stop
 
         EmpActive = 3,
         ForServer = 4,

@@ -129,13 +129,13 @@ namespace TelnoTor.Mobile.MelleMex.Managers
                     .LastOrDefault();
 
                 var lastNonProdTime = _nonProdDailyActivities?.OrderBy(x => 
-                        x.TimeOffState == (int) SignalAdapter.Models.TimeoffApptStates.CompletedAppointment ? x.TimeOffEnd : x.TimeOffStart)
+                        x.TimeOffState == (int)BusinessObjects.Enums.ETimeOffAppointmentState.Completed ? x.TimeOffEnd : x.TimeOffStart)
                     .LastOrDefault(x => x.TimeOffType != OnCallDriveTimeType);
                 
                 // With no non-productive entry, this falls back to today's midnight, so any AM
                 // arrival time of day is later.
                 var soFarLastTime =
-                    lastNonProdTime?.TimeOffState == (int) SignalAdapter.Models.TimeoffApptStates.CompletedAppointment 
+                    lastNonProdTime?.TimeOffState == (int)BusinessObjects.Enums.ETimeOffAppointmentState.Completed 
                         ? lastNonProdTime.TimeOffEnd : lastNonProdTime?.TimeOffStart ?? DateTime.Today;
 
                 // && binds tighter than ||. The arrival must be after the last job only when a job
@@ -169,7 +169,7 @@ namespace TelnoTor.Mobile.MelleMex.Managers
         {
             return _nonProdDailyActivities?.Any(x =>
                        (x.TimeOffType == OnCallDriveTimeType) 
-                            && (x.TimeOffState == (int)SignalAdapter.Models.TimeoffApptStates.CompletedAppointment)) 
+                            && (x.TimeOffState == (int)BusinessObjects.Enums.ETimeOffAppointmentState.Completed)) 
                    == true;
         }
     }

@@ -17,6 +17,7 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Base;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TimeOffState = TelnoTor.Mobile.BusinessObjects.Enums.ETimeOffAppointmentState;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Services;
@@ -351,7 +352,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 {
                     if (Jobs?.Count > 0)
                     {
-                        var jobsWithInventory = await InventoryHelper.CalculateMissingInventoriesForJobsAsync(Jobs, fromDate).ConfigureAwait(false);
+                        var jobsWithInventory = await InventoryHelper.CalculateMissingInventoriesForJobsAsync<ITechJob>(Jobs, fromDate).ConfigureAwait(false);
                         InvokeOnMainThread(() => Jobs = jobsWithInventory);
                         _loadDataCounter = 0; // to calculate inventory only on first tab open
                     }
@@ -562,9 +563,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         private async Task CheckJhaFromPopUpAsync()
         {
             var (jhaflag, jobIsInProgress) = await JhaFormHelper.CheckJhaFormAsync();
-            // The JHA form only opens when the job in progress is on-site and neither the
-            // walk-around form nor the JHA form is recorded.
-            if (jobIsInProgress?.EmployeeStatus == "On-site" && jhaflag is { WalkAroundForm: false, JhaForm: false })
+            // The JHA form only opens when the job in progress is on-site and its JHA form is
+            // neither stored nor submitted.
+            if (jobIsInProgress?.EmployeeStatus == "On-site" && jhaflag is { available: false, isSubmitted: false })
             {
                 // With an empty action name, the base class decides the close action. A no-op is
                 // used if it gives none.
