@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Environment;
+using TelnoTor.Mobile.MelleMex.ViewModels.Inventory;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobStatus;
+using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
+using TelnoTor.Mobile.MelleMex.ViewModels.Systems;
+
+namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
+{
+    /// <summary>
+    /// Opens the screen an action (an ActionTitleConsts text) stands for, from the current view
+    /// model, handing it the onClose callback and the arguments. An unknown action does nothing.
+    /// </summary>
+    static class ActionSheetService
+    {
+        public static Task GoToAction(string action, Action<object[]> onClose = null, params object[] args)
+        {
+            var navigation = App.CurrentViewModel;
+            var job = args?.OfType<TechJobModel>().FirstOrDefault();
+
+            var actions = new Dictionary<string, Func<Task>>
+            {
+                [ActionTitleConsts.AddImage.Text] = () => navigation.ShowViewModelAsync<SendImageViewModel>(onClose, args),
+                [ActionTitleConsts.CreateJob.Text] = () => navigation.ShowViewModelAsync<CreateJobViewModel>(onClose, args),
+                [ActionTitleConsts.Inventory.Text] = () => navigation.ShowViewModelAsync<TruckItemsViewModel>(onClose, args),
+                [ActionTitleConsts.ViewJobParts.Text] = () => navigation.ShowViewModelAsync<JobPartsViewModel>(onClose, args),
+                [ActionTitleConsts.PreviousJobComments.Text] = () => navigation.ShowViewModelAsync<PreviousJobsCommentsViewModel>(onClose, args),
+                [ActionTitleConsts.SiteNotes.Text] = () => navigation.ShowViewModelAsync<SiteNotesViewModel>(onClose, args),
+                [ActionTitleConsts.Contacts.Text] = () => navigation.ShowViewModelAsync<ContactsViewModel>(onClose, args),
+                [ActionTitleConsts.Resolutions.Text] = () => navigation.ShowViewModelAsync<SelectedResolutionsViewModel>(onClose, args),
+                [ActionTitleConsts.SystemConfiguration.Text] = () => navigation.ShowViewModelAsync<SystemConfigurationViewModel>(onClose, args),
+                [ActionTitleConsts.SelectJobPartItem.Text] = () => navigation.ShowViewModelAsync<JobItemsViewModel>(onClose, args),
+                [ActionTitleConsts.SelectLabor.Text] = () => navigation.ShowViewModelAsync<LaborsViewModel>(onClose, args),
+                [ActionTitleConsts.EditPanelLocation.Text] = () => navigation.ShowViewModelAsync<PanelLocationEditViewModel>(onClose, job, job?.panelLocation ?? string.Empty),
+                [ActionTitleConsts.AddContact.Text] = () => navigation.ShowModalNavViewModelAsync<AddContactViewModel>(onClose, args),
+                [ActionTitleConsts.AddComment.Text] = () => navigation.ShowModalNavViewModelAsync<AddJobCommentViewModel>(onClose, args),
+                // The same choice the cleared status makes: the completion form for installs where
+                // the client has it, else the signature.
+                [ActionTitleConsts.CocFormOrSignature.Text] = () => job != null && job.IsInstall
+                        && ((Configuration.ClientOptions.IsWorkOrderSummaryEnabled && job.IsResidentialCustomer) || Configuration.ClientOptions.AllowCoc)
+                    ? navigation.ShowModalNavViewModelAsync<CocFormViewModel>(onClose, job)
+                    : navigation.ShowModalNavViewModelAsync<JobSignatureViewModel>(onClose, job),
+                [ActionTitleConsts.AppointmentInOut.Text] = () => new TimeRecordManager()
+                    .OpenAppointmentTimeRecordPageAsync(args?.OfType<TimeOffAppointmentUiModel>().FirstOrDefault()),
+            };
+
+            return actions.TryGetValue(action ?? string.Empty, out var goToAction) ? goToAction() : Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The debug menu of the More tab: change the environment or look at the tracked requests.
+        /// </summary>
+        public static async Task ShowSupportMenu()
+        {
+            var answer = await PopupService.DisplayActionSheet(SupportMenuConsts.Title,
+                new List<string> { SupportMenuConsts.ChangeEnvironment, SupportMenuConsts.TrackRequests });
+
+            if (answer == SupportMenuConsts.ChangeEnvironment)
+                await App.CurrentViewModel.ShowViewModelAsync<EnvironmentSettingsViewModel>();
+            else if (answer == SupportMenuConsts.TrackRequests)
+                await App.CurrentViewModel.ShowViewModelAsync<RequestTrackRecordsViewModel>();
+        }
+    }
+}
