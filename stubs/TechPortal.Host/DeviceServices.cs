@@ -238,6 +238,9 @@ namespace TechPortal.Host
 
         public event Action<string> ConnectionStatusChanged;
 
+        // No reader here, so no card is ever read.
+        public event Action<TelnoTor.Mobile.MelleMex.Models.CCInfo> SendCardData { add { } remove { } }
+
         public bool OpenDevice()
         {
             Console.WriteLine($"[device] no card reader on {ConnectionType}");
