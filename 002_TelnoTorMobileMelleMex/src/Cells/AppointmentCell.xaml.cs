@@ -1,6 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Extensions;
 using Shiny.Jobs;
-using Shiny.Stores;
 using System;
 using TechPortal.Common.Models;
 using Xamarin.Forms;

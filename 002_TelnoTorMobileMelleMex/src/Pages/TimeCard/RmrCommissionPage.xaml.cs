@@ -1,6 +1,5 @@
 namespace TelnoTor.Mobile.MelleMex.Pages.TimeCard
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages\\TimeCard\\RmrCommissionPage.xaml")]
     public partial class RmrCommissionPage : global::TelnoTor.Mobile.MelleMex.Pages.CustomizedBackButtonPage
     {
         public RmrCommissionPage()

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using TelnoTor.Mobile.MelleMex.Controls;
 using TelnoTor.Mobile.MelleMex.Pages.Base;
 using TelnoTor.Mobile.MelleMex.Resources;
