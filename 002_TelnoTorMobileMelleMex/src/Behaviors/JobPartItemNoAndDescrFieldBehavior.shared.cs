@@ -63,7 +63,7 @@ namespace TelnoTor.Mobile.MelleMex.Behaviors
 			// The default string.Equals is an ordinal comparison.
 			if (string.IsNullOrEmpty(control.Title) || string.Equals(control.Title, Title))
 			{
-				control.Style = AppStyles.GetStyle(nameof(AppStyles.JobPartItemNoAndDescrPlaceholderStyle));
+				control.Style = AppStyles.GetStyle(nameof(StyleKeys.JobPartItemNoAndDescrPlaceholderStyle));
 
 				return;
 			}

@@ -21,5 +21,13 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
 
             Device.BeginInvokeOnMainThread(action);
         }
+
+        /// <summary>
+        /// Runs the async work on the thread pool and blocks the caller until its result is ready.
+        /// </summary>
+        public static T RunSync<T>(Func<Task<T>> func)
+        {
+            return Task.Run(func).GetAwaiter().GetResult();
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
             return await LoginUserByPhoneAsync(lastLogin.UserPhone, lastLogin.Password, dbClient, remoteClient, appService, infoService).ConfigureAwait(false);
         }
 
-        public static async Task<LastLoginModel> GetLastLoginAsync(SQLiteClient dbClient, bool allowExpired)
+        public static async Task<LastLoginModel> GetLastLoginAsync(SQLiteClient dbClient, bool allowExpired = false)
         {
             var lastLogin = await dbClient.GetActiveLoginAsync().ConfigureAwait(false);
             return allowExpired || (lastLogin?.ManualLastLogin > DateTime.Now.AddHours(-1 * Configuration.ClientOptions.ActiveSessionHours)) ? lastLogin : null;

@@ -96,14 +96,14 @@ namespace TelnoTor.Mobile.MelleMex.Managers
                 string onCloseActionName = appointment?.AppointmentState == BusinessObjects.Enums.ETimeOffAppointmentState.StartAppointment ? "Appointment In" : "Appointment In Previous";
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await _navigation.ShowViewModelAsync<TimeInPunchAppointmentViewModel>(_navigation.GetOnClosePageAction(onCloseActionName), appointment);
+                    await _navigation.ShowViewModelAsync<TimeInPunchAppointmentViewModel>(_navigation.GetOnClosePageAction(onCloseActionName, null), appointment);
                 });
             }
             else
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await _navigation.ShowViewModelAsync<TimeOutPunchAppointmentViewModel>(_navigation.GetOnClosePageAction("Appointment Out"), appointment);
+                    await _navigation.ShowViewModelAsync<TimeOutPunchAppointmentViewModel>(_navigation.GetOnClosePageAction("Appointment Out", null), appointment);
                 });
             }
         }

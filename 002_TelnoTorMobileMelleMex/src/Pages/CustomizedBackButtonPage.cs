@@ -66,7 +66,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages
             // off, so the platform's default back handling runs.
             if (vm is { IsBackButtonOverrideEnabled: true })
             {
-                vm.GetIsBackButtonPressHandled();
+                vm.GetIsBackButtonPressHandled(null);
                 // Returning true consumes the press so the page is not popped here; the view model
                 // decides the navigation.
                 return true;

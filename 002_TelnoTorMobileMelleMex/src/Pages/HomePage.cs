@@ -132,7 +132,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages
             if (page?.BindingContext is BaseViewModel vm)
             {
                 if (!vm.HandleBackButton(page.GetType()))
-                    vm.GetIsBackButtonPressHandled();
+                    vm.GetIsBackButtonPressHandled(null);
             }
 
             //since we keep Nav page hidden so return true always.

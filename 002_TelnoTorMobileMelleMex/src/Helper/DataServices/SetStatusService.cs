@@ -365,7 +365,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
 
                 // A JHA form page is shown only when no form was displayed for this status; the
                 // submit result is returned either way.
-                if (!checkJhaForm.isDisplayed)
+                if (!checkJhaForm.available && !checkJhaForm.isSubmitted)
                 {
                     //Open JhaFormForOnsiteStatus-View if there is no JHA form for type OnsiteStatus
                     await App.CurrentViewModel.ShowModalNavViewModelAsync<JhaFormForOnsiteStatusViewModel>(callback, techJob);
@@ -430,7 +430,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
             return jobOnSiteNo;
         }
 
-        public static async Task<int> CheckLocalPendingStatusChanges(int jobNo, int seqNo, int empNo, string[] statuses)
+        public static async Task<int> CheckLocalPendingStatusChanges(int jobNo, int seqNo, int empNo, params string[] statuses)
         {
             var jobOnSiteNo = -1;
             var allEmployeeLocalStatuses = new List<EmployeeStatusLocal>();

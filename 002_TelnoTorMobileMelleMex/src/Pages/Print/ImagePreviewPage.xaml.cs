@@ -1,5 +1,6 @@
 using TelnoTor.Mobile.MelleMex.Converters;
 using TelnoTor.Mobile.MelleMex.Resources;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -21,12 +22,12 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Print
             };
 
             // The path resolves against the binding context; nameof only checks the name exists on
-            // EmailImagePageModel.
-            shareToolbarItem.SetBinding(MenuItem.CommandProperty, nameof(EmailImagePageModel.SendEmailCommand));
+            // ImagePreviewViewModel.
+            shareToolbarItem.SetBinding(MenuItem.CommandProperty, nameof(ImagePreviewViewModel.SendEmailCommand));
             // Enabled only while the page model is not busy, so a tap cannot start another send
             // while work is running.
             shareToolbarItem.SetBinding(MenuItem.IsEnabledProperty,
-                new Binding(nameof(BasePageModel.IsBusy), converter: new InvertedBoolConverter()));
+                new Binding(nameof(ImagePreviewViewModel.IsBusy), converter: new InvertedBoolConverter()));
 
             ToolbarItems.Add(shareToolbarItem);
         }

@@ -1,4 +1,5 @@
 using TelnoTor.Mobile.MelleMex.Resources;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -21,7 +22,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Print
 
             // Resolved by name against the binding context, which must expose SendEmailCommand.
             // IsEnabled is not bound here, so the button follows only the command's CanExecute.
-            shareToolbarItem.SetBinding(MenuItem.CommandProperty, nameof(EmailPrintPreviewPageModel.SendEmailCommand));
+            shareToolbarItem.SetBinding(MenuItem.CommandProperty, nameof(ServiceReceiptViewModel.SendEmailCommand));
 
             ToolbarItems.Add(shareToolbarItem);
         }

@@ -1,5 +1,6 @@
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
