@@ -66,7 +66,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper
             return String.Format(TimeFormat, (int)(totalMinutes / 60), (int)(totalMinutes % 60));
         }
 
-        public static string FormatTime(TimeSpan timeSpan)
+        public static string FormatTime(this TimeSpan timeSpan)
         {
             return FormatTime((decimal)timeSpan.TotalMinutes);
         }
@@ -152,7 +152,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper
             return FormatTodaysTime(dt);
         }
 
-        public static string FormatDate(DateTime dt) => FormatDate(dt, out var today);
+        public static string FormatDate(this DateTime dt) => FormatDate(dt, out var today);
 
         /// <summary>
         /// Same as FormatDate, except that other days join date and time with a plain comma instead

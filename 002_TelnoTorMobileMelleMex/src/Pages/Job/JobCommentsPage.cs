@@ -3,7 +3,6 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Job
     using TelnoTor.Mobile.MelleMex.Extensions;
     using TelnoTor.Mobile.MelleMex.Models.Constants;
     using TelnoTor.Mobile.MelleMex.Resources;
-    using TelnoTor.Mobile.MelleMex.ViewModels;
     using Xamarin.Forms;
 
     internal class JobCommentsPage : OtherJobCommentsPage
@@ -29,7 +28,7 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Job
 
             // The command is bound by name, so it resolves against the page's binding context at
             // runtime; the parameter tells that command which action to open.
-            addButton.SetBinding(MenuItem.CommandProperty, nameof(BaseViewModel.GoToActionCommand));
+            addButton.SetBinding(MenuItem.CommandProperty, nameof(GoToActionCommand));
             this.ToolbarItems.Add(addButton);
         }
     }
