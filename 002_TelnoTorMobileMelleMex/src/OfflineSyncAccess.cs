@@ -333,9 +333,9 @@ namespace TelnoTor.Mobile.MelleMex
                     // Each popup is awaited, so messages are shown one after another.
                     await PopupService.ShowPopupWithHtmlAsync(
                         title: message.ContentTitle,
-                        body: message.ContentText,
+                        html: message.ContentText,
                         heightPercent: message.PopupHeightPercent,
-                        closeButtonText: Texts.ButtonOK);
+                        submitButton: Texts.ButtonOK);
 
                     // The receive time and employee number are stamped just before the local save,
                     // after the popup has been awaited.
