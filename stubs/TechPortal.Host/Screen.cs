@@ -33,25 +33,29 @@ namespace TechPortal.Host
         string lastFault;
 
         /// <summary>
-        /// Looks at the screen every half second from the main thread.
+        /// Looks at the screen now (the first page the app shows), then every half second from the
+        /// main thread.
         /// </summary>
         public void Start(Looper looper)
         {
-            looper.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            Look();
+            looper.StartTimer(TimeSpan.FromMilliseconds(500), Look);
+        }
+
+        bool Look()
+        {
+            try
             {
-                try
-                {
-                    Refresh(false);
-                }
-                catch (Exception ex)
-                {
-                    // The same fault comes back at every look: it is printed once.
-                    if (ex.ToString() != lastFault)
-                        Console.WriteLine($"[host] the screen could not be drawn: {ex}");
-                    lastFault = ex.ToString();
-                }
-                return true;
-            });
+                Refresh(false);
+            }
+            catch (Exception ex)
+            {
+                // The same fault comes back at every look: it is printed once.
+                if (ex.ToString() != lastFault)
+                    Console.WriteLine($"[host] the screen could not be drawn: {ex}");
+                lastFault = ex.ToString();
+            }
+            return true;
         }
 
         /// <summary>

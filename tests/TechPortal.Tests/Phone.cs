@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using TechPortal.Host;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// One phone for the whole run, as the host starts it: its own home folder (database and settings),
+    /// the server stand-in on a free loopback port, and the app started on the host's main thread.
+    /// </summary>
+    public sealed class Phone : IDisposable
+    {
+        public static readonly Phone Instance = new Phone();
+
+        readonly Process server;
+        readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+        public string ServerUrl { get; }
+        public Looper Looper { get; } = new Looper();
+        readonly StringWriter printed = new StringWriter();
+
+        /// <summary>What the host has printed so far (it is also written to the test's output).</summary>
+        public string Printed
+        {
+            get { lock (printed) return printed.ToString(); }
+        }
+
+        Phone()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "techportal-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+
+            var testDir = AppContext.BaseDirectory;
+            var serverDll = Path.GetFullPath(Path.Combine(testDir, "..", "..", "..", "..", "..", "stubs", "TechPortal.Server", "bin",
+                new DirectoryInfo(testDir.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name, "net10.0", "TechPortal.Server.dll"));
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{serverDll}\" --urls http://127.0.0.1:0")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                WorkingDirectory = Path.GetDirectoryName(serverDll)
+            });
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("Now listening on:")) { }
+            ServerUrl = line.Substring(line.IndexOf("http", StringComparison.Ordinal)).Trim() + "/TechPortalGEN2/";
+            Task.Run(() => server.StandardOutput.ReadToEnd());
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Dispose();
+
+            Console.SetOut(new Tee(Console.Out, printed));
+            var screen = new Screen();
+            var input = new Input(Looper, screen.Touch);
+            new Thread(() => input.Run(new LineReader(lines))) { IsBackground = true }.Start();
+            Looper.Send(_ =>
+            {
+                TechPortal.Host.Program.Start(Looper, screen, input, ServerUrl, string.Empty);
+            }, null);
+        }
+
+        /// <summary>A line typed on the phone: it answers a waiting dialog, or touches the page.</summary>
+        public void Type(string line) => lines.Add(line);
+
+        public T OnMain<T>(Func<T> work)
+        {
+            T result = default;
+            Exception fault = null;
+            Looper.Send(_ =>
+            {
+                try { result = work(); }
+                catch (Exception ex) { fault = ex; }
+            }, null);
+            if (fault != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(fault).Throw();
+            return result;
+        }
+
+        /// <summary>The page on top: the last modal, else the last page of the main stack (a tabbed page's current tab).</summary>
+        public Page TopPage => OnMain(() =>
+        {
+            var navigation = Application.Current.MainPage.Navigation;
+            var page = navigation.ModalStack.LastOrDefault() ?? navigation.NavigationStack.LastOrDefault();
+            while (page is MultiPage<Page> tabs && tabs.CurrentPage != null)
+                page = tabs.CurrentPage;
+            while (page is NavigationPage nav)
+                page = nav.CurrentPage;
+            return page;
+        });
+
+        public T WaitFor<T>(Func<T> probe, int seconds = 30) where T : class
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < until)
+            {
+                var found = OnMain(() => { try { return probe(); } catch (NullReferenceException) { return null; } });
+                if (found != null)
+                    return found;
+                Thread.Sleep(100);
+            }
+            return null;
+        }
+
+        public TPage WaitForPage<TPage>(int seconds = 30) where TPage : Page =>
+            WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack
+                .Concat(Application.Current.MainPage.Navigation.ModalStack)
+                .SelectMany(p => p is MultiPage<Page> tabs ? tabs.Children.Prepend(p) : new[] { p })
+                .OfType<TPage>().LastOrDefault(), seconds);
+
+        public void Dispose()
+        {
+            lines.CompleteAdding();
+            try { server.Kill(); } catch (InvalidOperationException) { }
+        }
+
+        sealed class Tee : TextWriter
+        {
+            readonly TextWriter console;
+            readonly StringWriter copy;
+            public Tee(TextWriter console, StringWriter copy) { this.console = console; this.copy = copy; }
+            public override System.Text.Encoding Encoding => console.Encoding;
+            public override void Write(char value)
+            {
+                lock (copy) copy.Write(value);
+                console.Write(value);
+            }
+        }
+
+        sealed class LineReader : TextReader
+        {
+            readonly BlockingCollection<string> source;
+            public LineReader(BlockingCollection<string> source) => this.source = source;
+            public override string ReadLine() => source.TryTake(out var line, Timeout.Infinite) ? line : null;
+        }
+    }
+}
