@@ -47,17 +47,17 @@ namespace TechPortal.Tests
                 return 0;
             });
             Assert.NotNull(phone.WaitFor(() => viewModel.IsBusy || string.IsNullOrEmpty(viewModel.ErrorStatusLabel) ? null : viewModel.ErrorStatusLabel));
-            Assert.Null(phone.OnMain(() => App.Tech));
+            Assert.NotEqual(101, phone.OnMain(() => App.empNo));
 
             // A tap is turned away while the last one's busy flags clear, so it is tapped until taken.
             phone.OnMain(() => viewModel.Password = "1234");
             phone.WaitFor(() =>
             {
-                if (App.Tech == null && !viewModel.IsBusy)
+                if (App.empNo != 101 && !viewModel.IsBusy)
                     viewModel.LoginCommand.Execute(null);
-                return App.Tech;
+                return App.empNo == 101 ? App.Tech : null;
             });
-            Assert.NotNull(phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault(p => p.GetType().Name == "HomePage")));
+            Assert.NotNull(phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<HomePage>().LastOrDefault()));
             Assert.Equal(101, phone.OnMain(() => App.empNo));
         }
 

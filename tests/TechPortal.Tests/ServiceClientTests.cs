@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models.Local;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// The app's own service clients against the server stand-in, as the app resolves them.
+    /// </summary>
+    public class ServiceClientTests
+    {
+        readonly Phone phone = Phone.Instance;
+
+        [Fact]
+        public async Task LogInReadTheDaysJobsAndReadBackAPostedStatusChange()
+        {
+            phone.WaitForPage<LoginPage>();
+            var appService = DependencyResolutionManager.Resolve<IAppService>();
+            var infoService = DependencyService.Get<IInfoService>();
+
+            Assert.False(await LoginHelper.LoginUserByPhoneAsync("5550101002", "0000", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), appService, infoService, false));
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101002", "5678", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), appService, infoService, false));
+            Assert.Equal(102, App.empNo);
+
+            var jobService = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            var jobs = await jobService.GetJobsByDate(DateTime.Today);
+            Assert.NotEmpty(jobs);
+            Assert.All(jobs, job => Assert.Equal(102, job.EmpNo));
+
+            var first = jobs.First();
+            var posted = await DependencyResolutionManager.Resolve<IPostDataServiceClient>().PostObjectTask(
+                new EmployeeStatusLocal { JobNo = first.JobNo, seqNo = first.seqNo, newStatus = "En-Route", jobLevel = first.joblevel_no },
+                PostObjectNotifyOption.None);
+
+            Assert.True(posted);
+            Assert.Equal("En-Route", (await jobService.GetTechJob(first.JobNo)).EmployeeStatus);
+        }
+    }
+}
