@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using TelnoTor.Mobile.BusinessObjects;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// Rules that the log-in rests on: the lock-out message and the options that set it.
+    /// </summary>
+    public class RulesTests
+    {
+        [Theory]
+        [InlineData(15, "Your account is locked. Try again in 30 minutes.")]
+        [InlineData(12, "3 attempts left")]
+        [InlineData(9, "")]
+        public void LoginFailMessage_LocksAtTheLimitAndWarnsFromTheWarningCount(int failAttempts, string expected)
+        {
+            TelnoTor.Mobile.MelleMex.CrossPlatformServices.LanguageService.ChangeLanguage("English");
+            Assert.Equal(expected, LoginHelper.GetLoginFailMessage(failAttempts, 30, 15, 10));
+        }
+
+        [Fact]
+        public void LoginScreenOptions_TakeTheServersValuesAndTheDefaultForAnUnreadableOne()
+        {
+            var options = Configuration.ClientOptions;
+            try
+            {
+                ClientOptionHelper.InitClientOptionsForLoginScreen(new List<KeyValue>
+                {
+                    new KeyValue { Key = "LOGINATTEMPTSNUMBER", Value = "5" },
+                    new KeyValue { Key = "LOGINDISABLEDMINUTES", Value = "soon" }
+                });
+
+                Assert.Equal(5, options.LoginAttemptsLockNumber);
+                Assert.Equal(ClientOptionHelper.LoginDisabledMinutesDefault, options.LoginDisabledMinutes);
+                Assert.Equal(ClientOptionHelper.LoginAttemptsWarningNumberDefault, options.LoginAttemptsWarningNumber);
+            }
+            finally
+            {
+                options.LoginAttemptsLockNumber = ClientOptionHelper.LoginAttemptsLockNumberDefault;
+            }
+        }
+    }
+}
