@@ -353,6 +353,8 @@ namespace TelnoTor.Mobile.MelleMex
 
             LanguageService.InitSettingsLanguage();
 
+            AutoMapper.Configure();
+
             // Views are registered before MainPage is created, because ViewFactory.CreatePage
             // needs StartupViewModel to be registered already.
             RegisterTypes();
