@@ -133,6 +133,20 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
         [Ignore]
         public bool MaybeMissingInventoryVisible => !IsMissingInventory && MaybeMissingInventory;
 
+        /// <summary>
+        /// The visit was cleared without clearing the job, and it is not waiting for parts.
+        /// </summary>
+        [Ignore]
+        public bool IsIncomplete => Configuration.ClientOptions.AllowIncompletePartsPendingStatuses
+                                    && EmployeeStatus == "Cleared" && JobStatus != "Cleared" && !IsPartsPending;
+
+        /// <summary>
+        /// Clearing with parts pending puts the job on the parts-pending job level.
+        /// </summary>
+        [Ignore]
+        public bool IsPartsPending => Configuration.ClientOptions.AllowIncompletePartsPendingStatuses
+                                      && joblevel_no == Configuration.ClientOptions.PartsPendingJobLevelNo;
+
         [Ignore]
         public bool IsReadOnlyJob => IsAdtJob;
 
