@@ -796,7 +796,7 @@ Get(T + "GetEventHistoryByDate", c => Arr(c.S.All("events").Where(e => (int)e["S
         ["Area"] = e["area"], ["UserId"] = e["userID"], ["ZoneId"] = e["zoneID"], ["PhoneNo"] = e["phoneNo"], ["AdditionalInfo"] = e["additional_info"],
     })));
 Get(T + "GetSiteContactsWithAdditionalPhones", c => SiteContacts(c, c.Qi("siteNo")));
-Get(T + "CheckContactPin", c => c.S.All("contacts").Any(o => (int)o["SiteNo"] == c.Qi("siteNo") && (string)o["Pin"] == c.Q("pin")));
+Get(T + "CheckContactPin", c => !c.S.All("contacts").Any(o => (int)o["SiteNo"] == c.Qi("siteNo") && (string)o["Pin"] == c.Q("pin")));
 Post(T + "SubmitContactPhones", c =>
 {
     var contact = c.S.All("contacts").FirstOrDefault(o => (int)o["SiteNo"] == c.Bi("siteNo") && (int)o["ContactNo"] == c.Bi("contactNumber") && c.Bi("contactNumber") > 0);
