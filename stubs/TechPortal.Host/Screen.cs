@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -171,6 +172,18 @@ namespace TechPortal.Host
                 Target($"toolbar: {item.Text}", _ => ((IMenuItemController)item).Activate());
             Walk(top);
 
+            // The tab bar at the bottom (its badge beside a tab's name), under the page and not under
+            // a popup.
+            foreach (var tabbed in top == current ? shown.OfType<TabbedPage>() : Enumerable.Empty<TabbedPage>())
+            {
+                foreach (var tab in tabbed.Children.ToList())
+                {
+                    var badge = (tab as NavigationPage)?.RootPage.GetValue(Plugin.Badge.Abstractions.TabBadge.BadgeTextProperty) as string;
+                    Target($"tab: {tab.Title}{(string.IsNullOrEmpty(badge) ? "" : $" ({badge})")}{(tab == tabbed.CurrentPage ? " (shown)" : "")}",
+                        _ => tabbed.CurrentPage = tab);
+                }
+            }
+
             return text.ToString();
         }
 
@@ -254,6 +267,15 @@ namespace TechPortal.Host
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
                     });
+                    return;
+                case WebView webView:
+                    // What the web view would render: the text of its page (tags and styles left
+                    // out), or the address it opens.
+                    if (webView.Source is HtmlWebViewSource htmlSource && !string.IsNullOrWhiteSpace(htmlSource.Html))
+                        Line(System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(htmlSource.Html,
+                            "<(style|script|head)[^>]*>.*?</\\1>|<[^>]*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase), "\\s+", " ")).Trim());
+                    else if (webView.Source is UrlWebViewSource urlSource)
+                        Line($"web page: {urlSource.Url}");
                     return;
                 case ListView listView:
                     WalkList(listView);

@@ -335,7 +335,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         {
             base.NotifyPropertyChanged(propertyName);
             if (propertyName == nameof(PunchOutReasonUI))
+            {
                 punchTimeDefined = false; //note re-set when reason changed so punch time might change too
+                NotifyPropertyChanged(nameof(IsValid));
+            }
             if (propertyName == nameof(DepartmentUI))
                 DepartmentOnSelected(DepartmentUI);
             if (propertyName == nameof(LineOfBusinessUI))
