@@ -43,10 +43,9 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
         {
             IContainer container = _containerLazy.Value;
 
-            // Null arguments are dropped and each argument is matched by its runtime type, so an
-            // argument whose runtime type is a subclass will not fill a parameter declared as its
-            // base type or interface.
-            var typedParameters = args?.Where(p => p != null).Select(a => new TypedParameter(a.GetType(), a));
+            // Null arguments are dropped and each argument fills a parameter whose declared type
+            // it is an instance of, so a list also fills a parameter declared as IEnumerable.
+            var typedParameters = args?.Where(p => p != null).Select(a => new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
             return container.Resolve<T>(typedParameters);
         }
 
@@ -59,7 +58,7 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
         {
             IContainer container = _containerLazy.Value;
 
-            var typedParameters = args?.Where(p => p != null).Select(a => new TypedParameter(a.GetType(), a));
+            var typedParameters = args?.Where(p => p != null).Select(a => new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
             return container.Resolve(typeToResolve, typedParameters);
         }
 
