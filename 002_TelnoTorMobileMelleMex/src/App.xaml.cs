@@ -362,6 +362,8 @@ namespace TelnoTor.Mobile.MelleMex
             RegisterManagers();
             RegisterRepositories();
             InitResources();
+            // View models also call the static Mapper directly, so the maps are made at start.
+            AutoMapper.Configure();
 
             MainPage = new NavigationPage(ViewFactory.CreatePage<StartupViewModel>());
         }

@@ -1,8 +1,9 @@
 // Stand-in for the phone's screen: the pages that Android would draw are printed as text (the page's type
 // and title, then its texts, entries and buttons in order), and the lines typed touch them. Each thing
 // that can be touched gets a number: "3" taps number 3, "3 some text" types into it (an entry) or picks
-// that item (a picker); "back" is the back button and "show" prints the page again. As pages come to the
-// top or leave it they get their appearing and disappearing, as the platform sends them.
+// that item (a picker); "tab Name" touches a tab of the tab bar; "back" is the back button and "show"
+// prints the page again. As pages come to the top or leave it they get their appearing and
+// disappearing, as the platform sends them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,6 +31,7 @@ namespace TechPortal.Host
         string changedText;
         List<Action<string>> printedTargets = new List<Action<string>>();
         List<Action<string>> targets;
+        TabbedPage tabs;
         StringBuilder text;
         string lastFault;
 
@@ -69,10 +71,12 @@ namespace TechPortal.Host
                 Back();
             else if (line == "show")
                 Refresh(true);
+            else if (first == "tab" && tabs?.Children.FirstOrDefault(t => string.Equals(t.Title, rest, StringComparison.OrdinalIgnoreCase)) is Page tab)
+                tabs.CurrentPage = tab;
             else if (int.TryParse(first, out var number) && number >= 1 && number <= printedTargets.Count)
                 printedTargets[number - 1](rest);
             else if (line.Length > 0)
-                Console.WriteLine("[host] type the number of a thing on the page (and a text for an entry or picker), back, or show");
+                Console.WriteLine("[host] type the number of a thing on the page (and a text for an entry or picker), tab and a tab's name, back, or show");
         }
 
         /// <summary>
@@ -172,17 +176,15 @@ namespace TechPortal.Host
                 Target($"toolbar: {item.Text}", _ => ((IMenuItemController)item).Activate());
             Walk(top);
 
-            // The tab bar at the bottom (its badge beside a tab's name), under the page and not under
-            // a popup.
-            foreach (var tabbed in top == current ? shown.OfType<TabbedPage>() : Enumerable.Empty<TabbedPage>())
-            {
-                foreach (var tab in tabbed.Children.ToList())
+            // The tab bar at the bottom (a tab's badge beside its name), under the page and not under
+            // a popup; "tab NAME" touches a tab.
+            tabs = top == current ? shown.OfType<TabbedPage>().LastOrDefault() : null;
+            if (tabs != null)
+                Line("tabs: " + string.Join(" | ", tabs.Children.Select(tab =>
                 {
                     var badge = (tab as NavigationPage)?.RootPage.GetValue(Plugin.Badge.Abstractions.TabBadge.BadgeTextProperty) as string;
-                    Target($"tab: {tab.Title}{(string.IsNullOrEmpty(badge) ? "" : $" ({badge})")}{(tab == tabbed.CurrentPage ? " (shown)" : "")}",
-                        _ => tabbed.CurrentPage = tab);
-                }
-            }
+                    return $"{(tab == tabs.CurrentPage ? "*" : "")}{tab.Title}{(string.IsNullOrEmpty(badge) ? "" : $" ({badge})")}";
+                })));
 
             return text.ToString();
         }
