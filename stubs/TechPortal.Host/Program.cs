@@ -36,6 +36,10 @@ namespace TechPortal.Host
                 }
             }
 
+            // The phone's log: what the app and its stand-ins write to the debug output (the errors
+            // reported to AppCenter among them) goes to the standard error.
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Error));
+            System.Diagnostics.Trace.AutoFlush = true;
             var stdin = Console.In;
             var looper = new Looper();
             var screen = new Screen();

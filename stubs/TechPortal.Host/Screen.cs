@@ -173,7 +173,7 @@ namespace TechPortal.Host
             targets = new List<Action<string>>();
 
             foreach (var item in top == current ? current.ToolbarItems : Enumerable.Empty<ToolbarItem>())
-                Target($"toolbar: {item.Text}", _ => ((IMenuItemController)item).Activate());
+                Target($"toolbar: {(string.IsNullOrEmpty(item.Text) ? (item.IconImageSource as FileImageSource)?.File : item.Text)}", _ => ((IMenuItemController)item).Activate());
             Walk(top);
 
             // The tab bar at the bottom (a tab's badge beside its name), under the page and not under

@@ -16,8 +16,10 @@ namespace TelnoTor.Mobile.MelleMex.Controls
         public static readonly BindableProperty TitleTextProperty =
             BindableProperty.Create(nameof(TitleText), typeof(string), typeof(AutoCompleteView), null, BindingMode.OneWay);
 
+        // Empty, not null, by default: the search button asks SearchCommand whether it can run with
+        // the text as soon as the command is bound, before any text is.
         public static readonly BindableProperty TextProperty =
-            BindableProperty.Create(nameof(Text), typeof(string), typeof(AutoCompleteView), null, BindingMode.TwoWay);
+            BindableProperty.Create(nameof(Text), typeof(string), typeof(AutoCompleteView), string.Empty, BindingMode.TwoWay);
 
         public static readonly BindableProperty PlaceholderProperty =
             BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(AutoCompleteView), null, BindingMode.OneWay);
