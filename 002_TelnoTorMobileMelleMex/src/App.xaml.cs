@@ -353,6 +353,7 @@ namespace TelnoTor.Mobile.MelleMex
 
             LanguageService.InitSettingsLanguage();
 
+            // View models also call the static Mapper directly, so the maps are made at start.
             AutoMapper.Configure();
 
             // Views are registered before MainPage is created, because ViewFactory.CreatePage

@@ -1,8 +1,9 @@
 // Stand-in for the phone's screen: the pages that Android would draw are printed as text (the page's type
 // and title, then its texts, entries and buttons in order), and the lines typed touch them. Each thing
 // that can be touched gets a number: "3" taps number 3, "3 some text" types into it (an entry) or picks
-// that item (a picker); "back" is the back button and "show" prints the page again. As pages come to the
-// top or leave it they get their appearing and disappearing, as the platform sends them.
+// that item (a picker); "tab Name" touches a tab of the tab bar; "back" is the back button and "show"
+// prints the page again. As pages come to the top or leave it they get their appearing and
+// disappearing, as the platform sends them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -29,6 +31,7 @@ namespace TechPortal.Host
         string changedText;
         List<Action<string>> printedTargets = new List<Action<string>>();
         List<Action<string>> targets;
+        TabbedPage tabs;
         StringBuilder text;
         string lastFault;
 
@@ -72,10 +75,12 @@ namespace TechPortal.Host
                 Back();
             else if (line == "show")
                 Refresh(true);
+            else if (first == "tab" && tabs?.Children.FirstOrDefault(t => string.Equals(t.Title, rest, StringComparison.OrdinalIgnoreCase)) is Page tab)
+                tabs.CurrentPage = tab;
             else if (int.TryParse(first, out var number) && number >= 1 && number <= printedTargets.Count)
                 printedTargets[number - 1](rest);
             else if (line.Length > 0)
-                Console.WriteLine("[host] type the number of a thing on the page (and a text for an entry or picker), back, or show");
+                Console.WriteLine("[host] type the number of a thing on the page (and a text for an entry or picker), tab and a tab's name, back, or show");
         }
 
         /// <summary>
@@ -172,8 +177,18 @@ namespace TechPortal.Host
             targets = new List<Action<string>>();
 
             foreach (var item in top == current ? current.ToolbarItems : Enumerable.Empty<ToolbarItem>())
-                Target($"toolbar: {item.Text}", _ => ((IMenuItemController)item).Activate());
+                Target($"toolbar: {(string.IsNullOrEmpty(item.Text) ? (item.IconImageSource as FileImageSource)?.File : item.Text)}", _ => ((IMenuItemController)item).Activate());
             Walk(top);
+
+            // The tab bar at the bottom (a tab's badge beside its name), under the page and not under
+            // a popup; "tab NAME" touches a tab.
+            tabs = top == current ? shown.OfType<TabbedPage>().LastOrDefault() : null;
+            if (tabs != null)
+                Line("tabs: " + string.Join(" | ", tabs.Children.Select(tab =>
+                {
+                    var badge = (tab as NavigationPage)?.RootPage.GetValue(Plugin.Badge.Abstractions.TabBadge.BadgeTextProperty) as string;
+                    return $"{(tab == tabs.CurrentPage ? "*" : "")}{tab.Title}{(string.IsNullOrEmpty(badge) ? "" : $" ({badge})")}";
+                })));
 
             return text.ToString();
         }
@@ -258,6 +273,15 @@ namespace TechPortal.Host
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
                     });
+                    return;
+                case WebView webView:
+                    // What the web view would render: the text of its page (tags and styles left
+                    // out), or the address it opens.
+                    if (webView.Source is HtmlWebViewSource htmlSource && !string.IsNullOrWhiteSpace(htmlSource.Html))
+                        Line(System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(htmlSource.Html,
+                            "<(style|script|head)[^>]*>.*?</\\1>|<[^>]*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase), "\\s+", " ")).Trim());
+                    else if (webView.Source is UrlWebViewSource urlSource)
+                        Line($"web page: {urlSource.Url}");
                     return;
                 case ListView listView:
                     WalkList(listView);
