@@ -59,6 +59,13 @@ namespace TechPortal.Tests
             });
             Assert.NotNull(phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<HomePage>().LastOrDefault()));
             Assert.Equal(101, phone.OnMain(() => App.empNo));
+
+            // The time card alert that follows a log-in is skipped; the jobs tab then shows today's jobs.
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.Contains("[alert] Time card not approved") ? "" : null));
+            phone.Type("2");
+            var jobs = phone.WaitFor(() => phone.TopPage is TechJobsPage page && page.BindingContext is TechJobsViewModel list && list.Jobs?.Count > 0 ? list.Jobs : null);
+            Assert.NotNull(jobs);
+            Assert.All(jobs, job => Assert.Equal(101, ((TechJobModel)job).EmpNo));
         }
 
         [Fact]
