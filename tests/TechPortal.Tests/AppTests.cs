@@ -113,8 +113,8 @@ namespace TechPortal.Tests
         {
             phone.WaitForPage<LoginPage>();
             var viewModelType = AppTypes().Single(t => t.Name == viewModelName);
-            var job = new TechJobModel { JobNo = 1001, EmpNo = 101 };
-            var uiJob = new TechJobUiModel { JobNo = 1001, EmpNo = 101 };
+            var job = new TechJobModel { JobNo = 1001, EmpNo = 101, systemNo = 1 };
+            var uiJob = new TechJobUiModel { JobNo = 1001, EmpNo = 101, systemNo = 1 };
 
             var page = phone.OnMain(() => ViewFactory.CreatePage(viewModelType, job, uiJob, 1));
 
