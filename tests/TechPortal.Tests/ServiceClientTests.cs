@@ -38,6 +38,8 @@ namespace TechPortal.Tests
             Assert.NotEmpty(jobs);
             Assert.All(jobs, job => Assert.Equal(102, job.EmpNo));
 
+            Assert.False(string.IsNullOrEmpty(await DependencyResolutionManager.Resolve<ITimeCardServiceClient>().GetAccrualBalance()));
+
             var first = jobs.First();
             var posted = await DependencyResolutionManager.Resolve<IPostDataServiceClient>().PostObjectTask(
                 new EmployeeStatusLocal { JobNo = first.JobNo, seqNo = first.seqNo, newStatus = "En-Route", jobLevel = first.joblevel_no },
