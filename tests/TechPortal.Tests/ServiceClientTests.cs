@@ -48,5 +48,24 @@ namespace TechPortal.Tests
             Assert.True(posted);
             Assert.Equal("En-Route", (await jobService.GetTechJob(first.JobNo)).EmployeeStatus);
         }
+
+        [Fact]
+        public async Task ARecordKeptOfflineIsSentWhenTheAppSyncs()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101002", "5678", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+                DependencyService.Get<IInfoService>(), false));
+            var job = (await DependencyResolutionManager.Resolve<IJobServiceClient>().GetJobsByDate(DateTime.Today)).First();
+
+            await App.DataClient.Save(new JobCommentLocal { JobNo = job.JobNo, seqNo = job.seqNo, comment = "kept while offline" });
+            Assert.NotEmpty(await App.DataClient.GetPendingEntityIds(102));
+
+            await OfflineSyncAccess.SendAllLocalChanges();
+
+            Assert.Empty(await App.DataClient.GetPendingEntityIds(102));
+            var comments = await DependencyResolutionManager.Resolve<IEventHistoryServiceClient>().GetJobComments(job.JobNo);
+            Assert.Contains(comments, comment => comment.Text == "kept while offline");
+        }
     }
 }
