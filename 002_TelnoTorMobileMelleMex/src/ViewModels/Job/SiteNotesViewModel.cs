@@ -5,6 +5,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
     using System.Linq;
     using System.Threading.Tasks;
     using System.Windows.Input;
+    using MelleMex.Managers.Base;
     using MelleMex.Models;
     using MelleMex.Models.UI;
     using MelleMex.ViewModels.Base;
@@ -30,7 +31,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 
             // Started without awaiting, so notes load after construction and SiteNotes is null
             // until then.
-            GetLocalDataAsync();
+            GetSyncedData();
         }
 
         public List<SiteNoteUIModel> SiteNotes
@@ -50,6 +51,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         }
 
         public ICommand TransitToAddSiteNoteCommand { get; }
+
+        protected override bool ShouldStartSyncProgress => SiteNotes?.Any() == true;
+
+        protected override Task GetRemoteData(params object[] arg) =>
+            Xamarin.Forms.DependencyService.Resolve<ISiteNotesManager>().GetRemoteSiteNotes(_techJob.SiteNo);
 
         protected override async Task GetLocalData(params object[] arg)
         {
