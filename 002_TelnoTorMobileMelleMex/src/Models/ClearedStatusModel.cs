@@ -9,5 +9,7 @@ namespace TelnoTor.Mobile.MelleMex.Models
         public bool HasCocOrSignature { get; set; }
 
         public bool AllJobPartsAreConsumed { get; set; }
+
+        public bool IsAllCleared => HasCocOrSignature && AllJobPartsAreConsumed;
     }
 }
