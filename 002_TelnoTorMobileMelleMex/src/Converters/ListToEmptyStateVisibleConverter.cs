@@ -6,8 +6,8 @@ using Xamarin.Forms;
 namespace TelnoTor.Mobile.MelleMex.Converters
 {
     /// <summary>
-    /// True when the bound list has items. With the parameter "reverse" it is true when the list
-    /// is missing or empty, which shows the empty-state view in its place.
+    /// True when the bound list is missing or empty, which shows the empty-state view. With the
+    /// parameter "reverse" it is true when the list has items, which shows the list in its place.
     /// </summary>
     public class ListToEmptyStateVisibleConverter : IValueConverter
     {
@@ -18,8 +18,8 @@ namespace TelnoTor.Mobile.MelleMex.Converters
             var hasItems = value is IEnumerable list && list.GetEnumerator().MoveNext();
 
             return string.Equals(parameter as string, Reverse, StringComparison.OrdinalIgnoreCase)
-                ? !hasItems
-                : hasItems;
+                ? hasItems
+                : !hasItems;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
