@@ -7,6 +7,7 @@ namespace TelnoTor.Mobile.BusinessObjects.Enums
     {
         Kronos,
         As400,
-        TechPortal
+        // The name the app reads for Kronos (the app's own punch screens).
+        TechPortal = Kronos
     }
 }
