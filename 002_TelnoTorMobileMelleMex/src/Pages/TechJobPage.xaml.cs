@@ -1,4 +1,7 @@
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Extensions;
+using TelnoTor.Mobile.MelleMex.Resources;
+using TelnoTor.Mobile.MelleMex.Styles;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.Views;
 using System;
@@ -18,6 +21,18 @@ namespace TelnoTor.Mobile.MelleMex.Pages
         public TechJobPage() : base()
         {
             InitializeComponent();
+        }
+
+        protected override void SetToolbarItems()
+        {
+            // The actions menu, as the job items page makes it.
+            var actionsMenuItem = new ToolbarItem
+            {
+                Text = Texts.MainMenuConstsActions,
+                Icon = ImageKeys.Actions.ThemizeImage()
+            };
+            actionsMenuItem.SetBinding(MenuItem.CommandProperty, nameof(TechJobViewModel.ShowActions));
+            ToolbarItems.Add(actionsMenuItem);
         }
 
         private Task AddJobDetailsViewAsync()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -10,6 +11,7 @@ using TelnoTor.Mobile.MelleMex.Helpers.Translation;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Base;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.UI;
@@ -136,6 +138,49 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         }));
 
         public ICommand SubmitCommand => _submitCommand ?? (_submitCommand = GetThrottledCommand(SubmitStatusAsync));
+
+        /// <summary>
+        /// The job page's Actions toolbar item: the job's other screens.
+        /// </summary>
+        public ICommand ShowActions => GetThrottledCommand(async () => await ShowMainMenu(), null, nameof(ShowActions));
+
+        /// <summary>
+        /// The job's screens that the client options and the job allow; the ones that change the
+        /// job only while it can be edited.
+        /// </summary>
+        protected override List<string> CreateMainMenuActions()
+        {
+            var options = Configuration.ClientOptions;
+            var actions = new List<(bool allowed, ActionItem action)>
+            {
+                (true, ActionTitleConsts.Comments),
+                (true, ActionTitleConsts.AssignedEmployees),
+                (true, ActionTitleConsts.ViewJobHistory),
+                (options.AllowEditSite && EditAllowed, ActionTitleConsts.EditCrossStreet),
+                (options.AllowEditSite && EditAllowed, ActionTitleConsts.EditSubdivision),
+                (true, ActionTitleConsts.ViewSiteSystemsList),
+                (options.AllowUpdateZone, ActionTitleConsts.SystemZoneTemplate),
+                (true, ActionTitleConsts.ViewEventHistory),
+                (EditAllowed, ActionTitleConsts.PlaceClearTest),
+                (EditAllowed, ActionTitleConsts.JhaForm),
+                (EditAllowed && techJob.PartCanBeAdded, ActionTitleConsts.ViewJobParts),
+                (techJob.GetIsBillingAllowedForTechJob(), ActionTitleConsts.BillingSummary),
+                (EditAllowed, ActionTitleConsts.ESign),
+                (true, ActionTitleConsts.ServiceReceiptPdf),
+                (EditAllowed, ActionTitleConsts.UploadDocument),
+                (EditAllowed && options.IsUploadSiteDocument, ActionTitleConsts.UploadSiteDocument),
+                (EditAllowed, ActionTitleConsts.AddImage),
+                (EditAllowed, ActionTitleConsts.LiftInspection),
+                (EditAllowed && options.AllowCsNo, ActionTitleConsts.GenerateCsNo),
+                (EditAllowed && options.AllowCsNo, ActionTitleConsts.GenerateApNo),
+                (EditAllowed && options.AllowFireWatch, ActionTitleConsts.FireWatch),
+                (EditAllowed && techJob.Is3GOffer && !techJob.Is3GOfferCompleted, ActionTitleConsts.MdnUpgradeOffer),
+            };
+            return actions.Where(a => a.allowed).Select(a => a.action.Text).ToList();
+        }
+
+        protected override Task ProcessMainMenuAction(string answer) =>
+            ActionSheetService.GoToAction(answer, GetOnClosePageAction(answer, techJob), techJob);
 
         /// <summary>
         /// Called when the job page comes back into view, after the pages that fill what clearing
