@@ -13,7 +13,6 @@ using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Droid;
 using ZXing;
 using File = Java.IO.File;
-using static TelnoTor.Mobile.MelleMex.CrossPlatformServices.ReportService;
 
 [assembly: Xamarin.Forms.Dependency(typeof(TechPortal.Droid.InfoService))]
 namespace TechPortal.Droid
@@ -192,7 +191,7 @@ namespace TechPortal.Droid
             }
             catch (Exception e)
             {
-                Report(e);
+                ReportService.Report(e);
             }
             
             // Reached on denial or any failure; callers get an empty string, never null.

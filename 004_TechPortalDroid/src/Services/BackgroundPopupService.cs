@@ -11,7 +11,7 @@ namespace TechPortal.Droid.Services
     {
         public override void ShowAlert(string title, string message)
         {
-            RunOnUiThread(() => { AlertHelper.ShowAlert(title, message); });
+            RunOnUiThread(() => { AlertHelper.ShowAlert(title, message, null); });
         }
 
         public override void ShowDialog(string title, string message, Action action, string accept, string cancel)
