@@ -34,7 +34,7 @@ namespace TechPortal.Droid.Effects
                     {
                         // Removes padding on the selected-state label so it lines up with the
                         // unselected one.
-                        if (bottomNavigationItemView.FindViewById(Resource.Id.largeLabel) is TextView largeTextView)
+                        if (bottomNavigationItemView.FindViewById(Resource.Id.navigation_bar_item_large_label_view) is TextView largeTextView)
                             largeTextView.SetPadding(0, 0, 0, 0);
                     }
                 }
