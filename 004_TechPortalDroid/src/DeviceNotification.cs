@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.OS;
 using AndroidX.Core.App;
 using Plugin.CurrentActivity;
 using TelnoTor.Mobile.MelleMex;
@@ -24,7 +25,7 @@ namespace TechPortal.Droid
 		{
 			try
 			{
-				// The builder uses the "miscellaneous" channel id.
+				// The builder uses the "miscellaneous" channel id, created below.
 				var builder = new NotificationCompat.Builder(CurrentActivity, "miscellaneous")
 					.SetAutoCancel(true) // dismiss the notification from the notification area when the user clicks on it
 					.SetContentTitle(title) // set the title for notification
@@ -48,6 +49,9 @@ namespace TechPortal.Droid
 				var notification = builder.Build();
 
 				var notificationManager = CurrentActivity.GetSystemService(Context.NotificationService) as NotificationManager;
+				// Android 8+ drops a notification whose channel does not exist; creating it again changes nothing.
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
+					notificationManager.CreateNotificationChannel(new NotificationChannel("miscellaneous", "Miscellaneous", NotificationImportance.Default));
 				notificationManager.Notify(NOTIFY_ID, notification);
 
 				NOTIFY_ID++;
