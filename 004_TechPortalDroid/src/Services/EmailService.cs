@@ -4,6 +4,7 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
+using AndroidX.Core.Content;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using Uri = Android.Net.Uri;
 using Plugin.CurrentActivity;
@@ -57,7 +58,13 @@ namespace TechPortal.Droid.Services
             if (!string.IsNullOrEmpty(filePath))
             {
                 email.SetType(fileMimeType);
-                email.PutExtra(Intent.ExtraStream, Uri.Parse("file://" + filePath));
+                // Android 7+ refuses file:// addresses: the file goes out through the app's file provider
+                // (AndroidManifest.xml), and the clip data carries the read grant to the chosen app.
+                var activity = CrossCurrentActivity.Current.Activity;
+                var fileUri = FileProvider.GetUriForFile(activity, activity.PackageName + ".shareprovider", new Java.IO.File(filePath));
+                email.PutExtra(Intent.ExtraStream, fileUri);
+                email.ClipData = ClipData.NewRawUri("", fileUri);
+                email.AddFlags(ActivityFlags.GrantReadUriPermission);
             }
 
             // ActionSendto with mailto data limits the handlers to e-mail apps.
