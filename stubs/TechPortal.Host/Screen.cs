@@ -1,9 +1,9 @@
 // Stand-in for the phone's screen: the pages that Android would draw are printed as text (the page's type
 // and title, then its texts, entries and buttons in order), and the lines typed touch them. Each thing
 // that can be touched gets a number: "3" taps number 3, "3 some text" types into it (an entry) or picks
-// that item (a picker); "tab Name" touches a tab of the tab bar; "back" is the back button and "show"
-// prints the page again. As pages come to the top or leave it they get their appearing and
-// disappearing, as the platform sends them.
+// that item (a picker), "3 sign" draws a stroke on a signature pad; "tab Name" touches a tab of the tab
+// bar; "back" is the back button and "show" prints the page again. As pages come to the top or leave it
+// they get their appearing and disappearing, as the platform sends them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -273,6 +273,11 @@ namespace TechPortal.Host
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
                     });
+                    return;
+                case SignaturePad.Forms.SignaturePadView pad:
+                    // A finger drawing on the pad: "N sign" adds a stroke across it.
+                    Target($"signature pad: {(pad.IsBlank ? "blank" : "signed")} (N sign draws){(pad.IsEnabled ? "" : " (disabled)")}",
+                        _ => pad.AddStroke(Enumerable.Range(0, 30).Select(i => new Point(20 + i * 10, 100 + 30 * Math.Sin(i * 0.8)))));
                     return;
                 case WebView webView:
                     // What the web view would render: the text of its page (tags and styles left
