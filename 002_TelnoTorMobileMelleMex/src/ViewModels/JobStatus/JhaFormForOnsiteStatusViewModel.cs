@@ -20,15 +20,16 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobStatus
 			return ShowViewModelAsync<JobSignatureArrivalForOnsiteStatusViewModel>(techJob);
 		}
 
-        public override Task CloseModalAsync()
+        public override async Task CloseModalAsync()
         {
             // Back and close both lead to the arrival signature step for the same job rather than
             // to the previous page.
-            base.CloseModalAsync();
+            await base.CloseModalAsync();
 
             // The signature step opens as a modal that cannot be closed, so the technician cannot
-            // skip it after leaving the form.
-            return ShowNonClosableModalNavViewModelAsync<JobSignatureArrivalForOnsiteStatusViewModel>(null, techJob);
+            // skip it after leaving the form. The form's page has left the modal stack, so the
+            // page still shown opens it.
+            await App.CurrentViewModel.ShowNonClosableModalNavViewModelAsync<JobSignatureArrivalForOnsiteStatusViewModel>(null, techJob);
         }
     }
 }
