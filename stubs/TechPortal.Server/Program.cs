@@ -158,7 +158,7 @@ IEnumerable<JObject> ActiveJobs(Ctx c) => Jobs(c).Where(j => JobDay(j) >= c.Qd("
     && ((string)j["EmployeeStatus"] == "On-site" || (string)j["EmployeeStatus"] == "En-Route"));
 Get(T + "GetOnSiteEnrouteJobsByDate", c => Arr(ActiveJobs(c).Select(j => j["JobNo"])));
 Get(T + "GetOnSiteEnrouteJobEmployeeByDate", c => Arr(ActiveJobs(c)));
-Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any());
+Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any(s => (string)s["signatureType"] != "ARV"));
 Get(T + "GetSalesPilotEsignatureLinkByJob", c => (string)FindJob(c, c.Qi("jobNo"))?["EsignatureLink"] ?? string.Empty);
 Get(T + "GetEmployeeStatuses", c => Arr(ByJob(c, "statusHistory", c.Qi("jobNo")).Where(h => (int)h["SeqNo"] == c.Qi("seqNo"))
     .Select(h => new JObject { ["Name"] = h["Status"], ["Date"] = h["ChangeDateString"] })));
@@ -192,8 +192,8 @@ Get(T + "GetAdditionalJobInfo", c =>
         ["SiteJobs"] = SiteJobs(c, c.Qi("siteNo")),
         ["UploadedImages"] = ByJob(c, "jobDocuments", jobNo).Count(),
         ["UploadedImagesOverall"] = c.S.All("jobDocuments").Count(d => (int?)d["SiteNo"] == c.Qi("siteNo")),
-        ["HasArrivalSignature"] = ByJob(c, "jobSignatures", jobNo).Any(s => (string)s["signatureType"] == "Arrival"),
-        ["HasMmcSignature"] = ByJob(c, "jobSignatures", jobNo).Any(s => (string)s["signatureType"] != "Arrival"),
+        ["HasArrivalSignature"] = ByJob(c, "jobSignatures", jobNo).Any(s => (string)s["signatureType"] == "ARV"),
+        ["HasMmcSignature"] = ByJob(c, "jobSignatures", jobNo).Any(s => (string)s["signatureType"] != "ARV"),
     };
 });
 Get(T + "GetLiftInspections", c => Arr(ByJob(c, "liftInspections", c.Qi("jobNo")).Where(l => (int)l["JobSeqNo"] == c.Qi("jobSeqNo"))));

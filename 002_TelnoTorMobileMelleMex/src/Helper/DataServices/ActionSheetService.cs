@@ -50,7 +50,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                 [ActionTitleConsts.CocFormOrSignature.Text] = () => job != null && job.IsInstall
                         && ((Configuration.ClientOptions.IsWorkOrderSummaryEnabled && job.IsResidentialCustomer) || Configuration.ClientOptions.AllowCoc)
                     ? navigation.ShowModalNavViewModelAsync<CocFormViewModel>(onClose, job)
-                    : navigation.ShowModalNavViewModelAsync<JobSignatureViewModel>(onClose, job),
+                    : navigation.ShowModalNavViewModelAsync<JobSignatureRequiredForClearedStatusViewModel>(onClose, job),
                 [ActionTitleConsts.AppointmentInOut.Text] = () => new TimeRecordManager()
                     .OpenAppointmentTimeRecordPageAsync(args?.OfType<TimeOffAppointmentUiModel>().FirstOrDefault()),
             };

@@ -58,7 +58,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                         status = await ShowPopup<CocFormViewModel>(Texts.TechJobNoCocForThisJob,
                                              Texts.TechJobCocErrorMessage, techJob, cocCallback);
                     else
-                        status = await ShowPopup<JobSignatureViewModel>(
+                        status = await ShowPopup<JobSignatureRequiredForClearedStatusViewModel>(
                                            Texts.TechJobSetClearSignatureErrorMessage,
                                            Texts.ButtonOK, Texts.TechJobClearStatusOnly, techJob, signatureCallback);
 
@@ -291,7 +291,9 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
             {
                 var signature = entity.GetEntity<JobSignatureLocal>();
 
-                if (signature.JobNo == jobNo && signature.seqNo == seqNo)
+                // The arrival signature, taken on-site, is not the customer's signature for the job.
+                if (signature.JobNo == jobNo && signature.seqNo == seqNo
+                    && signature.JobSignatureType != nameof(JobSignatureTypeEnum.ARV))
                 {
                     return true;
                 }
