@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices.Base;
 using Autofac;
+using Autofac.Core;
 
 namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
 {
@@ -43,10 +45,19 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
         {
             IContainer container = _containerLazy.Value;
 
-            // Null arguments are dropped; each argument fills a parameter whose type it is an
-            // instance of (its own type, a base type or an interface).
-            var typedParameters = args?.Where(p => p != null).Select(a => new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
-            return container.Resolve<T>(typedParameters);
+            return container.Resolve<T>(Parameters(args));
+        }
+
+        /// <summary>
+        /// Each argument fills a parameter whose type it is an instance of (its own type, a base type
+        /// or an interface); a null argument fills the parameter at its own position with null, so
+        /// the container makes no empty object in its place.
+        /// </summary>
+        private static IEnumerable<Parameter> Parameters(object[] args)
+        {
+            return args?.Select((a, i) => a == null
+                ? (Parameter)new PositionalParameter(i, null)
+                : new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
         }
 
         public override T Resolve<T>()
@@ -58,8 +69,7 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
         {
             IContainer container = _containerLazy.Value;
 
-            var typedParameters = args?.Where(p => p != null).Select(a => new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
-            return container.Resolve(typeToResolve, typedParameters);
+            return container.Resolve(typeToResolve, Parameters(args));
         }
 
         public override object Resolve(Type typeToResolve)

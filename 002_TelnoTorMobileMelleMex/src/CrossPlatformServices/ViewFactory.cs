@@ -74,16 +74,17 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
         }
 
         /// <summary>
-        /// Null arguments are dropped; a view model that takes arguments when shown
-        /// (IInitializable) is started with them without waiting.
+        /// A view model opened without an argument gets its constructor that takes none, where it
+        /// has one; a null argument reaches its parameter as null. A view model that takes
+        /// arguments when shown (IInitializable) is started with the others without waiting.
         /// </summary>
         public static BaseViewModel CreateViewModel(Type viewModelType, params object[] args)
         {
             var arguments = args?.Where(a => a != null).ToArray();
 
-            var viewModel = arguments?.Any() == true
-                ? (BaseViewModel)DependencyResolutionManager.Resolve(viewModelType, arguments)
-                : (BaseViewModel)DependencyResolutionManager.Resolve(viewModelType);
+            var viewModel = arguments?.Any() != true && viewModelType.GetConstructor(Type.EmptyTypes) != null
+                ? (BaseViewModel)Activator.CreateInstance(viewModelType)
+                : (BaseViewModel)DependencyResolutionManager.Resolve(viewModelType, args ?? new object[0]);
 
             if (viewModel is IInitializable initializable)
             {
