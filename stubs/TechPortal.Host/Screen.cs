@@ -13,6 +13,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using Rg.Plugins.Popup.Services;
+using TelnoTor.Mobile.MelleMex.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -34,6 +35,7 @@ namespace TechPortal.Host
         TabbedPage tabs;
         StringBuilder text;
         string lastFault;
+        Dictionary<int, BindableObject> longPresses, printedLongPresses = new Dictionary<int, BindableObject>();
 
         /// <summary>
         /// Looks at the screen now (the first page the app shows), then every half second from the
@@ -77,6 +79,8 @@ namespace TechPortal.Host
                 Refresh(true);
             else if (first == "tab" && tabs?.Children.FirstOrDefault(t => string.Equals(t.Title, rest, StringComparison.OrdinalIgnoreCase)) is Page tab)
                 tabs.CurrentPage = tab;
+            else if (rest == "long" && int.TryParse(first, out var pressed) && printedLongPresses.TryGetValue(pressed, out var held))
+                Run(TouchEffect.GetLongPressCommand(held), TouchEffect.GetCommandParameter(held));
             else if (int.TryParse(first, out var number) && number >= 1 && number <= printedTargets.Count)
                 printedTargets[number - 1](rest);
             else if (line.Length > 0)
@@ -144,6 +148,16 @@ namespace TechPortal.Host
             printedText = drawn;
             changedText = null;
             printedTargets = targets;
+            printedLongPresses = longPresses;
+        }
+
+        /// <summary>
+        /// A command run as the platform runs it: a touch effect's ("N long" holds thing N), a picker's.
+        /// </summary>
+        static void Run(System.Windows.Input.ICommand command, object parameter)
+        {
+            if (command?.CanExecute(parameter) == true)
+                command.Execute(parameter);
         }
 
         /// <summary>
@@ -175,6 +189,7 @@ namespace TechPortal.Host
         {
             text = new StringBuilder();
             targets = new List<Action<string>>();
+            longPresses = new Dictionary<int, BindableObject>();
 
             foreach (var item in top == current ? current.ToolbarItems : Enumerable.Empty<ToolbarItem>())
                 Target($"toolbar: {(string.IsNullOrEmpty(item.Text) ? (item.IconImageSource as FileImageSource)?.File : item.Text)}", _ => ((IMenuItemController)item).Activate());
@@ -205,6 +220,14 @@ namespace TechPortal.Host
         {
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
+            // A view with the app's touch effect: a tap runs its tap command, "N long" its long press.
+            if (TouchEffect.GetLongPressCommand(element) != null)
+                longPresses[targets.Count + 1] = element;
+            if (TouchEffect.GetTapCommand(element) != null)
+            {
+                Touchable("tap:", _ => Run(TouchEffect.GetTapCommand(element), TouchEffect.GetCommandParameter(element)), () => Draw(element));
+                return;
+            }
 
             var tap = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
             if (tap != null && !(element is Button))
@@ -255,6 +278,10 @@ namespace TechPortal.Host
                     return;
                 case CheckBox checkBox:
                     Target($"check box: {(checkBox.IsChecked ? "checked" : "not checked")}", _ => checkBox.IsChecked = !checkBox.IsChecked);
+                    return;
+                case TelnoTor.Mobile.MelleMex.Controls.MultilineTextPicker shown when shown.ShowItemsCommand != null:
+                    // As the phone's renderer does, a touch runs the command that shows the items.
+                    Target($"picker \"{shown.Title}\": {shown.SelectedItem}", _ => Run(shown.ShowItemsCommand, shown.ShowItemsCommandParameter));
                     return;
                 case Picker picker:
                     Target($"picker \"{picker.Title}\": {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}  ({string.Join(" | ", picker.Items.Take(MaxRows))})",
