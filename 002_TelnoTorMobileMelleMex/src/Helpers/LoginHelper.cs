@@ -125,7 +125,8 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
         public static async Task LogOutAndRedirectAsync(SQLiteClient dbClient, IAppService appService)
         {
             await LogOutAsync(dbClient, appService);
-            App.CurrentViewModel.ShowViewModel<LoginViewModel>(Application.Current.MainPage.Navigation);
+            // The login page replaces the main page (and with it the tabs of the one logged out).
+            Device.BeginInvokeOnMainThread(() => Application.Current.MainPage = new NavigationPage(ViewFactory.CreatePage<LoginViewModel>()));
         }
 
         public static string GetLoginFailMessage(int failAttempt, int minutesToLock, int maxLoginAttempts, int showLoginExceedWarning)
