@@ -62,7 +62,8 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
                 if (App.DataClient.IsDataBaseReady)
                 {
                     // Blocks the calling thread on async work, so this must not run where that
-                    // wait can deadlock.
+                    // wait can deadlock. The saved session's length is the last technician's option.
+                    Task.Run(() => LoginHelper.InitClientOptionsForLoginScreenAsync(App.DataClient)).GetAwaiter().GetResult();
                     var lastLogin = AsyncHelper.RunSync(() => LoginHelper.GetLastLoginAsync(App.DataClient));
                     var lastAppVersion = AsyncHelper.RunSync(() => AppVersionHelper.GetVersionInfo(App.DataClient, DependencyResolutionManager.Resolve<IMiscServiceClient>(), Xamarin.Forms.DependencyService.Get<IInfoService>().AppVersionCode));
 

@@ -65,10 +65,12 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
 
         public static void InitClientOptionsForLoginScreen(List<KeyValue> options)
         {
-            // Only the login-lockout settings are read here; the same keys are read again in
-            // InitConfigOptions, so both places must keep the same keys and defaults.
+            // Only the login-lockout settings and the session's length are read here; the same keys
+            // are read again in InitConfigOptions, so both places must keep the same keys and defaults.
             if (options?.Count is null or 0)
                 return;
+
+            Configuration.ClientOptions.ActiveSessionHours = GetIntValue(options, key: "ACTIVESESSIONHOURS", defaultValue: ActiveSessionHoursDefault);
 
             // Login attempts
             Configuration.ClientOptions.LoginAttemptsLockNumber = GetIntValue(options, key: "LOGINATTEMPTSNUMBER", defaultValue: LoginAttemptsLockNumberDefault);
