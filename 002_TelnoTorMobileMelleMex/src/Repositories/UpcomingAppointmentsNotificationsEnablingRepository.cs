@@ -9,7 +9,7 @@ namespace TelnoTor.Mobile.MelleMex.Repositories
 {
     public class UpcomingAppointmentsNotificationsEnablingRepository : IUpcomingAppointmentsNotificationsEnablingRepository
     {
-        private readonly UpcomingNotificationShowPermissionModel _notificationsShowPermissionModel;
+        private UpcomingNotificationShowPermissionModel _notificationsShowPermissionModel;
         public UpcomingAppointmentsNotificationsEnablingRepository()
         {
             _notificationsShowPermissionModel = new UpcomingNotificationShowPermissionModel() { EmpNo = App.empNo };
@@ -21,8 +21,25 @@ namespace TelnoTor.Mobile.MelleMex.Repositories
 
         public bool AreUpcomingNotificationsAllowedToShow
         {
-            get => _notificationsShowPermissionModel.AreUpcomingNotificationsAllowedToShow;
-            set => _notificationsShowPermissionModel.AreUpcomingNotificationsAllowedToShow = value;
+            get => Permission.AreUpcomingNotificationsAllowedToShow;
+            set => Permission.AreUpcomingNotificationsAllowedToShow = value;
+        }
+
+        /// <summary>
+        /// The row of the technician logged in: after a log out the next one's is read before use.
+        /// </summary>
+        private UpcomingNotificationShowPermissionModel Permission
+        {
+            get
+            {
+                if (_notificationsShowPermissionModel.EmpNo != App.empNo)
+                {
+                    _notificationsShowPermissionModel = new UpcomingNotificationShowPermissionModel() { EmpNo = App.empNo };
+                    Task.Run(LoadPermissionFromDbAsync).GetAwaiter().GetResult();
+                }
+
+                return _notificationsShowPermissionModel;
+            }
         }
 
         public async Task ChangeShowPermissionAsync(bool value)
