@@ -24,7 +24,7 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
 
             Directory.CreateDirectory(directoryPath);
 
-            return Path.Combine(directoryPath, $"{databaseVersion}_TechPortalLocalData.db3");
+            return Path.Combine(directoryPath, $"{databaseVersion}_{Configuration.DatabaseFileName}");
         }
 
         /// <summary>
