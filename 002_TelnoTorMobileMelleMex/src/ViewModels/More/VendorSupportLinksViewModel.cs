@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Interfaces;
 using TelnoTor.Mobile.MelleMex.Models;
@@ -17,7 +18,7 @@ using Xamarin.Essentials;
 namespace TelnoTor.Mobile.MelleMex.ViewModels.More
 {
     /// <summary>
-    /// Lists vendor support links, filters them by vendor name and opens a vendor's website.
+    /// Lists vendor support links, filters them by vendor name and opens a vendor's website or dials its phone.
     /// </summary>
     public class VendorSupportLinksViewModel : BaseViewModel, ViewModels.Base.IInitializable
     {
@@ -94,7 +95,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.More
         {
             try
             {
-                // Only website actions are opened; any other item or action type is ignored.
+                // A website action is opened and a phone action dialled; any other item or action
+                // type is ignored.
+                if(item is VendorSupportLinkUiModel phoneLink && phoneLink.Action.ActionType == VendorActionType.Phone)
+                    await DialHelper.Dial(phoneLink.Action.ActionValue);
                 if(!(item is VendorSupportLinkUiModel vendorSupportLink) || vendorSupportLink.Action.ActionType != VendorActionType.Website)
                     return;
                 var url = vendorSupportLink.Action.ActionValue;
