@@ -50,14 +50,13 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
 
         /// <summary>
         /// Each argument fills a parameter whose type it is an instance of (its own type, a base type
-        /// or an interface); a null argument fills the parameter at its own position with null, so
-        /// the container makes no empty object in its place.
+        /// or an interface); a null argument fills the parameter at its own position, unless that is
+        /// a service (an interface), so the container makes no empty object in its place.
         /// </summary>
         private static IEnumerable<Parameter> Parameters(object[] args)
         {
-            return args?.Select((a, i) => a == null
-                ? (Parameter)new PositionalParameter(i, null)
-                : new Autofac.Core.ResolvedParameter((pi, c) => pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
+            return args?.Select((a, i) => new Autofac.Core.ResolvedParameter(
+                (pi, c) => a == null ? pi.Position == i && !pi.ParameterType.IsInterface : pi.ParameterType.IsInstanceOfType(a), (pi, c) => a));
         }
 
         public override T Resolve<T>()
