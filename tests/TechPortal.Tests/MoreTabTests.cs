@@ -1,0 +1,224 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TechPortal.Common.Enums;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.UI.SendImage;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Repositories.Base;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.Services.Interfaces;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.More;
+using TelnoTor.Mobile.MelleMex.ViewModels.More.Settings.About;
+using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// The More tab's entries, log out and the options applied at start, as the app opens them.
+    /// </summary>
+    public class MoreTabTests
+    {
+        readonly Phone phone = Phone.Instance;
+
+        static Task<bool> LogIn(string phoneNo, string pin) => LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
+            DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+            DependencyService.Get<IInfoService>(), false);
+
+        /// <summary>The view model as the More tab opens it (its GoToActionCommand hands on its techJob, null).</summary>
+        T Open<T>(params object[] args) => phone.OnMain(() => (T)(object)ViewFactory.CreateViewModel(typeof(T), args));
+
+        /// <summary>Reads from the server until the read is done (or ten seconds pass).</summary>
+        static async Task<bool> Until<T>(Func<Task<T>> read, Func<T, bool> done)
+        {
+            for (var i = 0; i < 50; i++)
+            {
+                if (done(await read()))
+                    return true;
+                await Task.Delay(200);
+            }
+            return false;
+        }
+
+        int Count(string printed) => phone.Printed.Split(printed).Length;
+
+        /// <summary>Touches the app and answers the alert it brings up (its title printed), with a button's number.</summary>
+        void Answer(string title, string answer, Action touch)
+        {
+            var seen = Count(title);
+            phone.OnMain(() => { touch(); return 0; });
+            Assert.NotNull(phone.WaitFor(() => Count(title) > seen ? "" : null));
+            phone.Type(answer);
+        }
+
+        /// <summary>The More tab of the home page; with none shown, the technician logs in on the login page first.</summary>
+        MoreViewModel MoreTab(string phoneNo, string pin)
+        {
+            if (phone.OnMain(() => App.HomePage) == null)
+            {
+                var login = phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<LoginPage>().LastOrDefault());
+                var viewModel = phone.OnMain(() => (LoginViewModel)login.BindingContext);
+                var reminders = Count("[alert] Time card not approved");
+                phone.WaitFor(() =>
+                {
+                    if (!viewModel.IsBusy && App.HomePage == null)
+                    {
+                        (viewModel.UserName, viewModel.Password) = (phoneNo, pin);
+                        viewModel.LoginCommand.Execute(null);
+                    }
+                    return App.HomePage;
+                });
+                // Technician 101's time card reminder, shown once a run, is skipped.
+                if (phoneNo == "5550101001" && phone.WaitFor(() => Count("[alert] Time card not approved") > reminders ? "" : null, 5) != null)
+                    phone.Type("2");
+            }
+            return phone.OnMain(() => (MoreViewModel)((NavigationPage)App.HomePage.Children.Last()).RootPage.BindingContext);
+        }
+
+        [Fact]
+        public async Task AddImage_OpenedWithoutAJob_SendsAnImageForTheJobNumberTyped()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LogIn("5550101002", "5678"));
+            var addImage = Open<SendImageViewModel>((object)null);
+            Assert.True(addImage.ShouldEnterJobNo);
+            Assert.NotNull(phone.WaitFor(() => addImage.Categories?.FirstOrDefault()));
+            phone.OnMain(() =>
+            {
+                addImage.JobNoString = "5008";
+                Assert.True(addImage.JobNoIsValid);
+                addImage.ImagesSource.Insert(0, new StringImageSource("more-tab.png", "TW9yZSB0YWI=", "more-tab.png")
+                    { Category = addImage.Categories.First(), Comments = "from the More tab" });
+                addImage.SendImagesCommand.Execute(null);
+                return 0;
+            });
+
+            var documents = DependencyResolutionManager.Resolve<IJobDocumentService>();
+            Assert.True(await Until(() => documents.DownloadFile(5008, TechDocCode.Picture), image => image?.FileName == "more-tab.png"));
+        }
+
+        [Fact]
+        public async Task CreateJob_FindsTheCustomerAndCreatesAJobReadBackFromTheServer()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LogIn("5550101001", "1234"));
+            Assert.True(App.Tech.CanCreateJobs);
+            await OfflineSyncAccess.SyncItems();
+
+            var createJob = Open<CreateJobViewModel>((object)null);
+            Assert.True(createJob.SearchIsAllowed);
+            phone.OnMain(() => { createJob.SearchCommand.Execute("Maple"); return 0; });
+            Assert.NotNull(phone.WaitFor(() => createJob.IsSearchDone && !createJob.IsBusy && createJob.SelectedSystem != null && createJob.JobRequests?.Count > 0 ? "" : null));
+            phone.OnMain(() =>
+            {
+                createJob.SelectedJobRequest = createJob.JobRequests.First(r => r.Description == "Trouble call");
+                createJob.Comments = "Keypad beeps at the back door";
+                createJob.AssignJob = true;
+                return 0;
+            });
+
+            // A tap is turned away while the search's busy flags clear, so it is tapped until the job is there.
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            Assert.True(await Until(async () =>
+            {
+                phone.OnMain(() => { createJob.CreateJobCommand.Execute(null); return 0; });
+                return await jobs.GetJobsByDate(DateTime.Today);
+            }, list => list.Any(j => j.JobNo > 5010 && j.Sitename == "Maple Street Bakery" && j.JobRequestDescription == "Trouble call")));
+            Assert.True(await LogIn("5550101002", "5678"));
+        }
+
+        [Fact]
+        public void LogOut_LeavesTheLoginPageAloneAndTheNextTechnicianSeesOnlyTheirJobs()
+        {
+            var more = MoreTab("5550101001", "1234");
+            Answer("[alert] Log out", "1", () => more.LogOutCommand.Execute(null));
+
+            Assert.NotNull(phone.WaitFor(() => App.HomePage == null && Application.Current.MainPage.Navigation.NavigationStack.Single() is LoginPage ? "" : null));
+            more = MoreTab("5550101002", "5678");
+            var jobs = phone.WaitFor(() => phone.TopPage is TechJobsPage page && ((TechJobsViewModel)page.BindingContext).Jobs?.Count > 0 ? ((TechJobsViewModel)page.BindingContext).Jobs : null);
+            Assert.All(jobs, job => Assert.Equal(102, ((TechJobModel)job).EmpNo));
+
+            // Back to the login page, where the other tests start.
+            Answer("[alert] Log out", "1", () => more.LogOutCommand.Execute(null));
+            Assert.NotNull(phone.WaitFor(() => App.HomePage == null ? "" : null));
+        }
+
+        [Fact]
+        public async Task AtStart_TheLastTechniciansSessionHoursDecideTheSavedLogin()
+        {
+            phone.WaitForPage<LoginPage>();
+            while (await App.DataClient.GetActiveLoginAsync() != null)
+                await LoginHelper.LogOutAsync(App.DataClient, DependencyResolutionManager.Resolve<IAppService>());
+            Assert.True(await LogIn("5550101002", "5678"));
+            var lastLogin = await App.DataClient.GetActiveLoginAsync();
+            lastLogin.ManualLastLogin = DateTime.Now.AddHours(-9);
+            await App.DataClient.Save(lastLogin);
+
+            Configuration.ClientOptions.ActiveSessionHours = ClientOptionHelper.ActiveSessionHoursDefault;
+            Assert.IsType<LoginViewModel>(phone.OnMain(ApplicationStateService.GetStartupViewModel));
+            Assert.Equal(8, Configuration.ClientOptions.ActiveSessionHours);
+        }
+
+        [Fact]
+        public async Task AppointmentsSetting_IsEachTechniciansOwn()
+        {
+            phone.WaitForPage<LoginPage>();
+            var setting = DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>();
+            Assert.True(await LogIn("5550101002", "5678"));
+            await setting.ChangeShowPermissionAsync(false);
+
+            Assert.True(await LogIn("5550101001", "1234"));
+            Assert.True(setting.AreUpcomingNotificationsAllowedToShow);
+            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.False(setting.AreUpcomingNotificationsAllowedToShow);
+            await setting.ChangeShowPermissionAsync(true);
+        }
+
+        [Fact]
+        public async Task SendLocalData_MailsTheDatabaseFile()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LogIn("5550101002", "5678"));
+            var sendLocalData = Open<SendLocalDataViewModel>();
+            phone.OnMain(() => { sendLocalData.Text = "Jobs list was slow"; sendLocalData.SaveCommand.Execute(null); return 0; });
+
+            var attached = $"(attached {FileHelper.GetFullDatabasePath()},";
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.Contains(attached) ? "" : null));
+            Assert.True(File.Exists(FileHelper.GetFullDatabasePath()));
+        }
+
+        [Fact]
+        public async Task VendorSupportLinks_APhoneLinkIsDialled()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LogIn("5550101002", "5678"));
+            var links = Open<VendorSupportLinksViewModel>();
+            var phoneLink = phone.WaitFor(() => links.VendorSupportLinks?.FirstOrDefault(l => l.Action.ActionValue == "5550107001"));
+
+            Answer("[alert] Dial number", "1", () => links.SelectItemCommand.Execute(phoneLink));
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.Contains("[device] call 5550107001") ? "" : null));
+        }
+
+        [Fact]
+        public void About_ALongPressOnTheVersionShowsTheAvailableVersion()
+        {
+            phone.WaitForPage<LoginPage>();
+            var about = phone.OnMain(() => (AboutViewModel)new NavigationPage(ViewFactory.CreatePage<AboutViewModel>()).CurrentPage.BindingContext);
+
+            // What the long press on the current version runs.
+            phone.OnMain(() => { about.HidenShowNewAppVersionInfoCommand.Execute(null); return 0; });
+            var available = phone.WaitFor(() => about.contentPage.Navigation.NavigationStack.Last().BindingContext as AppAvailableVersionInfoViewModel);
+            Assert.True(available.IsNoData);
+            Assert.True(available.ShowUpdateButton);
+        }
+    }
+}
