@@ -241,7 +241,7 @@ namespace TechPortal.Host
                     });
                     return;
                 case Button button:
-                    Target($"button: {button.Text}{(button.IsEnabled ? "" : " (disabled)")}", _ =>
+                    Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(button.IsEnabled ? "" : " (disabled)")}", _ =>
                     {
                         if (button.IsEnabled)
                             ((IButtonController)button).SendClicked();
@@ -273,6 +273,9 @@ namespace TechPortal.Host
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
                     });
+                    return;
+                case TelnoTor.Mobile.MelleMex.Controls.PdfView pdfView when !string.IsNullOrEmpty(pdfView.Uri):
+                    PdfFile(pdfView.Uri);
                     return;
                 case WebView webView:
                     // What the web view would render: the text of its page (tags and styles left
@@ -307,6 +310,26 @@ namespace TechPortal.Host
 
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 Walk(child);
+        }
+
+        /// <summary>
+        /// What a PDF view would show: the file it holds, and its text (the strings a PDF page
+        /// shows, or the lines of a file that is text).
+        /// </summary>
+        void PdfFile(string path)
+        {
+            if (!System.IO.File.Exists(path))
+            {
+                Line($"pdf view: {path} (no such file)");
+                return;
+            }
+            var content = System.IO.File.ReadAllText(path, Encoding.Latin1);
+            Line($"pdf view: {System.IO.Path.GetFileName(path)} ({content.Length} bytes)");
+            var lines = content.StartsWith("%PDF")
+                ? Regex.Matches(content, @"\(((?:\\.|[^\\)])*)\)\s*Tj").Select(m => Regex.Unescape(m.Groups[1].Value))
+                : content.Split('\n');
+            foreach (var line in lines.Where(l => !string.IsNullOrWhiteSpace(l)).Take(MaxRows))
+                Line(line.TrimEnd());
         }
 
         void WalkList(ListView listView)

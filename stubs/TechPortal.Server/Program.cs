@@ -674,13 +674,35 @@ Get(T + "api/SendReceiptByEmail", c =>
     c.S["sentEmails"].Add(new JObject { ["JobNo"] = c.Qi("jobNo"), ["To"] = c.Q("emails"), ["Kind"] = c.Q("reportType"), ["Body"] = Receipt(c, c.Qi("jobNo")), ["Date"] = Store.Iso(DateTime.Now) });
     return Api(true);
 });
+// A one-page PDF of text lines, as the service renders a form for the phone to show.
+byte[] Pdf(IEnumerable<string> lines)
+{
+    string Esc(string s) => s.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)");
+    var text = "BT /F1 10 Tf 40 800 Td 12 TL " + string.Concat(lines.Select(l => $"({Esc(l)}) Tj T* ")) + "ET";
+    var objects = new[]
+    {
+        "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+        "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+        "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>", $"<< /Length {text.Length} >>\nstream\n{text}\nendstream",
+    };
+    var sb = new StringBuilder("%PDF-1.4\n");
+    var offsets = objects.Select((o, i) => { var at = sb.Length; sb.Append($"{i + 1} 0 obj\n{o}\nendobj\n"); return at; }).ToList();
+    var xref = sb.Length;
+    sb.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => $"{o:D10} 00000 n \n")));
+    sb.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+    return Encoding.Latin1.GetBytes(sb.ToString());
+}
 Get(T + "GetLiftInspectionDocument", c =>
 {
     var doc = ByJob(c, "liftInspections", c.Qi("jobNo")).Where(l => (int)l["JobSeqNo"] == c.Qi("jobSeqNo") && (c.Qi("docSeqNo") == 0 || (int)l["DocSeqNo"] == c.Qi("docSeqNo")))
         .OrderByDescending(l => (int)l["DocSeqNo"]).FirstOrDefault();
-    return doc == null ? null : new JObject
+    if (doc == null) return null;
+    var form = JObject.Parse((string)doc["FormContent"] ?? "{}");
+    var lines = form.Properties().Where(p => !string.IsNullOrEmpty((string)p.Value)).Select(p => $"{p.Name}: {p.Value}");
+    return new JObject
     {
-        ["FileBytes"] = Encoding.UTF8.GetBytes((string)doc["FormContent"] ?? ""), ["FileName"] = doc["FileName"], ["FileExtension"] = ".json",
+        ["FileBytes"] = Pdf(lines.Prepend($"Aerial lift inspection - job {doc["JobNo"]}, document {doc["DocSeqNo"]}")),
+        ["FileName"] = doc["FileName"], ["FileExtension"] = ".pdf",
     };
 });
 Post(T + "SubmitLiftInspection", c =>
@@ -691,14 +713,14 @@ Post(T + "SubmitLiftInspection", c =>
     c.S["liftInspections"].Add(new JObject
     {
         ["JobNo"] = jobNo, ["JobSeqNo"] = seq, ["DocSeqNo"] = docSeq, ["ChangeDate"] = Store.Iso(DateTime.Now), ["ChangeUser"] = c.EmpNo,
-        ["Name"] = "Lift inspection", ["FormContent"] = m.ToString(Formatting.None), ["FileName"] = $"LiftInspection_{jobNo}_{docSeq}.json",
+        ["Name"] = "Lift inspection", ["FormContent"] = m.ToString(Formatting.None), ["FileName"] = $"LiftInspection_{jobNo}_{docSeq}.pdf",
     });
     return true;
 });
 Get(T + "SendLiftInspectionByEmail", c =>
 {
     if (!ByJob(c, "liftInspections", c.Qi("jobNo")).Any(l => (int)l["JobSeqNo"] == c.Qi("jobSeqNo"))) return false;
-    c.S["sentEmails"].Add(new JObject { ["JobNo"] = c.Qi("jobNo"), ["To"] = c.Q("emails"), ["Kind"] = "LiftInspection", ["Date"] = Store.Iso(DateTime.Now) });
+    c.S["sentEmails"].Add(new JObject { ["JobNo"] = c.Qi("jobNo"), ["DocSeqNo"] = c.Qi("docSeqNo"), ["To"] = c.Q("emails"), ["Kind"] = "LiftInspection", ["Date"] = Store.Iso(DateTime.Now) });
     return true;
 });
 Post(T + "SendPackageSlipImageByEmail", c =>

@@ -228,8 +228,8 @@ namespace TelnoTor.Mobile.MelleMex.Controls
             };
 
             Control.VerticalOptions = LayoutOptions.Center;
-            Control.SetBinding(RadioGroup.SelectedIndexProperty, nameof(SelectedIndex));
-            Control.SetBinding(RadioGroup.SelectedItemProperty, nameof(SelectedItem));
+            Control.SetBinding(RadioGroup.SelectedIndexProperty, nameof(SelectedIndex), BindingMode.TwoWay);
+            Control.SetBinding(RadioGroup.SelectedItemProperty, nameof(SelectedItem), BindingMode.TwoWay);
             Control.SetBinding(RadioGroup.ItemsProperty, nameof(Items));
             Control.SetBinding(RadioGroup.ItemBackgroundColorProperty, "BackgroundColor");
 

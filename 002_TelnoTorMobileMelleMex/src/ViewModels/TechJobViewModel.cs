@@ -248,8 +248,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 case "Cleared":
                     await RefreshClearedRequiredVariablesAsync();
                     var approval = await DependencyResolutionManager.Resolve<ISystemApprovalManager>().GetLocalSystemApproval(techJob);
+                    // The MDN upgrade offer the technician answered for this job is completed with the job.
+                    var offer = await DependencyResolutionManager.Resolve<Managers.Interfaces.IMdn3GManager>().GetLocalAnswer3GOfferAsync(techJob.JobNo, empNo);
                     Action<object[]> refresh = async args => await RefreshClearedRequiredVariablesAsync();
-                    result = await SetStatusService.SetClearedStatus(techJob, employeeStatus, ClearedStatusRequirements, approval, null,
+                    result = await SetStatusService.SetClearedStatus(techJob, employeeStatus, ClearedStatusRequirements, approval, offer?.ResId,
                         refresh, refresh, refresh, refresh, args => GoToJobListRoot());
                     break;
                 case "On-site":

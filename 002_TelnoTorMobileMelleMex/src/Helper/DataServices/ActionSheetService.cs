@@ -8,11 +8,13 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.CsNo;
 using TelnoTor.Mobile.MelleMex.ViewModels.Environment;
 using TelnoTor.Mobile.MelleMex.ViewModels.Inventory;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobStatus;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
 using TelnoTor.Mobile.MelleMex.ViewModels.Systems;
 
@@ -51,11 +53,33 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                         && ((Configuration.ClientOptions.IsWorkOrderSummaryEnabled && job.IsResidentialCustomer) || Configuration.ClientOptions.AllowCoc)
                     ? navigation.ShowModalNavViewModelAsync<CocFormViewModel>(onClose, job)
                     : navigation.ShowModalNavViewModelAsync<JobSignatureViewModel>(onClose, job),
+                [ActionTitleConsts.LiftInspection.Text] = () => navigation.ShowViewModelAsync<LiftInspectionListViewModel>(onClose, args),
+                [ActionTitleConsts.GenerateCsNo.Text] = () => GoToCsNoFormat(navigation, onClose, args),
+                [ActionTitleConsts.GenerateApNo.Text] = () => navigation.ShowViewModelAsync<GenerateApNoViewModel>(onClose, args),
+                [ActionTitleConsts.FireWatch.Text] = () => navigation.ShowViewModelAsync<FireWatchViewModel>(onClose, args),
+                [ActionTitleConsts.MdnUpgradeOffer.Text] = () => navigation.ShowViewModelAsync<MdnUpgradeOfferViewModel>(onClose, args),
                 [ActionTitleConsts.AppointmentInOut.Text] = () => new TimeRecordManager()
                     .OpenAppointmentTimeRecordPageAsync(args?.OfType<TimeOffAppointmentUiModel>().FirstOrDefault()),
             };
 
             return actions.TryGetValue(action ?? string.Empty, out var goToAction) ? goToAction() : Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Generating a CS number starts with its format (CsNoConsts): a landline number from the
+        /// panel, format and digits, a GSM (AlarmNet) one, or a non-monitored one.
+        /// </summary>
+        static async Task GoToCsNoFormat(BaseViewModel navigation, Action<object[]> onClose, object[] args)
+        {
+            var format = await PopupService.DisplayActionSheet(CsNoConsts.Title,
+                new List<string> { CsNoConsts.Landline, CsNoConsts.GSM, CsNoConsts.NonMonitored });
+
+            if (format == CsNoConsts.Landline)
+                await navigation.ShowViewModelAsync<CreateCsNoMenuViewModel>(onClose, args);
+            else if (format == CsNoConsts.GSM)
+                await navigation.ShowViewModelAsync<CSGenerateAlarmNetViewModel>(onClose, args);
+            else if (format == CsNoConsts.NonMonitored)
+                await navigation.ShowViewModelAsync<CSGenerateNonMonitoringViewModel>(onClose, args);
         }
 
         /// <summary>

@@ -123,12 +123,12 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                     };
 
                     // Not awaited: the email is posted in the background with toast and
-                    // notification, then the modal closes.
+                    // notification, then the page closes.
                     _postDataService.PostObjectTask(sendEmail, 
                         PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification, 
                         notifyOnlyOnSuccess: false);
 
-                    await PopModalAsync();
+                    await BackAsync();
 
                     IsBusy = false;
 
