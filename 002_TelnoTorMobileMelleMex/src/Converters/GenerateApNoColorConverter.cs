@@ -6,12 +6,12 @@ using Xamarin.Forms;
 namespace TelnoTor.Mobile.MelleMex.Converters
 {
     /// <summary>
-    /// Colours a zone row while generating an AP number: 2 (the zone's test signal was received)
+    /// Colours a zone row while generating an AP number: 1 (the zone's test signal was received)
     /// is green, anything else keeps the list's own colour.
     /// </summary>
     public class GenerateApNoColorConverter : IValueConverter
     {
-        private const int SignalReceived = 2;
+        private const int SignalReceived = 1;
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

@@ -11,7 +11,8 @@ namespace TelnoTor.Mobile.MelleMex.Extensions
         /// </summary>
         public static void NotifyCollectionChanged<T>(this ObservableCollection<T> collection)
         {
-            typeof(ObservableCollection<T>).GetTypeInfo().GetDeclaredMethod("OnCollectionChanged")
+            typeof(ObservableCollection<T>).GetMethod("OnCollectionChanged", BindingFlags.Instance | BindingFlags.NonPublic,
+                    null, new[] { typeof(NotifyCollectionChangedEventArgs) }, null)
                 .Invoke(collection, new object[] { new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset) });
         }
     }

@@ -45,7 +45,17 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			}
 		}
 
-		public override bool IsBusy { get { return base.IsBusy; } }
+		public override bool IsBusy
+		{
+			get { return base.IsBusy; }
+			set
+			{
+				// Both buttons are disabled while busy, so each change of it is raised for them.
+				base.IsBusy = value;
+				NotifyPropertyChanged(nameof(CanTestZones));
+				NotifyPropertyChanged(nameof(CanGenerateApNo));
+			}
+		}
 
 		private ICommand _testZonesCommand;
 
