@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Controls;
+using TelnoTor.Mobile.MelleMex.Helper.DataServices;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.CsNo;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// The job's tools that its Actions menu opens (ActionSheetService.GoToAction), as technician 101,
+    /// read back from the server stand-in.
+    /// </summary>
+    public class JobToolsTests : IDisposable
+    {
+        readonly Phone phone = Phone.Instance;
+
+        /// <summary>
+        /// Technician 101's job from the server, its page opened (in a modal navigation of its own,
+        /// closed after the test).
+        /// </summary>
+        async Task<TechJobModel> Job(int jobNo)
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+                DependencyService.Get<IInfoService>(), false));
+            var job = await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo);
+            var uiJob = global::AutoMapper.Mapper.Map<TechJobUiModel>(job);
+            // The messages that a log-in pops up are closed.
+            phone.OnMain(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false));
+            Assert.NotNull(Touch(() => App.CurrentViewModel.ShowModalNavViewModelAsync<TechJobViewModel>(null, uiJob),
+                () => App.CurrentViewModel as TechJobViewModel));
+            return uiJob;
+        }
+
+        public void Dispose() => phone.OnMain(() =>
+        {
+            var navigation = Application.Current.MainPage.Navigation;
+            while (navigation.ModalStack.Count > 0)
+                navigation.PopModalAsync(false);
+            return 0;
+        });
+
+        /// <summary>
+        /// A touch that opens a screen, repeated until it is shown (a page refuses a push for a while
+        /// after its last one).
+        /// </summary>
+        T Touch<T>(Action touch, Func<T> shown) where T : class
+        {
+            var from = phone.Printed.Length;
+            for (var i = 0; i < 30; i++)
+            {
+                phone.OnMain(() => { touch(); return 0; });
+                if (phone.WaitFor(shown, 1) is T found)
+                {
+                    // A screen is used once it has come to the top (and so is printed).
+                    var page = phone.OnMain(() => found is BaseViewModel ? "== " + App.CurrentPage.GetType().Name : "");
+                    Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf(page, from, StringComparison.Ordinal) >= 0 ? "" : null));
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        TViewModel Open<TViewModel>(string action, TechJobModel job) where TViewModel : BaseViewModel
+        {
+            var shown = phone.OnMain(() => App.CurrentViewModel);
+            return Touch(() => ActionSheetService.GoToAction(action, null, job),
+                () => App.CurrentViewModel != shown ? App.CurrentViewModel as TViewModel : null);
+        }
+
+        /// <summary>Answers the dialog that shows the text, once it is shown.</summary>
+        void Answer(int from, string shown, string answer)
+        {
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf(shown, from, StringComparison.Ordinal) >= 0 ? "" : null));
+            phone.Type(answer);
+        }
+
+        /// <summary>Reads the server until the read shows what was sent.</summary>
+        static async Task<T> Until<T>(Func<Task<T>> read, Func<T, bool> done) where T : class
+        {
+            for (var i = 0; i < 150; i++)
+            {
+                if (await read() is T value && done(value))
+                    return value;
+                await Task.Delay(200);
+            }
+            return null;
+        }
+
+        [Fact]
+        public async Task LiftInspection_RefusesAMissingAnswer_ThenIsSentMadeIntoAPdfAndEmailed()
+        {
+            var job = await Job(5012);
+            var list = Open<LiftInspectionListViewModel>(ActionTitleConsts.LiftInspection.Text, job);
+            var newest = phone.WaitFor(() => list.LiftInspections.FirstOrDefault(d => d.IsEditable));
+            var form = Touch(() => list.FormCommand.Execute(newest), () => App.CurrentViewModel as LiftInspectionViewModel);
+            Assert.False(phone.OnMain(() => form.IsValid));
+
+            // The seeded inspection left the operating manual unanswered: FAIL is tapped on its row.
+            phone.OnMain(() =>
+            {
+                var row = Descendants(App.CurrentPage).OfType<FixedTitleRadioGroup>().Single(g => (g.BindingContext as InspectionRow)?.Code == "Manual");
+                ((IButtonController)Descendants(row).OfType<Button>().Single(b => b.Text == "FAIL")).SendClicked();
+                form.OperatorName = "Jamie Ortiz";
+                return 0;
+            });
+            Assert.True(phone.OnMain(() => form.IsValid));
+            phone.OnMain(() => { form.SubmitCommand.Execute(null); return 0; });
+
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            var sent = (await Until(() => jobs.GetLiftInspections(5012, 1), docs => docs.Count == 2)).Last();
+            Assert.Contains("\"Manual\":\"FAIL\"", sent.FormContent);
+
+            list = phone.WaitFor(() => App.CurrentViewModel is LiftInspectionListViewModel l && l.LiftInspections.Count == 2 ? l : null);
+            var pdf = Touch(() => list.PdfCommand.Execute(list.LiftInspections.First()),
+                () => App.CurrentViewModel is LiftInspectionPdfViewModel p && p.ReportUri != null ? p : null);
+            var text = File.ReadAllText(pdf.ReportUri);
+            Assert.StartsWith("%PDF", text);
+            Assert.Contains("OperatorName: Jamie Ortiz", text);
+
+            var mail = Touch(() => pdf.MailCommand.Execute(null), () => App.CurrentViewModel as LiftInspectionSendViewModel);
+            var from = phone.Printed.Length;
+            phone.OnMain(() => { mail.NewEmail = "site.manager@northgate.example"; mail.AddEmailCommand.Execute(null); return 0; });
+            Touch(() => mail.SendEmailCommand.Execute(null), () => phone.Printed.IndexOf("Do you want to send the email?", from, StringComparison.Ordinal) >= 0 ? "" : null);
+            phone.Type("1");
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf("Lift inspection emailed successfully.", from, StringComparison.Ordinal) >= 0 ? "" : null));
+        }
+
+        [Fact]
+        public async Task GenerateCsNo_Gsm_AssignsANewCsNumberToTheJob()
+        {
+            var job = await Job(5002);
+            var from = phone.Printed.Length;
+            phone.OnMain(() => ActionSheetService.GoToAction(ActionTitleConsts.GenerateCsNo.Text, null, job));
+            Answer(from, "Please select format", "2");
+            var form = phone.WaitFor(() => App.CurrentViewModel is CSGenerateAlarmNetViewModel vm && vm.PanelsStrings.Any() ? vm : null);
+
+            phone.OnMain(() =>
+            {
+                form.SelectedCallCenter = form.CallCenters.Last();
+                form.SelectedPanel = form.PanelsStrings.First();
+                form.MacId = "A1B2C3";
+                form.Crc = "7F3E";
+                return 0;
+            });
+            Assert.True(phone.OnMain(() => form.IsPageValid));
+            phone.OnMain(() => { form.GenerateScNoCommand.Execute(null); return 0; });
+            Answer(from, "Create and Assign CS#?", "1");
+            Answer(from, "was generated and assigned to job #:5002", "1");
+
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            Assert.NotNull(await Until(() => jobs.GetTechJob(5002), j => j.csno.StartsWith("A")));
+        }
+
+        [Fact]
+        public async Task GenerateApNo_ForASystemWithoutZones_GivesItsNumber()
+        {
+            var job = await Job(5012);
+            var ap = Open<GenerateApNoViewModel>(ActionTitleConsts.GenerateApNo.Text, job);
+            Assert.NotNull(phone.WaitFor(() => ap.CanGenerateApNo ? ap : null));
+
+            var from = phone.Printed.Length;
+            phone.OnMain(() => { ap.GenerateApNoCommand.Execute(null); return 0; });
+            Answer(from, "was successfully generated", "1");
+        }
+
+        [Fact]
+        public async Task GenerateApNo_TestingZones_MarksThemAndSaysWhichMissedTheSignal()
+        {
+            var job = await Job(5001);
+            var ap = Open<GenerateApNoViewModel>(ActionTitleConsts.GenerateApNo.Text, job);
+            Assert.NotNull(phone.WaitFor(() => ap.CanTestZones ? ap : null));
+
+            var from = phone.Printed.Length;
+            phone.OnMain(() => { ap.TestZonesCommand.Execute(null); return 0; });
+            Answer(from, "Some of the zones didn't receive a signal", "1");
+            Assert.All(ap.Zones, zone => Assert.Equal(2, zone.Color));
+            Assert.False(ap.CanGenerateApNo);
+        }
+
+        [Fact]
+        public async Task FireWatch_IsStartedWithAReasonAndStopped()
+        {
+            var job = await Job(5003);
+            var service = DependencyResolutionManager.Resolve<IFireWatchServiceClient>();
+            var watch = Open<FireWatchViewModel>(ActionTitleConsts.FireWatch.Text, job);
+            phone.WaitFor(() => watch.StopFieldStatus == ViewStatus.Hidden ? watch : null);
+            phone.OnMain(() =>
+            {
+                watch.License = "FW-20931";
+                watch.DurationByDay = "2";
+                watch.Reason = "Sprinkler riser valve shut";
+                watch.InOutServiceCommand.Execute(null);
+                return 0;
+            });
+            var started = await Until(() => service.GetFireWatchAsync(5003, 101, 1), f => f.Id > 0);
+            Assert.Equal("Sprinkler riser valve shut", started.Issue);
+            Assert.Null(started.TimeEnd);
+
+            phone.WaitFor(() => App.CurrentViewModel as TechJobViewModel);
+            watch = Open<FireWatchViewModel>(ActionTitleConsts.FireWatch.Text, job);
+            phone.WaitFor(() => watch.StopFieldStatus == ViewStatus.Normal ? watch : null);
+            phone.OnMain(() => { watch.InOutServiceCommand.Execute(null); return 0; });
+            Assert.NotNull(await Until(() => service.GetFireWatchAsync(5003, 101, 1), f => f.TimeEnd != null));
+        }
+
+        [Fact]
+        public async Task MdnUpgradeOffer_IsAnswered_AndCompletedWhenTheJobIsCleared()
+        {
+            var job = await Job(5011);
+            job.EmployeeStatus = "On-site";
+            var offers = Open<MdnUpgradeOfferViewModel>(ActionTitleConsts.MdnUpgradeOffer.Text, job);
+            var declined = phone.WaitFor(() => offers.IsBusy ? null : offers.OffersList?.FirstOrDefault(o => o.ResId == "MDN-DEC"));
+            phone.OnMain(() => { offers.UpdateSelectedItem(declined); offers.SubmitOfferCommand.Execute(null); return 0; });
+
+            var resolutions = DependencyResolutionManager.Resolve<IResolutionServiceClient>();
+            Assert.NotNull(await Until(() => resolutions.GetAnswer3GOfferAsync(5011), a => a.ResId == "MDN-DEC"));
+
+            // Clearing the job (without a signature) completes the answered offer.
+            var page = phone.WaitFor(() => App.CurrentViewModel as TechJobViewModel);
+            var from = phone.Printed.Length;
+            phone.OnMain(() => { page.SelectedStatus = "Cleared"; page.SubmitCommand.Execute(null); return 0; });
+            Answer(from, "A signature is required before clearing the job.", "2");
+
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            Assert.NotNull(await Until(() => jobs.GetTechJob(5011), j => j.Is3GOfferCompleted));
+        }
+
+        static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
+    }
+}
