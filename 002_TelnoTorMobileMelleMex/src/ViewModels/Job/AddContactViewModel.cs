@@ -176,9 +176,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             {
                 IsBusy = true;
                 var contactService = new ContactServiceClient();
-                // The PIN must be free at this job's site. On failure, the busy flag is cleared
+                // A new PIN must be free at this job's site. On failure, the busy flag is cleared
                 // and the alert is shown on the main thread, and nothing is posted.
-                if (!await contactService.CheckContactPin(PIN, techJob.SiteNo))
+                if (IsPinToCheck && !await contactService.CheckContactPin(PIN, techJob.SiteNo))
                 {
                     EssentialsService.InvokeOnMainThread(async () =>
                     {
@@ -215,6 +215,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                 IsBusy = false;
             }
         }
+
+        /// <summary>
+        /// Whether the PIN is checked for use at the site before saving.
+        /// </summary>
+        protected virtual bool IsPinToCheck => true;
 
         protected virtual ContactLocal GetContact(string contactType, string relation, string authority)
         {

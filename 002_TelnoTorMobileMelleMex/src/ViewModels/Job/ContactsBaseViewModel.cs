@@ -128,21 +128,16 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             }
         }
 
-        protected ContactsBaseViewModel()
+        protected ContactsBaseViewModel(TechJobModel job)
         {
+            techJob = job;
             contactTypeDescriptions = new ObservableCollection<string>();
             relationshipDescriptions = new ObservableCollection<string>();
             authorityLevelDescriptions = new ObservableCollection<string>();
             phoneTypeDescriptions = new ObservableCollection<string>();
 
-            // Loading starts from the constructor, so techJob is set by the derived constructor
-            // only after loading has begun.
+            // Loading starts from the constructor, once techJob is set.
             GetSyncedData();
-        }
-
-        protected ContactsBaseViewModel(TechJobModel job) : this()
-        {
-            techJob = job;
         }
 
         protected override async Task GetLocalData(params object[] arg)
@@ -173,14 +168,16 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             }
             finally
             {
-                // The lists are assigned on the main thread even when a read fails. Any table not
-                // yet read stays an empty list, which makes ShouldStartSyncProgress true.
-                InvokeOnMainThread(() =>
+                // The lists are assigned on the main thread even when a read fails, and awaited, so
+                // they are in place when the load goes on. Any table not yet read stays an empty
+                // list, which makes ShouldStartSyncProgress true.
+                await InvokeOnMainThreadAsync(() =>
                 {
                     ContactTypes = contactTypes;
                     Relationships = relationships;
                     AuthorityLevels = authorityLevels;
                     PhoneTypes = phoneTypes;
+                    return Task.CompletedTask;
                 });
             }
         }

@@ -23,9 +23,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
     {
         List<ContactModel> gnp;
 
-        public ContactsViewModel(TechJobModel job)
+        public ContactsViewModel(TechJobModel job) : base(job)
         {
-            techJob = job;
             // Add and edit commands exist only when the client options allow contact updates;
             // otherwise both stay null.
             if (Configuration.ClientOptions.AllowUpdateContact)

@@ -82,8 +82,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			var firstPhone = Contact.PhoneNumbers?
 				.OrderBy(p => p.Seqno)
 				.FirstOrDefault();
+			// The contact holds phone type codes; the pickers list the types' descriptions.
+			string PhoneTypeDescription(string code) =>
+				PhoneTypes?.FirstOrDefault(t => t.phonetype_id?.Trim() == code?.Trim())?.descr ?? code;
 			FirstPhone = firstPhone?.Phone;
-			FirstPhoneType = firstPhone?.PhoneType;
+			FirstPhoneType = PhoneTypeDescription(firstPhone?.PhoneType);
 			// -1 marks that the first phone has no stored sequence number when the contact has no
 			// phones.
 			firstPhoneSeqNo = firstPhone?.Seqno ?? -1;
@@ -104,7 +107,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 					var info = addPhones[i] as PhoneInfoMobileModel ?? new PhoneInfoMobileModel
 					{
 						Phone = addPhones[i].Phone,
-						PhoneType = addPhones[i].PhoneType,
+						PhoneType = PhoneTypeDescription(addPhones[i].PhoneType),
 						Seqno = addPhones[i].Seqno
 					};
 
@@ -147,6 +150,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 		#endregion
 
 		#region Methods
+
+		/// <inheritdoc />
+		protected override bool IsPinToCheck => PIN != Contact?.Pin;
 
 		/// <inheritdoc />
 		protected override async Task GetLocalData(params object[] arg)
