@@ -229,7 +229,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 try
                 {
                     var itemsToFilter = IsShowingJobItems
-                        ? await GetJobItemsCachedAsync(GetFilter(), 0).ConfigureAwait(false)
+                        ? await GetJobItemsCachedAsync(GetFilter()).ConfigureAwait(false)
                         : (await GetTruckItemsAsync().ConfigureAwait(false)).Cast<ISearchModel>();
 
                     // delay to be able to cancel
