@@ -82,8 +82,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                 var timeCardService = DependencyResolutionManager.Resolve<ITimeCardServiceClient>();
                 var isActive = !timeRecordEntry.IsDeclined;
                 // Seconds are dropped: only hours and minutes of the typed offset are kept on the
-                // chosen date.
-                var timeToSave = new DateTime(ArrivalDate.Year, ArrivalDate.Month, ArrivalDate.Day, typedOffsetValue.Hours, typedOffsetValue.Minutes, 0);
+                // date chosen in the entry.
+                var date = timeRecordEntry.ArrivalDate;
+                var timeToSave = new DateTime(date.Year, date.Month, date.Day, typedOffsetValue.Hours, typedOffsetValue.Minutes, 0);
                 var isSaved = await timeCardService.SubmitHomeArrivalTime(timeToSave, timeToSave, oldPsdValue, isedited, oldOffsetValue, isActive);
                 // The local list is appended only when the submit call returns, whatever its
                 // result; if the call throws, nothing is added.
