@@ -306,8 +306,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                     .ConfigureAwait(false);
                 activeAppointment = Mapper.Map<TimeOffAppointmentUiModel>(startedAppointmentModel);
 
-                // Completed appointments and those not visible in the job list are left out.
-                appointments.Where(x => x.IsVisibleInJobList && x.TimeOffState != (byte)TimeOffState.Completed)
+                // Completed appointments and those not visible in the job list are left out, and so
+                // is the started one on the Today tab, where it is pinned below.
+                appointments.Where(x => x.IsVisibleInJobList && x.TimeOffState != (byte)TimeOffState.Completed
+                                        && !(Filter == DateFilterType.Today && x.Id == activeAppointment?.Id))
                     .ToList()
                     .ForEach(x => jobs.Add(x));
 
