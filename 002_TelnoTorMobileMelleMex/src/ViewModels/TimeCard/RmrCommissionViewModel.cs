@@ -198,6 +198,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                 }
 
                 jobNoString = value;
+                // A new number has not been looked up yet.
+                JobIsValidated = false;
                 NotifyPropertyChanged(nameof(IsJobNoIncorrect));
                 NotifyPropertyChanged(nameof(JobNoManual));
                 NotifyPropertyChanged(nameof(JobIsReported));
@@ -315,10 +317,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         {
             get
             {
-                // This getter has side effects: it resets the validated flag, may clear
-                // JobIsValid, and can start a job lookup, so each read of IsValid can change
-                // state.
-                JobIsValidated = false;
+                // This getter has a side effect: it may clear JobIsValid.
                 if (JobIsValid)
                 {
                     // A job number with fewer than 9 digits, e.g. 12345, cannot be a valid job, so
@@ -337,14 +336,6 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                     !JobIsValid ||
                     CommissionDate > DateTime.Now);
 
-                // A full-length number not yet approved starts a server lookup without awaiting;
-                // the result arrives later through JobIsValid, so this read can return false even
-                // for a valid job.
-                if (JobNoString.Length == 9 && !JobIsValid)
-                {
-                    CheckJob();
-                }
-
                 return ret;
             }
         }
@@ -362,6 +353,12 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         {
             // Set first so the error flags become visible whether or not validation passes.
             IsCompleted = true;
+            // A full-length number not yet approved is looked up on the server first.
+            if (JobNoString.Length == JOB_NO_LENGTH && !JobIsValid)
+            {
+                await CheckJob();
+            }
+
             if (!IsValid)
             {
                 return;
@@ -436,6 +433,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
             JobIsValidated = true;
             JobNo = jobNo;
             IsBusy = false;
+            NotifyPropertyChanged(nameof(JobIsReported));
         }
 
         private async Task LoadJobs()
