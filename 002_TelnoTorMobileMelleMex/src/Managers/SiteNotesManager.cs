@@ -5,6 +5,7 @@ using TelnoTor.Mobile.MelleMex.Helpers.BackgroundSync;
 using TelnoTor.Mobile.MelleMex.Managers.Base;
 using TelnoTor.Mobile.MelleMex.Services.Base;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
+using TelnoTor.Mobile.MelleMex.Models.Enums;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex.Helper;
 
@@ -64,7 +65,11 @@ namespace TelnoTor.Mobile.MelleMex.Managers
         private async Task<bool> SendSiteNote(SiteNoteModel model)
         {
             var success = await _siteNotesService.SendSiteNote(model).ConfigureAwait(false);
-            if (!success)
+            if (success)
+            {
+                model.EntityStatus = EntityStatus.Synchronized;
+            }
+            else
             {
                 // Resend statuses are set on the model before the caller saves it, so the failure
                 // is persisted.
