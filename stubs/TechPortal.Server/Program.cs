@@ -241,11 +241,16 @@ Get(T + "GetJobCommentsByEmpNo", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo"))
 Get(T + "GetJobEmployees", c => Arr(ByJob(c, "jobs", c.Qi("jobNo")).Select(j => (JToken)(string)Tech((int)j["EmpNo"])?["name"])));
 Post(T + "InsertJobResolution", c =>
 {
-    var res = c.S.All("resolutions").FirstOrDefault(r => ((string)r["jobres_id"]).Trim() == c.Bs("resolution")?.Trim());
-    if (res == null) return false;
-    var sel = (JObject)res.DeepClone();
-    sel["JobNo"] = c.Bi("jobNo"); sel["IsSelected"] = true; sel["ChangeDate"] = Store.Iso(DateTime.Now);
-    c.S["jobResolutions"].Add(sel);
+    // The client sends the chosen resolution ids comma-joined; one already on the job is not added twice.
+    var ids = (c.Bs("resolution") ?? "").Split(',').Select(id => id.Trim()).ToList();
+    var found = ids.Select(id => c.S.All("resolutions").FirstOrDefault(r => ((string)r["jobres_id"]).Trim() == id)).ToList();
+    if (found.Contains(null)) return false;
+    foreach (var res in found.Where(r => !ByJob(c, "jobResolutions", c.Bi("jobNo")).Any(s => ((string)s["jobres_id"]).Trim() == ((string)r["jobres_id"]).Trim())))
+    {
+        var sel = (JObject)res.DeepClone();
+        sel["JobNo"] = c.Bi("jobNo"); sel["IsSelected"] = true; sel["ChangeDate"] = Store.Iso(DateTime.Now);
+        c.S["jobResolutions"].Add(sel);
+    }
     return true;
 });
 Get(T + "GetJobResolutions", c => Arr(ByJob(c, "jobResolutions", c.Qi("jobNo")).Where(r => Since(r, "ChangeDate", c.Qd("startDate")))));
@@ -452,8 +457,9 @@ Get(T + "GetTimeCardDayDataForEmployeeByEmpId", c =>
         ["TimePunchOut"] = Store.Date(j["clear_date"])?.ToString("h:mm tt", CultureInfo.InvariantCulture), ["TotalHours"] = Hours(JobMinutes(j)), ["Comment"] = j["Sitename"],
     }).Concat(Activities(c, day, day).Select(a => new JObject
     {
-        ["JobNumber"] = a.JobNo == 0 ? "" : a.JobNo.ToString(), ["TimePunchIn"] = a.End.ToString("h:mm tt", CultureInfo.InvariantCulture),
-        ["TimePunchOut"] = a.Start.ToString("h:mm tt", CultureInfo.InvariantCulture), ["TotalHours"] = Hours((a.End - a.Start).TotalMinutes), ["Comment"] = a.Reason,
+        // The app names a row by its JobNumber (an activity by its name) and shows TimePunchIn as its start.
+        ["JobNumber"] = a.Reason, ["TimePunchIn"] = a.Start.ToString("h:mm tt", CultureInfo.InvariantCulture),
+        ["TimePunchOut"] = a.End.ToString("h:mm tt", CultureInfo.InvariantCulture), ["TotalHours"] = Hours((a.End - a.Start).TotalMinutes), ["Comment"] = a.JobNo == 0 ? "" : a.JobNo.ToString(),
     }));
     return Arr(rows);
 });
@@ -478,8 +484,10 @@ Get(T + "SubmitTimeCardData", c =>
 {
     var end = c.Qd("timeCardDate").Date;
     if (Submitted(c, end)) return false;
-    c.S["submittedTimeCards"].Add(new JObject { ["EmpNo"] = c.EmpNo, ["PPendDate"] = Store.Iso(end), ["PtoBackfillHours"] = c.Qm("ptoBackfillHours") });
-    if (c.Qm("ptoBackfillHours") > 0) c.Tech["PtoBalanceHours"] = (decimal)c.Tech["PtoBalanceHours"] - c.Qm("ptoBackfillHours");
+    // The client names it ptoBackfillHours but sends the PTO minutes it uses.
+    var ptoHours = Math.Round(c.Qm("ptoBackfillHours") / 60, 2);
+    c.S["submittedTimeCards"].Add(new JObject { ["EmpNo"] = c.EmpNo, ["PPendDate"] = Store.Iso(end), ["PtoBackfillHours"] = ptoHours });
+    if (ptoHours > 0) c.Tech["PtoBalanceHours"] = (decimal)c.Tech["PtoBalanceHours"] - ptoHours;
     return true;
 });
 Get(T + "GetEmpAutoFillPTOFlag", c => (bool?)c.Tech["AutoFillPTO"] ?? false);
@@ -972,6 +980,9 @@ Post(Sys + "Update", c =>
         : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == id);
     var property = (string)(r["Property_Name"] ?? r["PropertyName"]);
     if (entity == null || property == null) return Api(false, false);
+    // The client names the database column (panel_location); the seed field is PanelLocation.
+    string Bare(string name) => name.Replace("_", "").ToLowerInvariant();
+    property = entity.Properties().FirstOrDefault(p => Bare(p.Name) == Bare(property))?.Name ?? property;
     entity[property] = r["Property_Value"] ?? r["PropertyValue"];
     return Api(true);
 });
