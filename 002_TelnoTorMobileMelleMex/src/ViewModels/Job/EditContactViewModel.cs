@@ -94,6 +94,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			var addPhones = Contact.PhoneNumbers?
 				.OrderBy(p => p.Seqno)
 				.Skip(1)
+				.Select(p => new PhoneInfoModel { Phone = p.Phone, PhoneType = PhoneTypeDescription(p.PhoneType), Seqno = p.Seqno })
 				.ToList() ?? new List<PhoneInfoModel>();
 
 			// Rebuilds the list only when the count differs or a phone is missing by reference, so
@@ -107,7 +108,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 					var info = addPhones[i] as PhoneInfoMobileModel ?? new PhoneInfoMobileModel
 					{
 						Phone = addPhones[i].Phone,
-						PhoneType = PhoneTypeDescription(addPhones[i].PhoneType),
+						PhoneType = addPhones[i].PhoneType,
 						Seqno = addPhones[i].Seqno
 					};
 
