@@ -206,7 +206,10 @@ Post(T + "UpdateJobEmployeeStatusExt", c =>
     if (job == null) return Tp(null, false, "0", "Job not found");
     if ((int)job["seqNo"] != c.Bi("seqNo")) return Tp(null, false, "101", "Incorrect sequence number");
     var status = c.Bs("newStatus");
-    var when = Store.Date(c.B("sendDate")) ?? DateTime.Now;
+    // The client sends the moment with its own offset; a job's dates are kept in the site's time, as the seed
+    // has them and as the app reads a date without an offset.
+    var sent = Store.Date(c.B("sendDate")) ?? DateTime.Now;
+    var when = (int?)job["SiteTimeUtcOffsetTotalMinutes"] is int offset ? sent.ToUniversalTime().AddMinutes(offset) : sent;
     job["EmployeeStatus"] = status;
     var dateField = status switch { "En-Route" => "enroute_date", "On-site" => "onsite_date", "Cleared" => "clear_date", _ => null };
     if (dateField != null) job[dateField] = Store.Iso(when);
