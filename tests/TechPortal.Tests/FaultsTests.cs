@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Managers.Base;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models.SQL;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.TimeCard;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// Rules and branches of the app that gave a wrong result on good input (issue 21), each through the app's own
+    /// view models and managers against the server stand-in.
+    /// </summary>
+    public class FaultsTests
+    {
+        readonly Phone phone = Phone.Instance;
+
+        async Task LogIn(string phoneNo, string pin)
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+                DependencyService.Get<IInfoService>(), false));
+        }
+
+        [Fact]
+        public async Task AContactListsWithItsLookupsAndAnEditWithItsOwnPinKeepsItsPhoneTypes()
+        {
+            await LogIn("5550101001", "1234");
+            var job = new TechJobModel { JobNo = 5001, EmpNo = 101, SiteNo = 3001 };
+            var list = phone.OnMain(() => new ContactsViewModel(job));
+            var dana = phone.WaitFor(() => list.Contacts?.FirstOrDefault(c => c.LastName == "Whitfield"));
+            Assert.Equal("Key holder", dana?.ContactType);
+
+            var edit = phone.OnMain(() => new EditContactViewModel(job, dana));
+            Assert.NotNull(phone.WaitFor(() => edit.FirstPhoneType == "Cell" && edit.AdditionalPhones.FirstOrDefault()?.PhoneType == "Work" ? "" : null));
+            phone.OnMain(() => { edit.FirstName = "Danielle"; edit.SaveContactCommand.Execute(null); return 0; });
+
+            var client = DependencyResolutionManager.Resolve<IEventHistoryServiceClient>();
+            ContactModel saved = null;
+            for (var i = 0; i < 50 && saved?.FirstName != "Danielle"; i++, await Task.Delay(200))
+                saved = (await client.GetSiteContactsWithAdditionalPhones(3001)).First(c => c.LastName == "Whitfield");
+            Assert.Equal("Danielle", saved.FirstName);
+            Assert.Equal(new[] { "CELL", "WORK" }, saved.PhoneNumbers.OrderBy(p => p.Seqno).Select(p => p.PhoneType));
+        }
+
+        [Fact]
+        public async Task AJobItemSearchFindsTheItem()
+        {
+            await LogIn("5550101001", "1234");
+            await BackgroundItemsSyncer.SyncJobItems<JobItemsSynchronizer>();
+            var items = phone.OnMain(() => new JobItemsViewModel());
+            phone.WaitFor(() => items.UIJobItems);
+
+            // Shows the job's items instead of the truck's, as the menu's "Show all items" does.
+            phone.OnMain(() => { items.ShowActions.Execute(null); return 0; });
+            phone.WaitFor(() => phone.Printed.Contains("[action sheet] Actions") ? "" : null);
+            phone.Type("Show all items");
+            phone.WaitFor(() => items.TitleString == "Select part item" ? "" : null);
+
+            phone.OnMain(() => items.FilterString = "smoke");
+            Assert.NotNull(phone.WaitFor(() => items.UIJobItems?.FirstOrDefault() is JobItemModel { Code: "SMK-300" } found ? found : null));
+        }
+
+        [Fact]
+        public async Task HomeArrivalIsSavedOnTheDateChosenInTheEntry()
+        {
+            await LogIn("5550101001", "1234");
+            var day = DateTime.Today.AddDays(-3);
+            var arrival = phone.OnMain(() => new HomeArrivalTimeViewModel());
+            phone.WaitFor(() => arrival.FirstArrivalTime);
+            phone.OnMain(() =>
+            {
+                arrival.FirstArrivalTime.ArrivalDate = day;
+                arrival.FirstArrivalTime.ArrivalTime = new TimeSpan(18, 40, 0);
+                arrival.FirstArrivalTime.AddStop = false;
+                arrival.SaveTimeCommand.Execute(null);
+                return 0;
+            });
+            phone.WaitFor(() => phone.Printed.Contains("The time was sent successfully") ? "" : null);
+            phone.Type("1");
+
+            var saved = await DependencyResolutionManager.Resolve<ITimeCardServiceClient>().GetHomeArrivalTimes(day);
+            Assert.Contains(saved, h => h.ArrivalTime == day.AddHours(18).AddMinutes(40));
+        }
+
+        [Fact]
+        public async Task AnRmrClaimIsLookedUpOnTheFirstTapAndAClaimedJobIsShownAsClaimed()
+        {
+            await LogIn("5550101001", "1234");
+            var rmr = phone.OnMain(() => new RmrCommissionViewModel());
+            phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? "" : null);
+            var shown = false;
+            rmr.PropertyChanged += (sender, e) => shown |= e.PropertyName == nameof(rmr.JobIsReported) && rmr.JobIsReported;
+            phone.OnMain(() =>
+            {
+                rmr.JobNoString = "100005011";
+                rmr.RmrIncreaseString = "20";
+                rmr.Description = "Cellular backup";
+                rmr.SaveTimeCommand.Execute(null);
+                return 0;
+            });
+
+            Assert.NotNull(phone.WaitFor(() => shown ? "" : null));
+            Assert.False(phone.OnMain(() => rmr.IsValid));
+        }
+
+        [Fact]
+        public async Task ASiteNoteSentOnASyncPassIsNotSentAgain()
+        {
+            await LogIn("5550101001", "1234");
+            var note = new SiteNoteModel { SiteNo = 3002, Note = "Side gate chained", Author = "Alex Carter", StartDate = DateTime.Now, EntityStatus = EntityStatus.Pending };
+            await App.DataClient.Save(note);
+
+            await DependencyResolutionManager.Resolve<ISiteNotesManager>().ResendSiteNotes(note);
+
+            Assert.Equal(EntityStatus.Synchronized, note.EntityStatus);
+            Assert.DoesNotContain(await App.DataClient.GetNotSentSiteNotes(), n => n.Id == note.Id);
+        }
+    }
+}
