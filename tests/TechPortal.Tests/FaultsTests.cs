@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
@@ -7,8 +9,11 @@ using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Base;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Base;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.BusinessObjects.Enums;
 using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
@@ -115,6 +120,37 @@ namespace TechPortal.Tests
 
             Assert.NotNull(phone.WaitFor(() => shown ? "" : null));
             Assert.False(phone.OnMain(() => rmr.IsValid));
+        }
+
+        [Fact]
+        public async Task TodaysListShowsAStartedAppointmentOnce()
+        {
+            await LogIn("5550101002", "5678");
+            var started = new TimeOffAppointmentModel
+            {
+                EmpNo = 102, TimeOffType = "Lunch", TimeOffStart = DateTime.Today.AddHours(12), TimeOffEnd = DateTime.Today.AddHours(12.5),
+                TimeOffState = (byte)ETimeOffAppointmentState.Started, IsVisibleInJobList = true
+            };
+            await App.DataClient.Save(started);
+            try
+            {
+                var jobs = await phone.OnMain(() => new TodaysJobs()).Load();
+                Assert.Single(jobs.OfType<TimeOffAppointmentUiModel>(), a => a.Id == started.Id);
+            }
+            finally
+            {
+                await App.DataClient.Delete<TimeOffAppointmentModel>(started.Id);
+            }
+        }
+
+        /// <summary>The jobs tab on Today, as its list is made.</summary>
+        class TodaysJobs : TechJobsViewModel
+        {
+            public Task<List<ITechJob>> Load()
+            {
+                Filter = DateFilterType.Today;
+                return GetLocalJobsAndAppointments(DateTime.Today, DateTime.Today, CancellationToken.None);
+            }
         }
 
         [Fact]
