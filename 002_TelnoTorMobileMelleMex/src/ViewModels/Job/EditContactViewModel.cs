@@ -82,8 +82,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			var firstPhone = Contact.PhoneNumbers?
 				.OrderBy(p => p.Seqno)
 				.FirstOrDefault();
+			// The contact holds phone type codes; the pickers list the types' descriptions.
+			string PhoneTypeDescription(string code) =>
+				PhoneTypes?.FirstOrDefault(t => t.phonetype_id?.Trim() == code?.Trim())?.descr ?? code;
 			FirstPhone = firstPhone?.Phone;
-			FirstPhoneType = firstPhone?.PhoneType;
+			FirstPhoneType = PhoneTypeDescription(firstPhone?.PhoneType);
 			// -1 marks that the first phone has no stored sequence number when the contact has no
 			// phones.
 			firstPhoneSeqNo = firstPhone?.Seqno ?? -1;
@@ -91,6 +94,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			var addPhones = Contact.PhoneNumbers?
 				.OrderBy(p => p.Seqno)
 				.Skip(1)
+				.Select(p => new PhoneInfoModel { Phone = p.Phone, PhoneType = PhoneTypeDescription(p.PhoneType), Seqno = p.Seqno })
 				.ToList() ?? new List<PhoneInfoModel>();
 
 			// Rebuilds the list only when the count differs or a phone is missing by reference, so
@@ -147,6 +151,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 		#endregion
 
 		#region Methods
+
+		/// <inheritdoc />
+		protected override bool IsPinToCheck => PIN != Contact?.Pin;
 
 		/// <inheritdoc />
 		protected override async Task GetLocalData(params object[] arg)
