@@ -20,6 +20,8 @@ namespace TechPortal.Tests
     {
         readonly Phone phone = Phone.Instance;
 
+        static HomePage Home() => Application.Current.MainPage.Navigation.NavigationStack.OfType<HomePage>().LastOrDefault();
+
         static Type[] AppTypes() => typeof(App).Assembly.GetTypes();
 
         [Fact]
@@ -47,17 +49,16 @@ namespace TechPortal.Tests
                 return 0;
             });
             Assert.NotNull(phone.WaitFor(() => viewModel.IsBusy || string.IsNullOrEmpty(viewModel.ErrorStatusLabel) ? null : viewModel.ErrorStatusLabel));
-            Assert.NotEqual(101, phone.OnMain(() => App.empNo));
+            Assert.Null(phone.OnMain(() => Home()));
 
             // A tap is turned away while the last one's busy flags clear, so it is tapped until taken.
             phone.OnMain(() => viewModel.Password = "1234");
-            phone.WaitFor(() =>
+            Assert.NotNull(phone.WaitFor(() =>
             {
-                if (App.empNo != 101 && !viewModel.IsBusy)
+                if (Home() == null && !viewModel.IsBusy)
                     viewModel.LoginCommand.Execute(null);
-                return App.empNo == 101 ? App.Tech : null;
-            });
-            Assert.NotNull(phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<HomePage>().LastOrDefault()));
+                return Home();
+            }));
             Assert.Equal(101, phone.OnMain(() => App.empNo));
 
             // The time card alert that follows a log-in is skipped; the jobs tab then shows today's jobs.

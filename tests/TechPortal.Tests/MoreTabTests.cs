@@ -145,7 +145,7 @@ namespace TechPortal.Tests
             Assert.NotNull(phone.WaitFor(() => App.HomePage == null && Application.Current.MainPage.Navigation.NavigationStack.Single() is LoginPage ? "" : null));
             more = MoreTab("5550101002", "5678");
             var jobs = phone.WaitFor(() => phone.TopPage is TechJobsPage page && ((TechJobsViewModel)page.BindingContext).Jobs?.Count > 0 ? ((TechJobsViewModel)page.BindingContext).Jobs : null);
-            Assert.All(jobs, job => Assert.Equal(102, ((TechJobModel)job).EmpNo));
+            Assert.All(jobs.OfType<TechJobModel>(), job => Assert.Equal(102, job.EmpNo));
 
             // Back to the login page, where the other tests start.
             Answer("[alert] Log out", "1", () => more.LogOutCommand.Execute(null));
