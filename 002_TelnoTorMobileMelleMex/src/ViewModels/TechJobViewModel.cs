@@ -183,6 +183,21 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             ActionSheetService.GoToAction(answer, GetOnClosePageAction(answer, techJob), techJob);
 
         /// <summary>
+        /// The cross street or subdivision saved on its page is the job's site's from then on; the
+        /// panel location page closes by the system type's name, and the job shows its new location.
+        /// </summary>
+        public override Action<object[]> GetOnClosePageAction(string actionName, TechJobModel job = null)
+        {
+            if (actionName == ActionTitleConsts.EditCrossStreet.Text)
+                return args => techJob.SiteCrossStreet = args?.FirstOrDefault() as string ?? techJob.SiteCrossStreet;
+            if (actionName == ActionTitleConsts.EditSubdivision.Text)
+                return args => techJob.SiteSubdivision = args?.FirstOrDefault() as string ?? techJob.SiteSubdivision;
+            if (actionName == ActionTitleConsts.EnterSystemType.Text)
+                return args => NotifyPropertyChanged(nameof(techJob));
+            return base.GetOnClosePageAction(actionName, job);
+        }
+
+        /// <summary>
         /// Called when the job page comes back into view, after the pages that fill what clearing
         /// needs.
         /// </summary>
