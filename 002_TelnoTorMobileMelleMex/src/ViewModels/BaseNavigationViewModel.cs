@@ -411,9 +411,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 }
 
                 // The top of both the normal and the modal stack is compared with the new page's
-                // type, so the same page cannot be stacked twice in a row.
+                // type (a modal navigation page by the page it shows), so the same page cannot be
+                // stacked twice in a row.
                 if (navigation.NavigationStack.LastOrDefault()?.GetType() == nextPageType ||
-                    navigation.ModalStack.LastOrDefault()?.GetType() == nextPageType)
+                    Shown(navigation.ModalStack.LastOrDefault())?.GetType() == Shown(page).GetType())
                 {
                     // HomePage is exempt and may be pushed on top of itself.
                     return nextPageType != typeof(HomePage);
@@ -421,6 +422,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
 
                 return false;
             }
+
+            Page Shown(Page p) => (p as NavigationPage)?.CurrentPage ?? p;
         }
 
         protected Task InvokeOnMainThreadAsync(Func<Task> func)
