@@ -13,5 +13,9 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
         public DateTime EventDateTime { get; set; }
 
         public string EventDateTimeString => TimeHelper.ConvertDate(EventDateTime);
+
+        public string EventIdAndDescription => $"{EventID} - {EventDesc}";
+
+        public string EmpNoAndName => string.IsNullOrWhiteSpace(EmpNo) ? EmpName : $"{EmpNo} - {EmpName}";
     }
 }
