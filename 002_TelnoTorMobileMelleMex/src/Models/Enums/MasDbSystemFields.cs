@@ -8,6 +8,10 @@ namespace TelnoTor.Mobile.MelleMex.Models.Enums
     public enum MasDbSystemFields
     {
         [Display(Description = "panel_location")]
-        PanelLocation
+        PanelLocation,
+        [Display(Description = "service_comment")]
+        ServiceComment,
+        [Display(Description = "telco_lease_line")]
+        TelcoLeaseLine
     }
 }

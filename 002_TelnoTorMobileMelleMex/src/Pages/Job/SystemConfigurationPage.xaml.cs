@@ -13,5 +13,12 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Job
 			InitializeComponent();
 		}
 
+		protected override void SetToolbarItems()
+		{
+			var saveItem = new ToolbarItem { Text = MelleMex.Resources.Texts.ButtonSave };
+			saveItem.SetBinding(MenuItem.CommandProperty, "SaveCommand");
+			ToolbarItems.Add(saveItem);
+		}
+
 	}
 }
