@@ -229,10 +229,11 @@ Post(T + "UpdateJobStatusLevel", c =>
 JObject Comment(Ctx c, string type) => new JObject
 {
     ["JobNo"] = c.Bi("jobNo"), ["Date"] = Store.Iso(DateTime.Now), ["CreateDate"] = Store.Iso(DateTime.Now), ["Text"] = c.Bs("comment"),
-    ["Author"] = c.EmpName, ["ChangeUserName"] = c.EmpName, ["CommentType"] = type, ["IsImportant"] = false,
+    ["Author"] = c.EmpName, ["ChangeUserName"] = c.EmpName, ["CommentType"] = type, ["IsImportant"] = c.Bs("comment")?.StartsWith("<!>") == true,
     ["IsVisibleForCustomer"] = (bool?)c.B("isPublic") ?? false, ["EmpNo"] = c.EmpNo,
 };
-Post(T + "InsertJobComment", c => { c.S["jobComments"].Add(Comment(c, "JobComment")); return true; });
+// A technician's comment is one of the job's additional comments, as the app files its own copy.
+Post(T + "InsertJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
 Post(T + "InsertTechnicalJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
 Get(T + "GetOtherJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] != "AdditionalComment")));
 Get(T + "GetAdditionalJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] == "AdditionalComment")));
@@ -786,8 +787,10 @@ Get(T + "GetSystemApproval", c => c.S.All("systemApprovals")
     .OrderByDescending(a => (int?)a["SystemNo"] != null).FirstOrDefault());
 Post(T + "GetSystemApprovals", c => Arr(c.S.All("systemApprovals").Where(a => c.B("jobNos").Values<int>().Contains((int)a["JobNo"]))));
 Get(T + "GetEquipmentLocationsSinceChangeDate", c => Arr(c.S.All("equipmentLocations").Where(e => Since(e, "change_date", c.Qd("changedDate")))));
+// No hours (since last test): the events since the system's latest test began.
+DateTime? LastTest(Ctx c, int sysNo) => c.S.All("systemTests").Where(t => (int)t["system_no"] == sysNo).Max(t => Store.Date(t["effective_date"]));
 Get(T + "GetEventHistory", c => Arr(c.S.All("events").Where(e => (int)e["SystemNo"] == c.Qi("systemNo")
-    && Store.Date(e["EventDate"]) >= DateTime.Now.AddHours(-c.Qi("numHours")))));
+    && Store.Date(e["EventDate"]) >= (c.Qi("numHours") > 0 ? DateTime.Now.AddHours(-c.Qi("numHours")) : LastTest(c, c.Qi("systemNo")) ?? DateTime.MinValue))));
 Get(T + "GetEventHistoryByDate", c => Arr(c.S.All("events").Where(e => (int)e["SystemNo"] == c.Qi("systemNo")
     && Store.Date(e["EventDate"])?.Date == c.Qd("date").Date).Select(e => new JObject
     {
@@ -951,7 +954,7 @@ Get(Sys + "GetSystemsInfoForSite", c => Api(Arr(c.S.All("systems").Where(s => (i
 {
     ["JobNo"] = c.Qi("jobNo"), ["SiteNo"] = s["SiteNo"], ["SystemNo"] = s["SystemNo"], ["CsNo"] = s["CsNo"], ["SysTypeId"] = s["SysTypeId"],
     ["SysType"] = c.S.All("systemTypes").FirstOrDefault(t => (string)t["SysTypeId"] == (string)s["SysTypeId"])?["Description"],
-    ["PanelLocation"] = s["PanelLocation"], ["IsSysTypeUpdateRequired"] = s["NewSysTypeRequestedId"] != null,
+    ["PanelLocation"] = s["PanelLocation"], ["IsSysTypeUpdateRequired"] = (bool?)s["SysTypeUpdateRequired"] == true || s["NewSysTypeRequestedId"] != null,
     ["NewSysTypeRequestedId"] = s["NewSysTypeRequestedId"], ["NewSysTypeRequestedDesc"] = s["NewSysTypeRequestedDesc"],
     ["UploadedImagesCount"] = c.S.All("jobDocuments").Count(d => (int?)d["SystemNo"] == (int)s["SystemNo"]), ["EmployeeActionNo"] = null,
 }))));
@@ -960,7 +963,8 @@ Post(Sys + "UpdateSystemType", c =>
     var r = (JObject)c.B("systemTypeChangeRequest");
     var sys = c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == (int)r["SystemNo"]);
     if (sys == null) return Api(false, false);
-    sys["NewSysTypeRequestedId"] = r["SystemTypeId"]; sys["NewSysTypeRequestedDesc"] = r["SystemType"];
+    // A free entry has no type id: its text stands as the requested id, as the app keeps it.
+    sys["NewSysTypeRequestedId"] = string.IsNullOrEmpty((string)r["SystemTypeId"]) ? r["SystemType"] : r["SystemTypeId"]; sys["NewSysTypeRequestedDesc"] = r["SystemType"];
     return Api(true);
 });
 Post(Sys + "Update", c =>
@@ -970,9 +974,13 @@ Post(Sys + "Update", c =>
     var entity = (string)(r["Entity_Type"] ?? r["EntityType"]) == "Site"
         ? c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == id)
         : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == id);
-    var property = (string)(r["Property_Name"] ?? r["PropertyName"]);
+    // The app names a system's field by its database column (MasDbSystemFields).
+    var column = (string)(r["Property_Name"] ?? r["PropertyName"]);
+    var property = column switch { "panel_location" => "PanelLocation", "service_comment" => "ServiceComment", "telco_lease_line" => "TelcoLeaseLine", _ => column };
     if (entity == null || property == null) return Api(false, false);
     entity[property] = r["Property_Value"] ?? r["PropertyValue"];
+    if (property == "PanelLocation")
+        foreach (var j in c.S.All("jobs").Where(j => (int?)j["systemNo"] == id)) j["panelLocation"] = entity[property];
     return Api(true);
 });
 Post(JDoc + "UploadSystemUpdateImage", c =>
