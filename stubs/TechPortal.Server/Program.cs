@@ -735,6 +735,13 @@ Post(T + "SubmitProspect", c =>
 Post(T + "SubmitClientLog", c => { foreach (var r in (JArray)c.B("records") ?? new JArray()) c.S["clientLog"].Add(r); return true; });
 
 // ---------- Site systems, tests, zones, contacts, events ----------
+// A site's jobs have systems in test while one of the site's systems is on test.
+void MarkSystemsInTest(Ctx c, int sysNo)
+{
+    var siteNo = (int?)c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == sysNo)?["SiteNo"];
+    var inTest = c.S.All("systems").Any(s => (int)s["SiteNo"] == siteNo && (bool?)s["InTest"] == true);
+    foreach (var j in c.S.All("jobs").Where(j => (int)j["SiteNo"] == siteNo)) j["SystemsInTest"] = inTest;
+}
 Post(T + "SetToTestSystems", c =>
 {
     var until = DateTime.Now.AddHours(c.Bi("testHours"));
@@ -749,6 +756,7 @@ Post(T + "SetToTestSystems", c =>
             ["expire_date"] = Store.Iso(until), ["all_zones_flag"] = "Y", ["cleared_flag"] = "N", ["zone_list"] = "", ["CSNO"] = sys["CsNo"],
             ["Systype_ID"] = sys["SysTypeId"], ["testCategory"] = c.B("testCategory"),
         });
+        MarkSystemsInTest(c, sysNo);
     }
     return true;
 });
@@ -758,6 +766,7 @@ Post(T + "ClearAllTests", c =>
     {
         foreach (var t in c.S.All("systemTests").Where(t => (int)t["system_no"] == sysNo)) t["cleared_flag"] = "Y";
         foreach (var s in c.S.All("systems").Where(s => (int)s["SystemNo"] == sysNo)) s["InTest"] = false;
+        MarkSystemsInTest(c, sysNo);
     }
     return true;
 });
