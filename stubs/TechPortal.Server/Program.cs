@@ -235,7 +235,8 @@ JObject Comment(Ctx c, string type) => new JObject
 // A technician's comment is one of the job's additional comments, as the app files its own copy.
 Post(T + "InsertJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
 Post(T + "InsertTechnicalJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
-Get(T + "GetOtherJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] != "AdditionalComment")));
+// All of the job's comments: the app replaces every stored comment of the job with them and groups them by type.
+Get(T + "GetOtherJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo"))));
 Get(T + "GetAdditionalJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] == "AdditionalComment")));
 Get(T + "GetJobCommentsByEmpNo", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo"))
     .Where(m => (int?)m["EmpNo"] == c.EmpNo && Since(m, "Date", c.Qd("beginDate"))).Select(m => m["Text"])));
