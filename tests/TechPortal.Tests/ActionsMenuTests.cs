@@ -1,0 +1,303 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
+using TelnoTor.Mobile.MelleMex.ViewModels.Systems;
+using TelnoTor.Mobile.MelleMex.ViewModels.Tests;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// The job page's Actions menu (technician 101) and the screens it opens, each doing its job.
+    /// </summary>
+    public class ActionsMenuTests : IDisposable
+    {
+        readonly Phone phone = Phone.Instance;
+        Page start;
+
+        /// <summary>The job's page as the jobs list opens it, on top of the page shown.</summary>
+        async Task<TechJobViewModel> OpenJob(int jobNo)
+        {
+            phone.WaitFor(() => phone.OnMain(() => App.CurrentPage is LoginPage || App.HomePage != null) ? "" : null);
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+                DependencyService.Get<IInfoService>(), false));
+            var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
+            start = phone.OnMain(() => App.CurrentPage);
+            return Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
+        }
+
+        /// <summary>
+        /// The view model's screen once the phone has shown it, and a little after: the screen that
+        /// opened it takes no other push until then.
+        /// </summary>
+        T Shown<T>(int mark, int seconds = 30) where T : BaseViewModel
+        {
+            var shown = phone.WaitFor(() => phone.TopPage.BindingContext is T vm
+                && phone.Printed.IndexOf("== " + phone.TopPage.GetType().Name, mark, StringComparison.Ordinal) >= 0 ? vm : null, seconds);
+            if (shown != null)
+                Thread.Sleep(2100);
+            return shown;
+        }
+
+        /// <summary>Touches until the view model's screen is shown.</summary>
+        T Show<T>(Action touch) where T : BaseViewModel
+        {
+            var mark = Mark;
+            phone.WaitFor(() =>
+            {
+                if (phone.TopPage.BindingContext is T shown)
+                    return shown;
+                touch();
+                return null;
+            });
+            return Shown<T>(mark);
+        }
+
+        /// <summary>The Actions toolbar item's sheet, as printed.</summary>
+        string Actions(TechJobViewModel job)
+        {
+            var mark = Mark;
+            Do(() => job.ShowActions.Execute(null));
+            return phone.WaitFor(() => Regex.Match(phone.Printed.Substring(mark), @"\[action sheet\] Actions\s+answer: ([^\n]*)") is { Success: true } m ? m.Groups[1].Value : null);
+        }
+
+        /// <summary>The Actions sheet answered with the action's number, until its screen is shown.</summary>
+        T Choose<T>(TechJobViewModel job, ActionItem action) where T : BaseViewModel
+        {
+            T shown = null;
+            for (var tries = 0; tries < 5 && shown == null; tries++)
+            {
+                var mark = Mark;
+                phone.Type(Regex.Match(Actions(job), @"(\d+) = " + Regex.Escape(action.Text) + @"(,|\s*$)").Groups[1].Value);
+                shown = Shown<T>(mark, 5);
+            }
+            return shown;
+        }
+
+        /// <summary>Answers the dialog printed since the mark, once it waits.</summary>
+        void Answer(int mark, string title, string number)
+        {
+            phone.WaitFor(() => Regex.IsMatch(phone.Printed.Substring(mark), Regex.Escape(title) + @"[^\n]*\n(.*\n)?\s*answer:") ? "" : null);
+            Thread.Sleep(300);
+            phone.Type(number);
+        }
+
+        int Mark => phone.Printed.Length;
+
+        void Do(Action work) => phone.OnMain(() => { work(); return 0; });
+
+        [Fact]
+        public async Task TheJobPageListsTheJobsScreens()
+        {
+            var sheet = Actions(await OpenJob(5001));
+            phone.Type("");
+
+            foreach (var action in new[] { ActionTitleConsts.Comments, ActionTitleConsts.AssignedEmployees, ActionTitleConsts.ViewJobHistory,
+                ActionTitleConsts.EditCrossStreet, ActionTitleConsts.EditSubdivision, ActionTitleConsts.ViewSiteSystemsList,
+                ActionTitleConsts.SystemZoneTemplate, ActionTitleConsts.ViewEventHistory, ActionTitleConsts.PlaceClearTest,
+                ActionTitleConsts.JhaForm, ActionTitleConsts.ViewJobParts })
+                Assert.Contains(" = " + action.Text, sheet);
+        }
+
+        [Fact]
+        public async Task ACommentIsAddedAndListed_AnEmptyOneIsRefused()
+        {
+            var comments = Choose<JobCommentsViewModel>(await OpenJob(5001), ActionTitleConsts.Comments);
+            var add = Show<AddJobCommentViewModel>(() => comments.GoToActionCommand.Execute(ActionTitleConsts.AddComment));
+
+            Do(() => add.Text = "   ");
+            Assert.False(phone.OnMain(() => add.SaveCommand.CanExecute(null)));
+            Do(() => add.Text = "Rear door contact replaced");
+            Do(() => add.SaveCommand.Execute(null));
+
+            Assert.NotNull(phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced")));
+        }
+
+        [Fact]
+        public async Task TheCrossStreetIsChangedAndReadBack()
+        {
+            var job = await OpenJob(5001);
+            var edit = Choose<SiteCrossStreetViewModel>(job, ActionTitleConsts.EditCrossStreet);
+            Do(() => edit.Text = "Dock Lane");
+            var mark = Mark;
+            Do(() => edit.SaveCommand.Execute(null));
+
+            Shown<TechJobViewModel>(mark);
+            Assert.Equal("Dock Lane", Choose<SiteCrossStreetViewModel>(job, ActionTitleConsts.EditCrossStreet).Text);
+            Assert.Equal("Dock Lane", (await DependencyResolutionManager.Resolve<ISiteServiceClient>().GetSiteAsync(3001)).CrossStreet);
+        }
+
+        [Fact]
+        public async Task ASystemTypeIsChosen_ThenOneTypedIn()
+        {
+            var list = Choose<SiteSystemsListViewModel>(await OpenJob(5001), ActionTitleConsts.ViewSiteSystemsList);
+            SystemInfoUiModel Fire() => list.Systems.FirstOrDefault(s => s.SystemNo == 4002 && s.IsSysTypeUpdateRequired);
+
+            var select = Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
+            var fire = phone.WaitFor(() => select.Items.FirstOrDefault(t => t.SysTypeId == "FIRE"));
+            var mark = Mark;
+            Do(() => select.SelectItemCommand.Execute(fire));
+            Answer(mark, "Update the system type to FIRE - Fire", "1");
+            Shown<SiteSystemsListViewModel>(mark);
+            Assert.Equal("FIRE", phone.WaitFor(() => Fire()?.NewSysTypeRequestedId));
+
+            select = Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
+            var typed = Show<FreeEntrySystemTypeViewModel>(() => select.OpenFreeEntryPageCommand.Execute(null));
+            Do(() => typed.Text = "Addressable fire panel");
+            mark = Mark;
+            Do(() => typed.SaveCommand.Execute(null));
+            Answer(mark, "to Addressable fire panel", "1");
+
+            Shown<SiteSystemsListViewModel>(mark);
+            Assert.Equal("Addressable fire panel", phone.WaitFor(() => Fire()?.NewSysTypeRequestedDesc));
+        }
+
+        [Fact]
+        public async Task AZonesEquipmentLocationIsSaved()
+        {
+            var job = await OpenJob(5001);
+            await OfflineSyncAccess.SyncItems();
+            var menu = Choose<ZoneMenuViewModel>(job, ActionTitleConsts.SystemZoneTemplate);
+            var zones = Show<ZoneTemplateListViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
+            var pick = Show<ZoneEquipmentLocationsViewModel>(() => zones.PickEquipmentLocationsCommand.Execute(zones.Zones?.First(z => z.ZoneId == "2")));
+
+            var glass = phone.WaitFor(() => pick.EquipmentLocations?.FirstOrDefault(l => l.equiploc_id == "GLASS"));
+            Do(() => pick.UpdateSelectedItem(glass));
+            Do(() => pick.SaveCommand.Execute(null));
+
+            Assert.NotNull(phone.WaitFor(() => zones.Zones?.FirstOrDefault(z => z.ZoneId == "2" && z.ZoneEquipmentLocationId == "GLASS")));
+        }
+
+        [Fact]
+        public async Task EventHistoryIsShownPerPeriod_WithItsCodesAndEmployee()
+        {
+            var menu = Choose<EventHistoryMenuViewModel>(await OpenJob(5001), ActionTitleConsts.ViewEventHistory);
+            var shown = menu.HistoryPeriods.ToDictionary(p => p, p =>
+            {
+                Do(() => menu.SelectedPeriod = p);
+                var items = Show<EventHistoryItemsViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
+                var list = phone.WaitFor(() => items.HistoryItems?.ToList());
+                var mark = Mark;
+                Do(() => items.BackAsync());
+                Shown<EventHistoryMenuViewModel>(mark);
+                return list;
+            });
+
+            var days90 = shown[menu.HistoryPeriods.Last()];
+            Assert.Contains(days90, e => e.EventIdAndDescription == "BA - Burglary alarm" && e.Comments == "Zone 2 waiting room motion");
+            Assert.Contains(days90, e => e.EmpNoAndName == "101 - Alex Carter");
+            Assert.DoesNotContain(days90, e => e.Comments == "Zone 1 front door");
+            Assert.DoesNotContain(shown[menu.HistoryPeriods[0]], e => e.Comments == "Zone 2 waiting room motion");
+            Assert.True(shown[menu.HistoryPeriods[1]].Count <= shown[menu.HistoryPeriods[2]].Count);
+        }
+
+        [Fact]
+        public async Task SystemsArePlacedOnTestAndCleared()
+        {
+            var menu = Choose<PlaceOnTestMenuViewModel>(await OpenJob(5001), ActionTitleConsts.PlaceClearTest);
+            var systems = Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null));
+            var burglary = phone.WaitFor(() => systems.Systems?.FirstOrDefault(s => s.SystemNo == 4001));
+            Do(() => burglary.Checked = true);
+            var test = Show<PlaceOnTestViewModel>(() => systems.PlaceOnTestCommand.Execute(null));
+            var mark = Mark;
+            Do(() => test.SubmitTestCommand.Execute(null));
+            Shown<PlaceOnTestMenuViewModel>(mark);
+
+            var onTest = phone.WaitFor(() => menu.Systems?.FirstOrDefault(s => s.system_no == 4001));
+            mark = Mark;
+            Do(() => menu.ClearTestCommand.Execute(onTest));
+            Answer(mark, "Do you want to clear the test?", "1");
+
+            Shown<TechJobViewModel>(mark);
+            var active = await DependencyResolutionManager.Resolve<IJobServiceClient>().GetActiveTestInfo(3001);
+            Assert.DoesNotContain(active, s => s.system_no == 4001);
+        }
+
+        [Fact]
+        public async Task TheFirstPartIsAddedToAJobWithNone()
+        {
+            var parts = Choose<JobPartsViewModel>(await OpenJob(5003), ActionTitleConsts.ViewJobParts);
+            Assert.Empty(phone.WaitFor(() => parts.IsShowPartsList ? parts.JobParts : null));
+            var add = Show<AddJobPartViewModel>(() => parts.AddJobPartCommand.Execute(null));
+
+            Do(() => add.GetOnClosePageAction(ActionTitleConsts.SelectJobPartItem.Text, null)(new object[]
+                { new JobItemModel { Code = "DC-200", Description = "Door contact, recessed", BillingCode = "ITEM", UnitPrice = 24m } }));
+            var disposition = phone.WaitFor(() => add.Dispositions?.FirstOrDefault());
+            Do(() => add.SelectedDisposition = disposition);
+            Do(() => add.IsCompleted = true);
+            Do(() => add.SaveCommand.Execute(null));
+
+            Assert.NotNull(phone.WaitFor(() => parts.JobParts?.FirstOrDefault(p => p.item_no == "DC-200" && p.IsCompleted == true)));
+        }
+
+        [Fact]
+        public async Task ThePanelLocationIsSavedFromTheJobPageAndReadBack()
+        {
+            var job = await OpenJob(5001);
+            var edit = Show<PanelLocationEditViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.EditPanelLocation));
+            Do(() => edit.Text = "Utility closet, top shelf");
+            var mark = Mark;
+            Do(() => edit.SaveCommand.Execute(null));
+
+            Shown<TechJobViewModel>(mark);
+            Assert.Equal("Utility closet, top shelf", job.techJob.panelLocation);
+            var systems = await DependencyResolutionManager.Resolve<ISystemsServiceClient>().GetSystemsInfoForSiteAsync(5001, 3001);
+            Assert.Equal("Utility closet, top shelf", systems.Single(s => s.SystemNo == 4001).PanelLocation);
+        }
+
+        [Fact]
+        public async Task TheSystemConfigurationIsSaved()
+        {
+            var job = await OpenJob(5001);
+            var config = Show<SystemConfigurationViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.SystemConfiguration));
+            phone.WaitFor(() => config.System);
+            Do(() => config.TelcoLeaseLine = "TL-5550-77");
+            var mark = Mark;
+            Do(() => config.SaveCommand.Execute(null));
+
+            Shown<TechJobViewModel>(mark);
+            var systems = await DependencyResolutionManager.Resolve<ISystemsServiceClient>().GetSystemsForSiteAsync(3001);
+            Assert.Equal("TL-5550-77", systems.Single(s => s.SystemNo == 4001).TelcoLeaseLine);
+        }
+
+        [Fact]
+        public async Task APopupOpensFromInsideAPopup()
+        {
+            var job = await OpenJob(5003);
+            // As the cleared status opens the tests of a job with systems in test.
+            var menu = Show<PlaceOnTestMenuViewModel>(() => job.ShowModalNavViewModelAsync<PlaceOnTestMenuViewModel>(null, job.techJob));
+            Assert.NotNull(Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null)));
+        }
+
+        /// <summary>Back to the page the test started on.</summary>
+        public void Dispose()
+        {
+            if (start == null)
+                return;
+            phone.OnMain(async () =>
+            {
+                var main = Application.Current.MainPage.Navigation;
+                while (main.ModalStack.Any())
+                    await main.PopModalAsync(false);
+                while (start.Navigation.NavigationStack.Count > 1 && start.Navigation.NavigationStack.Last() != start)
+                    await start.Navigation.PopAsync(false);
+                return 0;
+            }).Wait();
+        }
+    }
+}
