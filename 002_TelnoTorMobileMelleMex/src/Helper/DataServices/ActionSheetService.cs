@@ -45,6 +45,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                 // The job's own system: the job-only constructor takes the job and the text.
                 [ActionTitleConsts.EditPanelLocation.Text] = () => navigation.ShowViewModelAsync(new PanelLocationEditViewModel(job, job?.panelLocation ?? string.Empty)),
                 [ActionTitleConsts.Comments.Text] = () => navigation.ShowViewModelAsync<JobCommentsViewModel>(onClose, args),
+                [ActionTitleConsts.JobComment.Text] = () => navigation.ShowViewModelAsync<JobCommentViewModel>(onClose, args),
                 [ActionTitleConsts.AssignedEmployees.Text] = () => navigation.ShowViewModelAsync<OtherAssigneesViewModel>(onClose, args),
                 [ActionTitleConsts.ViewJobHistory.Text] = () => navigation.ShowViewModelAsync<JobHistoryViewModel>(onClose, args),
                 [ActionTitleConsts.EditCrossStreet.Text] = () => navigation.ShowViewModelAsync<SiteCrossStreetViewModel>(onClose, job, job?.SiteCrossStreet ?? string.Empty),

@@ -7,6 +7,7 @@ using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
@@ -41,6 +42,24 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         }
 
         protected override bool ShouldStartSyncProgress => Comments?.Any() == true;
+
+        /// <summary>
+        /// A comment tapped in the list is shown in full on the job comment page.
+        /// </summary>
+        public CommentModel SelectedComment
+        {
+            get => null;
+            set
+            {
+                if (value == null || value.IsHeader)
+                    return;
+
+                techJob.JobCommentUiModel = value.Comment;
+                GoToActionCommand.Execute(ActionTitleConsts.JobComment);
+                // The list lets go of the row, so tapping it again opens it again.
+                NotifyPropertyChanged(nameof(SelectedComment));
+            }
+        }
 
         /// <summary>
         /// The stored comments that the server list replaces.
