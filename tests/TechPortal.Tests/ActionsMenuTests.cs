@@ -115,7 +115,7 @@ namespace TechPortal.Tests
         }
 
         [Fact]
-        public async Task ACommentIsAddedAndListed_AnEmptyOneIsRefused()
+        public async Task ACommentIsAddedListedAndShown_AnEmptyOneIsRefused()
         {
             var comments = Choose<JobCommentsViewModel>(await OpenJob(5001), ActionTitleConsts.Comments);
             var add = Show<AddJobCommentViewModel>(() => comments.GoToActionCommand.Execute(ActionTitleConsts.AddComment));
@@ -125,7 +125,9 @@ namespace TechPortal.Tests
             Do(() => add.Text = "Rear door contact replaced");
             Do(() => add.SaveCommand.Execute(null));
 
-            Assert.NotNull(phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced")));
+            var listed = phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced"));
+            Assert.NotNull(listed);
+            Assert.Equal("Rear door contact replaced", Show<JobCommentViewModel>(() => comments.SelectedComment = listed).Text);
         }
 
         [Fact]
