@@ -3,11 +3,14 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
 using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Services;
@@ -28,16 +31,24 @@ namespace TechPortal.Tests
     {
         readonly Phone phone = Phone.Instance;
         Page start;
+        TechnicianModel before;
 
         /// <summary>The job's page as the jobs list opens it, on top of the page shown.</summary>
         async Task<TechJobViewModel> OpenJob(int jobNo)
         {
             phone.WaitFor(() => phone.OnMain(() => App.CurrentPage is LoginPage || App.HomePage != null) ? "" : null);
+            before ??= App.Tech ?? new TechnicianModel();
+            // The messages that pop up after a log-in on the screen are closed first, as the user would.
+            while (phone.OnMain(() => PopupNavigation.Instance.PopupStack.Any()))
+            {
+                PopupService.HidePopupPages();
+                Thread.Sleep(1000);
+            }
             Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
                 DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
                 DependencyService.Get<IInfoService>(), false));
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
-            start = phone.OnMain(() => App.CurrentPage);
+            start ??= phone.OnMain(() => App.CurrentPage);
             return Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
         }
 
@@ -128,6 +139,37 @@ namespace TechPortal.Tests
             var listed = phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced"));
             Assert.NotNull(listed);
             Assert.Equal("Rear door contact replaced", Show<JobCommentViewModel>(() => comments.SelectedComment = listed).Text);
+        }
+
+        [Fact]
+        public async Task TheOtherAssigneesAndTheJobsHistoryAreListed()
+        {
+            var others = Choose<OtherAssigneesViewModel>(await OpenJob(5003), ActionTitleConsts.AssignedEmployees);
+            Assert.Contains(phone.WaitFor(() => others.AssignedEmployees), e => e.EmpNo == 102 && e.FirstName == "Blair");
+
+            var history = Choose<JobHistoryViewModel>(await OpenJob(5001), ActionTitleConsts.ViewJobHistory);
+            Assert.Contains(phone.WaitFor(() => history.History?.Any() == true ? history.History : null), h => h.Status == "Assigned");
+        }
+
+        [Fact]
+        public async Task TheJhaFormIsSubmittedFromTheMenu()
+        {
+            await OfflineSyncAccess.SyncItems();
+            var jha = Choose<JhaFormViewModel>(await OpenJob(5001), ActionTitleConsts.JhaForm);
+            var form = phone.WaitFor(() => jha.JhaForm?.TasksHazards?.Count > 0 ? jha.JhaForm : null);
+            Do(() =>
+            {
+                form.JobDescription = "Replace rear door contact";
+                var task = (JhaFormTaskHazardModel)form.TasksHazards[0];
+                (task.Task, task.PotentialHazards, task.Solutions) = ("Ladder work", "Electrical shock", "Use insulated tools");
+                foreach (var item in form.RequiredEquipmentItems.SelectMany(g => g.Items))
+                    item.Checked = true;
+            });
+            var mark = Mark;
+            Do(() => jha.SaveFormCommand.Execute(null));
+
+            Shown<TechJobViewModel>(mark);
+            Assert.True(await DependencyResolutionManager.Resolve<IJhaFormServiceClient>().JhaFormIsSubmitted(5001, 1));
         }
 
         [Fact]
@@ -286,9 +328,11 @@ namespace TechPortal.Tests
             Assert.NotNull(Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null)));
         }
 
-        /// <summary>Back to the page the test started on.</summary>
+        /// <summary>Back to the page the test started on, and to the technician logged in before it.</summary>
         public void Dispose()
         {
+            if (before != null)
+                App.Tech = before.emp_no == 0 ? null : before;
             if (start == null)
                 return;
             phone.OnMain(async () =>
