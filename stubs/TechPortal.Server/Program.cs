@@ -232,12 +232,14 @@ Post(T + "UpdateJobStatusLevel", c =>
 JObject Comment(Ctx c, string type) => new JObject
 {
     ["JobNo"] = c.Bi("jobNo"), ["Date"] = Store.Iso(DateTime.Now), ["CreateDate"] = Store.Iso(DateTime.Now), ["Text"] = c.Bs("comment"),
-    ["Author"] = c.EmpName, ["ChangeUserName"] = c.EmpName, ["CommentType"] = type, ["IsImportant"] = false,
+    ["Author"] = c.EmpName, ["ChangeUserName"] = c.EmpName, ["CommentType"] = type, ["IsImportant"] = c.Bs("comment")?.StartsWith("<!>") == true,
     ["IsVisibleForCustomer"] = (bool?)c.B("isPublic") ?? false, ["EmpNo"] = c.EmpNo,
 };
-Post(T + "InsertJobComment", c => { c.S["jobComments"].Add(Comment(c, "JobComment")); return true; });
+// A technician's comment is one of the job's additional comments, as the app files its own copy.
+Post(T + "InsertJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
 Post(T + "InsertTechnicalJobComment", c => { c.S["jobComments"].Add(Comment(c, "AdditionalComment")); return true; });
-Get(T + "GetOtherJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] != "AdditionalComment")));
+// All of the job's comments: the app replaces every stored comment of the job with them and groups them by type.
+Get(T + "GetOtherJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo"))));
 Get(T + "GetAdditionalJobComments", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo")).Where(m => (string)m["CommentType"] == "AdditionalComment")));
 Get(T + "GetJobCommentsByEmpNo", c => Arr(ByJob(c, "jobComments", c.Qi("jobNo"))
     .Where(m => (int?)m["EmpNo"] == c.EmpNo && Since(m, "Date", c.Qd("beginDate"))).Select(m => m["Text"])));
@@ -767,6 +769,13 @@ Post(T + "SubmitProspect", c =>
 Post(T + "SubmitClientLog", c => { foreach (var r in (JArray)c.B("records") ?? new JArray()) c.S["clientLog"].Add(r); return true; });
 
 // ---------- Site systems, tests, zones, contacts, events ----------
+// A site's jobs have systems in test while one of the site's systems is on test.
+void MarkSystemsInTest(Ctx c, int sysNo)
+{
+    var siteNo = (int?)c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == sysNo)?["SiteNo"];
+    var inTest = c.S.All("systems").Any(s => (int)s["SiteNo"] == siteNo && (bool?)s["InTest"] == true);
+    foreach (var j in c.S.All("jobs").Where(j => (int)j["SiteNo"] == siteNo)) j["SystemsInTest"] = inTest;
+}
 Post(T + "SetToTestSystems", c =>
 {
     var until = DateTime.Now.AddHours(c.Bi("testHours"));
@@ -781,6 +790,7 @@ Post(T + "SetToTestSystems", c =>
             ["expire_date"] = Store.Iso(until), ["all_zones_flag"] = "Y", ["cleared_flag"] = "N", ["zone_list"] = "", ["CSNO"] = sys["CsNo"],
             ["Systype_ID"] = sys["SysTypeId"], ["testCategory"] = c.B("testCategory"),
         });
+        MarkSystemsInTest(c, sysNo);
     }
     return true;
 });
@@ -790,6 +800,7 @@ Post(T + "ClearAllTests", c =>
     {
         foreach (var t in c.S.All("systemTests").Where(t => (int)t["system_no"] == sysNo)) t["cleared_flag"] = "Y";
         foreach (var s in c.S.All("systems").Where(s => (int)s["SystemNo"] == sysNo)) s["InTest"] = false;
+        MarkSystemsInTest(c, sysNo);
     }
     return true;
 });
@@ -819,8 +830,10 @@ Get(T + "GetSystemApproval", c => c.S.All("systemApprovals")
     .OrderByDescending(a => (int?)a["SystemNo"] != null).FirstOrDefault());
 Post(T + "GetSystemApprovals", c => Arr(c.S.All("systemApprovals").Where(a => c.B("jobNos").Values<int>().Contains((int)a["JobNo"]))));
 Get(T + "GetEquipmentLocationsSinceChangeDate", c => Arr(c.S.All("equipmentLocations").Where(e => Since(e, "change_date", c.Qd("changedDate")))));
+// No hours (since last test): the events since the system's latest test began.
+DateTime? LastTest(Ctx c, int sysNo) => c.S.All("systemTests").Where(t => (int)t["system_no"] == sysNo).Max(t => Store.Date(t["effective_date"]));
 Get(T + "GetEventHistory", c => Arr(c.S.All("events").Where(e => (int)e["SystemNo"] == c.Qi("systemNo")
-    && Store.Date(e["EventDate"]) >= DateTime.Now.AddHours(-c.Qi("numHours")))));
+    && Store.Date(e["EventDate"]) >= (c.Qi("numHours") > 0 ? DateTime.Now.AddHours(-c.Qi("numHours")) : LastTest(c, c.Qi("systemNo")) ?? DateTime.MinValue))));
 Get(T + "GetEventHistoryByDate", c => Arr(c.S.All("events").Where(e => (int)e["SystemNo"] == c.Qi("systemNo")
     && Store.Date(e["EventDate"])?.Date == c.Qd("date").Date).Select(e => new JObject
     {
@@ -984,7 +997,7 @@ Get(Sys + "GetSystemsInfoForSite", c => Api(Arr(c.S.All("systems").Where(s => (i
 {
     ["JobNo"] = c.Qi("jobNo"), ["SiteNo"] = s["SiteNo"], ["SystemNo"] = s["SystemNo"], ["CsNo"] = s["CsNo"], ["SysTypeId"] = s["SysTypeId"],
     ["SysType"] = c.S.All("systemTypes").FirstOrDefault(t => (string)t["SysTypeId"] == (string)s["SysTypeId"])?["Description"],
-    ["PanelLocation"] = s["PanelLocation"], ["IsSysTypeUpdateRequired"] = s["NewSysTypeRequestedId"] != null,
+    ["PanelLocation"] = s["PanelLocation"], ["IsSysTypeUpdateRequired"] = (bool?)s["SysTypeUpdateRequired"] == true || s["NewSysTypeRequestedId"] != null,
     ["NewSysTypeRequestedId"] = s["NewSysTypeRequestedId"], ["NewSysTypeRequestedDesc"] = s["NewSysTypeRequestedDesc"],
     ["UploadedImagesCount"] = c.S.All("jobDocuments").Count(d => (int?)d["SystemNo"] == (int)s["SystemNo"]), ["EmployeeActionNo"] = null,
 }))));
@@ -993,7 +1006,8 @@ Post(Sys + "UpdateSystemType", c =>
     var r = (JObject)c.B("systemTypeChangeRequest");
     var sys = c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == (int)r["SystemNo"]);
     if (sys == null) return Api(false, false);
-    sys["NewSysTypeRequestedId"] = r["SystemTypeId"]; sys["NewSysTypeRequestedDesc"] = r["SystemType"];
+    // A free entry has no type id: its text stands as the requested id, as the app keeps it.
+    sys["NewSysTypeRequestedId"] = string.IsNullOrEmpty((string)r["SystemTypeId"]) ? r["SystemType"] : r["SystemTypeId"]; sys["NewSysTypeRequestedDesc"] = r["SystemType"];
     return Api(true);
 });
 Post(Sys + "Update", c =>
@@ -1003,12 +1017,16 @@ Post(Sys + "Update", c =>
     var entity = (string)(r["Entity_Type"] ?? r["EntityType"]) == "Site"
         ? c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == id)
         : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == id);
-    var property = (string)(r["Property_Name"] ?? r["PropertyName"]);
+    // The app names a system's field by its database column (MasDbSystemFields).
+    var column = (string)(r["Property_Name"] ?? r["PropertyName"]);
+    var property = column switch { "panel_location" => "PanelLocation", "service_comment" => "ServiceComment", "telco_lease_line" => "TelcoLeaseLine", _ => column };
     if (entity == null || property == null) return Api(false, false);
     // The client names the database column (panel_location); the seed field is PanelLocation.
     string Bare(string name) => name.Replace("_", "").ToLowerInvariant();
     property = entity.Properties().FirstOrDefault(p => Bare(p.Name) == Bare(property))?.Name ?? property;
     entity[property] = r["Property_Value"] ?? r["PropertyValue"];
+    if (property == "PanelLocation")
+        foreach (var j in c.S.All("jobs").Where(j => (int?)j["systemNo"] == id)) j["panelLocation"] = entity[property];
     return Api(true);
 });
 Post(JDoc + "UploadSystemUpdateImage", c =>
