@@ -334,7 +334,7 @@ Post(T + "InsertJobPayment", c => { AddPayment(c, c.Bi("jobNo"), (decimal)c.B("a
 Get(T + "GetBillingSummary", c =>
 {
     var jobNo = c.Qi("jobNo");
-    var parts = ByJob(c, "jobParts", jobNo, "job_no").Sum(p => (decimal)p["charged_amount"] - ((decimal?)p["disc_amt"] ?? 0));
+    var parts = ByJob(c, "jobParts", jobNo, "job_no").Sum(p => (decimal)p["charged_amount"] * (decimal)p["quantity"] - ((decimal?)p["disc_amt"] ?? 0));
     var other = (decimal?)FindJob(c, jobNo)?["OtherCharges"] ?? 0;
     var tax = Math.Round((parts + other) * 0.07m, 2);
     return new JObject
@@ -363,14 +363,14 @@ string SavePayment(Ctx c, int custNo, string label)
 Post(T + "CreateACHPayment", c =>
 {
     if (Customer(c, c.Bi("custNumber")) == null) return "Customer not found";
-    if ((bool?)c.B("savepayment") == true) SavePayment(c, c.Bi("custNumber"), "BA ****" + Last4(c.Bs("bankAccountNumber")));
+    if ((bool?)c.B("savepayment") == true) SavePayment(c, c.Bi("custNumber"), "BA," + Last4(c.Bs("bankAccountNumber")));
     AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("paymentAmount"), "BA", null);
     return "ACH payment success";
 });
 Post(T + "CreateCCPayment", c =>
 {
     if (Customer(c, c.Bi("custNumber")) == null) return "Customer not found";
-    if ((bool?)c.B("savepayment") == true) SavePayment(c, c.Bi("custNumber"), "CC ****" + Last4(c.Bs("CreditCardNumber")));
+    if ((bool?)c.B("savepayment") == true) SavePayment(c, c.Bi("custNumber"), "CC," + Last4(c.Bs("CreditCardNumber")));
     AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("amount"), "CC", null);
     return "Credit card payment success";
 });
@@ -379,7 +379,7 @@ Post(T + "PaymentWithExistingPayment", c =>
     var saved = (JArray)Customer(c, c.Bi("custNumber"))?["SavedPayments"];
     if (saved == null || !saved.Any(s => ((string)s).StartsWith(c.Bs("paymentType") ?? "\0") || (string)s == c.Bs("paymentType")))
         return "Saved payment not found";
-    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("amt"), c.Bs("paymentType").Split(' ')[0], null);
+    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("amt"), c.Bs("paymentType").Split(',')[0], null);
     return "Payment success";
 });
 
@@ -721,7 +721,7 @@ Post(T + "SubmitJobDocument", c =>
     if (FindJob(c, jobNo) == null) return Tp(new JObject { ["Message"] = $"Job {jobNo} not found" }, false);
     var seq = ByJob(c, "jobDocuments", jobNo).Count() + 1;
     var name = (string)(m["FileName"] ?? m["File_Name"]) ?? $"Document_{jobNo}_{seq}";
-    c.S["jobDocuments"].Add(new JObject { ["JobNo"] = jobNo, ["DocCode"] = c.B("docTypeId"), ["DocSeqNo"] = seq, ["Document"] = m, ["Date"] = Store.Iso(DateTime.Now) });
+    c.S["jobDocuments"].Add(new JObject { ["JobNo"] = jobNo, ["SiteNo"] = FindJob(c, jobNo)["SiteNo"], ["DocCode"] = c.B("docTypeId"), ["DocSeqNo"] = seq, ["Document"] = m, ["Date"] = Store.Iso(DateTime.Now) });
     return Tp(new JObject { ["Message"] = $"Document {name} uploaded to job {jobNo}", ["Doc_Seq_No"] = seq, ["File_Name"] = name });
 });
 Post(T + "SubmitProspect", c =>

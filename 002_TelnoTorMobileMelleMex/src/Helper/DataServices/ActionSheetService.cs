@@ -13,6 +13,7 @@ using TelnoTor.Mobile.MelleMex.ViewModels.Inventory;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobStatus;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
 using TelnoTor.Mobile.MelleMex.ViewModels.Systems;
 
@@ -32,6 +33,11 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
             var actions = new Dictionary<string, Func<Task>>
             {
                 [ActionTitleConsts.AddImage.Text] = () => navigation.ShowViewModelAsync<SendImageViewModel>(onClose, args),
+                [ActionTitleConsts.BillingSummary.Text] = () => navigation.ShowViewModelAsync<BillingSummaryViewModel>(onClose, args),
+                [ActionTitleConsts.ESign.Text] = () => navigation.ShowViewModelAsync<ESignViewModel>(onClose, args),
+                [ActionTitleConsts.ServiceReceiptPdf.Text] = () => navigation.ShowViewModelAsync<SendReceiptViewModel>(onClose, args),
+                [ActionTitleConsts.UploadDocument.Text] = () => navigation.ShowViewModelAsync<UploadJobDocViewModel>(onClose, args),
+                [ActionTitleConsts.UploadSiteDocument.Text] = () => navigation.ShowViewModelAsync<UploadSiteDocViewModel>(onClose, args),
                 [ActionTitleConsts.CreateJob.Text] = () => navigation.ShowViewModelAsync<CreateJobViewModel>(onClose, args),
                 [ActionTitleConsts.Inventory.Text] = () => navigation.ShowViewModelAsync<TruckItemsViewModel>(onClose, args),
                 [ActionTitleConsts.ViewJobParts.Text] = () => navigation.ShowViewModelAsync<JobPartsViewModel>(onClose, args),
