@@ -24,6 +24,7 @@ namespace TechPortal.Host
         static readonly Rectangle Bounds = new Rectangle(0, 0, 360, 640);
         static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         static readonly ConditionalWeakTable<object, View> itemViews = new ConditionalWeakTable<object, View>();
+        static readonly BindablePropertyKey isFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
 
         List<Page> shown = new List<Page>();
         Page printedPage;
@@ -216,6 +217,16 @@ namespace TechPortal.Host
             Draw(element);
         }
 
+        /// <summary>
+        /// Typing as on a phone: the field has the focus while the text changes, and loses it after.
+        /// </summary>
+        static void Type(VisualElement input, Action typing)
+        {
+            ((IElementController)input).SetValueFromRenderer(isFocusedKey, true);
+            typing();
+            ((IElementController)input).SetValueFromRenderer(isFocusedKey, false);
+        }
+
         void Draw(Element element)
         {
             switch (element)
@@ -226,10 +237,10 @@ namespace TechPortal.Host
                         Line(labelText);
                     return;
                 case Entry entry:
-                    Target($"entry \"{entry.Placeholder}\": {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", value => entry.Text = value);
+                    Target($"entry \"{entry.Placeholder}\": {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", value => Type(entry, () => entry.Text = value));
                     return;
                 case Editor editor:
-                    Target($"editor \"{editor.Placeholder}\": {editor.Text}", value => editor.Text = value);
+                    Target($"editor \"{editor.Placeholder}\": {editor.Text}", value => Type(editor, () => editor.Text = value));
                     return;
                 case SearchBar searchBar:
                     Target($"search \"{searchBar.Placeholder}\": {searchBar.Text}", value =>
