@@ -285,6 +285,13 @@ namespace TechPortal.Host
                             timePicker.Time = time;
                     });
                     return;
+                case TelnoTor.Mobile.MelleMex.Controls.PdfView pdfView when !string.IsNullOrEmpty(pdfView.Uri):
+                    // The document it shows: its file and, for a text document, its lines.
+                    Line($"document: {pdfView.Uri}");
+                    if (System.IO.File.Exists(pdfView.Uri) && System.IO.File.ReadAllBytes(pdfView.Uri).All(b => b >= 9))
+                        foreach (var documentLine in System.IO.File.ReadAllLines(pdfView.Uri))
+                            Line(documentLine);
+                    return;
                 case WebView webView:
                     // What the web view would render: the text of its page (tags and styles left
                     // out), or the address it opens.

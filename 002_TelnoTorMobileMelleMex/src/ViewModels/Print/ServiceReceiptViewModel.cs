@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TelnoTor.Mobile.BusinessObjects.Enums;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.Local;
@@ -61,6 +62,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
 		protected override Task GetLocalData(params object[] arg)
 		{
 			return Task.CompletedTask;
+		}
+
+		/// <summary>
+		/// The receipt of the chosen template, kept as a file for the page's PDF view.
+		/// </summary>
+		protected override async Task GetRemoteData(params object[] arg)
+		{
+			var uri = await FileHelper.GetPdfSsrsReport(techJob.JobNo, ReportType, _serviceReceiptTemplateType.ToString()).ConfigureAwait(false);
+			InvokeOnMainThread(() => ReportUri = uri);
 		}
 
 		public ICommand SendEmailCommand => _sendEmailCommand ?? (_sendEmailCommand = GetThrottledCommand(async () =>
