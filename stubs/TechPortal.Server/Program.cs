@@ -721,8 +721,11 @@ Post(T + "SubmitJobDocument", c =>
     if (FindJob(c, jobNo) == null) return Tp(new JObject { ["Message"] = $"Job {jobNo} not found" }, false);
     var seq = ByJob(c, "jobDocuments", jobNo).Count() + 1;
     var name = (string)(m["FileName"] ?? m["File_Name"]) ?? $"Document_{jobNo}_{seq}";
-    c.S["jobDocuments"].Add(new JObject { ["JobNo"] = jobNo, ["SiteNo"] = FindJob(c, jobNo)["SiteNo"], ["DocCode"] = c.B("docTypeId"), ["DocSeqNo"] = seq, ["Document"] = m, ["Date"] = Store.Iso(DateTime.Now) });
-    return Tp(new JObject { ["Message"] = $"Document {name} uploaded to job {jobNo}", ["Doc_Seq_No"] = seq, ["File_Name"] = name });
+    // A site document (entity code 2) is filed under the site it names, not the job.
+    var siteNo = (int?)m["EntityCodeNo"] == 2 ? (int?)m["EntityNo"] : null;
+    c.S["jobDocuments"].Add(new JObject { ["JobNo"] = siteNo == null ? jobNo : null, ["SiteNo"] = siteNo ?? FindJob(c, jobNo)["SiteNo"], ["DocCode"] = c.B("docTypeId"),
+        ["DocSeqNo"] = seq, ["Document"] = m, ["Date"] = Store.Iso(DateTime.Now) });
+    return Tp(new JObject { ["Message"] = $"Document {name} uploaded to {(siteNo == null ? "job " + jobNo : "site " + siteNo)}", ["Doc_Seq_No"] = seq, ["File_Name"] = name });
 });
 Post(T + "SubmitProspect", c =>
 {
