@@ -214,6 +214,16 @@ namespace TechPortal.Host
                 return;
             }
 
+            // 004's touch effect: a tap runs the effect's tap command.
+            var touchCommand = element is View touched && touched.Effects.OfType<TelnoTor.Mobile.MelleMex.Effects.TouchEffect>().Any()
+                ? TelnoTor.Mobile.MelleMex.Effects.TouchEffect.GetTapCommand(touched) : null;
+            if (touchCommand != null)
+            {
+                var parameter = TelnoTor.Mobile.MelleMex.Effects.TouchEffect.GetCommandParameter(element);
+                Touchable("tap:", _ => touchCommand.Execute(parameter), () => Draw(element));
+                return;
+            }
+
             Draw(element);
         }
 
@@ -266,6 +276,14 @@ namespace TechPortal.Host
                     return;
                 case CheckBox checkBox:
                     Target($"check box: {(checkBox.IsChecked ? "checked" : "not checked")}", _ => checkBox.IsChecked = !checkBox.IsChecked);
+                    return;
+                case TelnoTor.Mobile.MelleMex.Controls.MultilineTextPicker itemsPicker when itemsPicker.ShowItemsCommand != null:
+                    // As 004's renderer: a tap runs the picker's own command that shows its items.
+                    Target($"picker \"{itemsPicker.Title}\": {itemsPicker.SelectedItem}", _ =>
+                    {
+                        if (itemsPicker.ShowItemsCommand.CanExecute(itemsPicker.ShowItemsCommandParameter))
+                            itemsPicker.ShowItemsCommand.Execute(itemsPicker.ShowItemsCommandParameter);
+                    });
                     return;
                 case Picker picker:
                     Target($"picker \"{picker.Title}\": {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}  ({string.Join(" | ", picker.Items.Take(MaxRows))})",
