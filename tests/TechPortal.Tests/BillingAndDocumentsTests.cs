@@ -1,0 +1,207 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helper.DataServices;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.MelleMex.Models.UI.SendImage;
+using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.ViewModels;
+using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.Payments;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
+using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TechPortal.Tests
+{
+    /// <summary>
+    /// Job 5004's billing, payment, receipt and document screens, each opened from the job's Actions menu.
+    /// </summary>
+    public class BillingAndDocumentsTests
+    {
+        readonly Phone phone = Phone.Instance;
+
+        async Task<TechJobModel> JobAsync()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
+                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+                DependencyService.Get<IInfoService>(), false));
+            return await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5004);
+        }
+
+        /// <summary>The action's screen, opened as the job page's Actions menu opens it.</summary>
+        TViewModel Open<TViewModel>(ActionItem action, TechJobModel job) where TViewModel : BaseViewModel
+        {
+            // A screen pushed less than two seconds after the last one appeared is turned away, so it is asked again.
+            Assert.NotNull(phone.WaitFor(() =>
+            {
+                if (phone.TopPage.BindingContext is TViewModel) return "";
+                ActionSheetService.GoToAction(action.Text, null, job);
+                return null;
+            }));
+            return Shown<TViewModel>();
+        }
+
+        /// <summary>The screen on top once it has appeared (the host has printed it) and is not busy.</summary>
+        TViewModel Shown<TViewModel>(Func<TViewModel, bool> ready = null) where TViewModel : BaseViewModel =>
+            phone.WaitFor(() => phone.TopPage.BindingContext is TViewModel vm && !vm.IsBusy && (ready?.Invoke(vm) ?? true)
+                && LastPrinted().StartsWith("== " + phone.TopPage.GetType().Name + " ", StringComparison.Ordinal) ? vm : null);
+
+        string LastPrinted()
+        {
+            var printed = phone.Printed;
+            return printed.Substring(Math.Max(0, printed.LastIndexOf(Environment.NewLine + "== ", StringComparison.Ordinal) + Environment.NewLine.Length));
+        }
+
+        /// <summary>A tap is turned away while the screen is busy, so it is tapped until it takes.</summary>
+        void Tap(Func<ICommand> command, Func<bool> taken, object parameter = null) =>
+            Assert.NotNull(phone.WaitFor(() =>
+            {
+                if (taken()) return "";
+                command().Execute(parameter);
+                return null;
+            }));
+
+        /// <summary>Taps until the screen of TViewModel is on top.</summary>
+        TViewModel Go<TViewModel>(Func<ICommand> command, object parameter = null) where TViewModel : BaseViewModel
+        {
+            Tap(command, () => phone.TopPage.BindingContext is TViewModel, parameter);
+            return Shown<TViewModel>();
+        }
+
+        /// <summary>Answers the question once it is printed after the mark (what had been printed before the tap).</summary>
+        void Answer(int mark, string question, string answer)
+        {
+            Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf(question, mark, StringComparison.Ordinal) >= 0 ? "" : null));
+            System.Threading.Thread.Sleep(500); // the question is printed before it waits for its answer
+            phone.Type(answer);
+        }
+
+        void Printed(string text) => Assert.NotNull(phone.WaitFor(() => phone.Printed.Contains(text) ? "" : null));
+
+        [Fact]
+        public async Task TheBillingSummaryTotalsTheJobsParts()
+        {
+            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync());
+            summary = Shown<BillingSummaryViewModel>(vm => vm.billingSummary != null && vm.JobParts?.Count == 2);
+
+            var parts = phone.OnMain(() => summary.JobParts.Sum(p => p.charged_amount * p.quantity - p.disc_amt));
+            Assert.Equal(375m, parts);
+            Assert.Equal(parts, summary.billingSummary.TotalParts);
+            Assert.Equal(parts + summary.billingSummary.Tax, summary.billingSummary.TotalAmountDue);
+        }
+
+        [Fact]
+        public async Task APaymentKeyedInWithoutAnAmountIsRefusedThenSignedAndListed()
+        {
+            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync());
+            summary = Shown<BillingSummaryViewModel>(vm => vm.billingSummary != null);
+            Go<AddPaymentViewModel>(() => summary.AddPaymentCommand);
+            var payment = Shown<AddPaymentViewModel>(vm => vm.Payments.Count == 3);
+
+            phone.OnMain(() => { payment.Amount = 0; payment.PaymentType = "Check"; payment.CheckNumber = "2071"; return 0; });
+            Tap(() => payment.NextCommand, () => payment.IsAmountErrorVisible);
+            phone.OnMain(() => payment.Amount = 150m);
+            var mark = phone.Printed.Length;
+            Tap(() => payment.NextCommand, () => phone.Printed.IndexOf("is different than the amount due", mark, StringComparison.Ordinal) >= 0);
+            phone.Type("1");
+
+            var signature = Shown<JobSignaturePaymentViewModel>();
+            phone.OnMain(() =>
+            {
+                var pad = ((Layout<View>)phone.TopPage.FindByName<View>("Signature")).Children.OfType<SignaturePad.Forms.SignaturePadView>().Single();
+                pad.AddStroke(Enumerable.Range(0, 12).Select(i => new Point(10 + i * 5, 40 + i % 3)));
+                return 0;
+            });
+            Assert.NotNull(phone.WaitFor(() => signature.IsToolbarButtonEnabled ? "" : null));
+            mark = phone.Printed.Length;
+            phone.OnMain(() => { signature.ToolbarItemCommand.Execute(null); return 0; });
+            Answer(mark, "[alert] Terms", "1");
+            mark = phone.Printed.Length;
+            Answer(mark, "[alert] Payment", "1");
+
+            var paid = await DependencyResolutionManager.Resolve<IPaymentServiceClient>().GetJobPayment(5004);
+            Assert.Contains(paid, p => p.amt == 150m && p.check_no == "2071");
+            summary = Shown<BillingSummaryViewModel>(vm => vm.PaymentsCount > 0);
+            Go<JobPaymentsViewModel>(() => summary.PaymentsCommand);
+            Assert.Contains(Shown<JobPaymentsViewModel>(vm => vm.Payments?.Count > 0).Payments, p => p.Amount == 150m);
+        }
+
+        [Fact]
+        public async Task TheReceiptIsSentToAnAddedAndEditedAddress()
+        {
+            var send = Open<SendReceiptViewModel>(ActionTitleConsts.ServiceReceiptPdf, await JobAsync());
+            send = Shown<SendReceiptViewModel>(vm => vm.Emails.Count == 3);
+            var add = Go<SendReceiptAddEmailViewModel>(() => send.AddEmailCommand);
+            phone.OnMain(() => { add.Text = "gatehouse@northgate.example"; add.SaveCommand.Execute(null); return 0; });
+            var added = Shown<SendReceiptViewModel>(vm => vm.Emails.Count == 4).Emails.Last();
+
+            var edit = Go<SendReceiptEditEmailViewModel>(() => send.EditEmailCommand, added);
+            phone.OnMain(() => { edit.Text = "gate.office@northgate.example"; edit.SaveCommand.Execute(null); return 0; });
+            Shown<SendReceiptViewModel>(vm => vm.IsValid);
+            Assert.Equal("gate.office@northgate.example", added.Email);
+
+            Go<ServiceReceiptViewModel>(() => send.SendEmailCommand);
+            var receipt = Shown<ServiceReceiptViewModel>(vm => !string.IsNullOrEmpty(vm.ReportUri));
+            Assert.Contains("Service receipt - job 5004", File.ReadAllText(receipt.ReportUri));
+            var mark = phone.Printed.Length;
+            phone.OnMain(() => { receipt.SendEmailCommand.Execute(null); return 0; });
+            Answer(mark, "Send to the selected emails?", "1");
+            Printed("Email for receipt sent successfully");
+        }
+
+        [Fact]
+        public async Task AJobAndASiteDocumentAreUploaded()
+        {
+            var job = await JobAsync();
+            var file = Path.Combine(Path.GetTempPath(), "wiring-5004.txt");
+            File.WriteAllText(file, "Gate reader wiring");
+
+            var jobDoc = Open<UploadJobDocViewModel>(ActionTitleConsts.UploadDocument, job);
+            jobDoc = Shown<UploadJobDocViewModel>(vm => vm.CategoriesNames?.Count > 0);
+            Console.SetIn(new StringReader(file)); // the device's file picker reads the path typed
+            phone.OnMain(() => { jobDoc.SelectedCategory = "Installation docs"; jobDoc.Comments = "As installed"; jobDoc.SelectCommand.Execute(null); return 0; });
+            Assert.NotNull(phone.WaitFor(() => jobDoc.FileLoaded ? "" : null));
+            Tap(() => jobDoc.UploadCommand, () => phone.Printed.Contains("Document wiring-5004.txt uploaded to job 5004"));
+
+            var siteDoc = Open<UploadSiteDocViewModel>(ActionTitleConsts.UploadSiteDocument, job);
+            siteDoc = Shown<UploadSiteDocViewModel>(vm => vm.CategoriesNames?.Count > 0);
+            Console.SetIn(new StringReader(file));
+            phone.OnMain(() => { siteDoc.SelectedCategory = "Others"; siteDoc.Comments = "Floor plan"; siteDoc.SelectCommand.Execute(null); return 0; });
+            Assert.NotNull(phone.WaitFor(() => siteDoc.FileLoaded ? "" : null));
+            Tap(() => siteDoc.UploadCommand, () => phone.Printed.Contains("Document wiring-5004.txt uploaded to site 3003"));
+        }
+
+        [Fact]
+        public async Task AnImageIsSentForTheJob()
+        {
+            var pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
+            File.WriteAllBytes(Path.Combine(pictures, "reader-5004.png"), Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+
+            var send = Open<SendImageViewModel>(ActionTitleConsts.AddImage, await JobAsync());
+            send = Shown<SendImageViewModel>(vm => vm.Categories?.Any() == true);
+            Tap(() => send.AddImageCommand, () => send.ImagesSource.OfType<StringImageSource>().Any());
+            var image = send.ImagesSource.OfType<StringImageSource>().Single();
+            Tap(() => send.SelectImageCommand, () => send.SelectedImage != null, image);
+            phone.OnMain(() =>
+            {
+                image.Category = send.Categories.First(c => c.Name == "Device");
+                image.Description = new ImageDescriptionUiModel { Description = "Installed device" };
+                image.Comments = "New reader at the gate";
+                return 0;
+            });
+            Tap(() => send.SendImagesCommand, () => phone.Printed.Contains("reader-5004.png uploaded to job 5004"));
+        }
+    }
+}
