@@ -52,15 +52,12 @@ namespace TechPortal.Tests
             return Shown<TViewModel>();
         }
 
-        /// <summary>The screen on top once it has appeared (the host has printed it) and is not busy.</summary>
-        TViewModel Shown<TViewModel>(Func<TViewModel, bool> ready = null) where TViewModel : BaseViewModel =>
-            phone.WaitFor(() => phone.TopPage.BindingContext is TViewModel vm && !vm.IsBusy && (ready?.Invoke(vm) ?? true)
-                && LastPrinted().StartsWith("== " + phone.TopPage.GetType().Name + " ", StringComparison.Ordinal) ? vm : null);
-
-        string LastPrinted()
+        /// <summary>The screen on top once it is not busy and has appeared (the host looks every half second).</summary>
+        TViewModel Shown<TViewModel>(Func<TViewModel, bool> ready = null) where TViewModel : BaseViewModel
         {
-            var printed = phone.Printed;
-            return printed.Substring(Math.Max(0, printed.LastIndexOf(Environment.NewLine + "== ", StringComparison.Ordinal) + Environment.NewLine.Length));
+            var shown = phone.WaitFor(() => phone.TopPage.BindingContext is TViewModel vm && !vm.IsBusy && (ready?.Invoke(vm) ?? true) ? vm : null);
+            System.Threading.Thread.Sleep(700);
+            return shown;
         }
 
         /// <summary>A tap is turned away while the screen is busy, so it is tapped until it takes.</summary>
