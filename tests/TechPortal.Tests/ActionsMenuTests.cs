@@ -44,9 +44,7 @@ namespace TechPortal.Tests
                 PopupService.HidePopupPages();
                 Thread.Sleep(1000);
             }
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn("5550101001", "1234"));
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
             start ??= phone.OnMain(() => App.CurrentPage);
             return Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));

@@ -33,9 +33,7 @@ namespace TechPortal.Tests
         async Task<TechJobModel> JobAsync()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn("5550101001", "1234"));
             return await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5004);
         }
 

@@ -35,9 +35,7 @@ namespace TechPortal.Tests
         async Task LogIn(string phoneNo, string pin)
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn(phoneNo, pin));
         }
 
         [Fact]

@@ -37,9 +37,7 @@ namespace TechPortal.Tests
         async Task<TechJobModel> Job(int jobNo)
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101001", "1234", App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn("5550101001", "1234"));
             var job = await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo);
             var uiJob = global::AutoMapper.Mapper.Map<TechJobUiModel>(job);
             // The messages that a log-in pops up are closed.

@@ -30,10 +30,6 @@ namespace TechPortal.Tests
     {
         readonly Phone phone = Phone.Instance;
 
-        static Task<bool> LogIn(string phoneNo, string pin) => LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
-            DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-            DependencyService.Get<IInfoService>(), false);
-
         /// <summary>The view model as the More tab opens it (its GoToActionCommand hands on its techJob, null).</summary>
         T Open<T>(params object[] args) => phone.OnMain(() => (T)(object)ViewFactory.CreateViewModel(typeof(T), args));
 
@@ -88,7 +84,7 @@ namespace TechPortal.Tests
         public async Task AddImage_OpenedWithoutAJob_SendsAnImageForTheJobNumberTyped()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             var addImage = Open<SendImageViewModel>((object)null);
             Assert.True(addImage.ShouldEnterJobNo);
             Assert.NotNull(phone.WaitFor(() => addImage.Categories?.FirstOrDefault()));
@@ -110,7 +106,7 @@ namespace TechPortal.Tests
         public async Task CreateJob_FindsTheCustomerAndCreatesAJobReadBackFromTheServer()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LogIn("5550101001", "1234"));
+            Assert.True(await Phone.LogIn("5550101001", "1234"));
             Assert.True(App.Tech.CanCreateJobs);
             await OfflineSyncAccess.SyncItems();
 
@@ -133,7 +129,7 @@ namespace TechPortal.Tests
                 phone.OnMain(() => { createJob.CreateJobCommand.Execute(null); return 0; });
                 return await jobs.GetJobsByDate(DateTime.Today);
             }, list => list.Any(j => j.JobNo > 5010 && j.Sitename == "Maple Street Bakery" && j.JobRequestDescription == "Trouble call")));
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
         }
 
         [Fact]
@@ -158,7 +154,7 @@ namespace TechPortal.Tests
             phone.WaitForPage<LoginPage>();
             while (await App.DataClient.GetActiveLoginAsync() != null)
                 await LoginHelper.LogOutAsync(App.DataClient, DependencyResolutionManager.Resolve<IAppService>());
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             var lastLogin = await App.DataClient.GetActiveLoginAsync();
             lastLogin.ManualLastLogin = DateTime.Now.AddHours(-9);
             await App.DataClient.Save(lastLogin);
@@ -173,12 +169,12 @@ namespace TechPortal.Tests
         {
             phone.WaitForPage<LoginPage>();
             var setting = DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>();
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             await setting.ChangeShowPermissionAsync(false);
 
-            Assert.True(await LogIn("5550101001", "1234"));
+            Assert.True(await Phone.LogIn("5550101001", "1234"));
             Assert.True(setting.AreUpcomingNotificationsAllowedToShow);
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             Assert.False(setting.AreUpcomingNotificationsAllowedToShow);
             await setting.ChangeShowPermissionAsync(true);
         }
@@ -187,7 +183,7 @@ namespace TechPortal.Tests
         public async Task SendLocalData_MailsTheDatabaseFile()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             var sendLocalData = Open<SendLocalDataViewModel>();
             phone.OnMain(() => { sendLocalData.Text = "Jobs list was slow"; sendLocalData.SaveCommand.Execute(null); return 0; });
 
@@ -200,7 +196,7 @@ namespace TechPortal.Tests
         public async Task VendorSupportLinks_APhoneLinkIsDialled()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LogIn("5550101002", "5678"));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             var links = Open<VendorSupportLinksViewModel>();
             var phoneLink = phone.WaitFor(() => links.VendorSupportLinks?.FirstOrDefault(l => l.Action.ActionValue == "5550107001"));
 

@@ -7,6 +7,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TechPortal.Host;
+using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.Helpers;
+using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -24,6 +28,11 @@ namespace TechPortal.Tests
 
         readonly Process server;
         readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+
+        /// <summary>The log-in the login page makes, for a technician's phone and PIN.</summary>
+        public static Task<bool> LogIn(string phoneNo, string pin) => LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
+            DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
+            DependencyService.Get<IInfoService>(), false);
 
         public string ServerUrl { get; }
         public Looper Looper { get; } = new Looper();

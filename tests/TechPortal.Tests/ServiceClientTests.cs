@@ -53,9 +53,7 @@ namespace TechPortal.Tests
         public async Task ARecordKeptOfflineIsSentWhenTheAppSyncs()
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101002", "5678", App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             var job = (await DependencyResolutionManager.Resolve<IJobServiceClient>().GetJobsByDate(DateTime.Today)).First();
 
             await App.DataClient.Save(new JobCommentLocal { JobNo = job.JobNo, seqNo = job.seqNo, comment = "kept while offline" });

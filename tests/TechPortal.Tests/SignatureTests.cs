@@ -84,9 +84,7 @@ namespace TechPortal.Tests
         async Task<TechJobModel> LogInAndGetJob(int jobNo)
         {
             phone.WaitForPage<LoginPage>();
-            Assert.True(await LoginHelper.LoginUserByPhoneAsync("5550101002", "5678", App.DataClient,
-                DependencyResolutionManager.Resolve<ILoginServiceClient>(), DependencyResolutionManager.Resolve<IAppService>(),
-                DependencyService.Get<IInfoService>(), false));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
             // The messages shown after a log-in on the phone are closed, as the technician would.
             while (phone.OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0)
             {
