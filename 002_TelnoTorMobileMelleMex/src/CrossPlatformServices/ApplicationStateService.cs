@@ -63,7 +63,7 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
                 {
                     // Blocks the calling thread on async work, so this must not run where that
                     // wait can deadlock. The saved session's length is the last technician's option.
-                    Task.Run(() => LoginHelper.InitClientOptionsForLoginScreenAsync(App.DataClient)).GetAwaiter().GetResult();
+                    AsyncHelper.RunSync(() => LoginHelper.InitClientOptionsForLoginScreenAsync(App.DataClient));
                     var lastLogin = AsyncHelper.RunSync(() => LoginHelper.GetLastLoginAsync(App.DataClient));
                     var lastAppVersion = AsyncHelper.RunSync(() => AppVersionHelper.GetVersionInfo(App.DataClient, DependencyResolutionManager.Resolve<IMiscServiceClient>(), Xamarin.Forms.DependencyService.Get<IInfoService>().AppVersionCode));
 

@@ -29,5 +29,13 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
         {
             return Task.Run(func).GetAwaiter().GetResult();
         }
+
+        /// <summary>
+        /// Runs the async work on the thread pool and blocks the caller until it is done.
+        /// </summary>
+        public static void RunSync(Func<Task> func)
+        {
+            Task.Run(func).GetAwaiter().GetResult();
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Repositories.Base;
 using Xamarin.Essentials;
@@ -35,7 +36,7 @@ namespace TelnoTor.Mobile.MelleMex.Repositories
                 if (_notificationsShowPermissionModel.EmpNo != App.empNo)
                 {
                     _notificationsShowPermissionModel = new UpcomingNotificationShowPermissionModel() { EmpNo = App.empNo };
-                    Task.Run(LoadPermissionFromDbAsync).GetAwaiter().GetResult();
+                    AsyncHelper.RunSync(LoadPermissionFromDbAsync);
                 }
 
                 return _notificationsShowPermissionModel;
