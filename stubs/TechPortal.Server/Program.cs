@@ -1020,11 +1020,9 @@ Post(Sys + "Update", c =>
     var entity = (string)(r["Entity_Type"] ?? r["EntityType"]) == "Site"
         ? c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == id)
         : c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == id);
-    // The app names a system's field by its database column (MasDbSystemFields).
-    var column = (string)(r["Property_Name"] ?? r["PropertyName"]);
-    var property = column switch { "panel_location" => "PanelLocation", "service_comment" => "ServiceComment", "telco_lease_line" => "TelcoLeaseLine", _ => column };
+    var property = (string)(r["Property_Name"] ?? r["PropertyName"]);
     if (entity == null || property == null) return Api(false, false);
-    // The client names the database column (panel_location); the seed field is PanelLocation.
+    // The client names the database column (MasDbSystemFields: panel_location); the seed field is PanelLocation.
     string Bare(string name) => name.Replace("_", "").ToLowerInvariant();
     property = entity.Properties().FirstOrDefault(p => Bare(p.Name) == Bare(property))?.Name ?? property;
     entity[property] = r["Property_Value"] ?? r["PropertyValue"];
