@@ -19,14 +19,16 @@ namespace TechPortal.Droid
 		/// belongs to this instance only.
 		/// </summary>
 		int NOTIFY_ID = 1;
+		// The app's own channel: Android reserves "miscellaneous" (its default channel) and refuses to create it.
+		const string CHANNEL_ID = "techportal";
 		Activity CurrentActivity => CrossCurrentActivity.Current.Activity;
 
 		public void SendNotification(string title, string message)
 		{
 			try
 			{
-				// The builder uses the "miscellaneous" channel id, created below.
-				var builder = new NotificationCompat.Builder(CurrentActivity, "miscellaneous")
+				// The builder uses the app's channel, created below.
+				var builder = new NotificationCompat.Builder(CurrentActivity, CHANNEL_ID)
 					.SetAutoCancel(true) // dismiss the notification from the notification area when the user clicks on it
 					.SetContentTitle(title) // set the title for notification
 					.SetDefaults((int)NotificationDefaults.Sound) //to set default notification options that will be used
@@ -51,7 +53,7 @@ namespace TechPortal.Droid
 				var notificationManager = CurrentActivity.GetSystemService(Context.NotificationService) as NotificationManager;
 				// Android 8+ drops a notification whose channel does not exist; creating it again changes nothing.
 				if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
-					notificationManager.CreateNotificationChannel(new NotificationChannel("miscellaneous", "Miscellaneous", NotificationImportance.Default));
+					notificationManager.CreateNotificationChannel(new NotificationChannel(CHANNEL_ID, "TechPortal", NotificationImportance.Default));
 				notificationManager.Notify(NOTIFY_ID, notification);
 
 				NOTIFY_ID++;
