@@ -167,5 +167,12 @@ namespace TelnoTor.Mobile.MelleMex.Controls
         {
         }
         #endregion
+
+        #region *** Methods ***
+        /// <summary>
+        /// Public, so the platform renderer can ask for a new measure when the text's length changes.
+        /// </summary>
+        public new void InvalidateMeasure() => base.InvalidateMeasure();
+        #endregion
     }
 }
