@@ -128,7 +128,7 @@ namespace TechPortal.Host
         /// <summary>
         /// The mail app here can read the app's files where they are.
         /// </summary>
-        public string PreparePrivateFileToSend(string fileName) => Path.Combine(Path.GetDirectoryName(FileHelper.GetFullDatabasePath()), fileName);
+        public string PreparePrivateFileToSend(string filePath) => filePath;
 
         public void Send(string subject, string text, string[] recipients) => SendWithAttachment(null, null, subject, text, recipients);
 

@@ -39,7 +39,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 IsBusy = true;
 
                 var emailService = DependencyService.Get<IEmailService>();
-                var temporaryAttachment = emailService.PreparePrivateFileToSend(System.IO.Path.GetFileName(FileHelper.GetFullDatabasePath()));
+                var temporaryAttachment = emailService.PreparePrivateFileToSend(FileHelper.GetFullDatabasePath());
 
                 // Only iOS and Android get a MIME type. On any other platform it stays null and is
                 // passed through as null.

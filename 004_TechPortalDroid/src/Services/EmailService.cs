@@ -15,10 +15,10 @@ namespace TechPortal.Droid.Services
     class EmailService : IEmailService
     {
         /// <summary>
-        /// Copies a local database file to the external storage root. Returns null when storage is
-        /// not writable; once the target path is set, that path is returned even if the copy fails.
+        /// Copies the local database file at filePath to the external storage root. Returns null when
+        /// storage is not writable; once the target path is set, that path is returned even if the copy fails.
         /// </summary>
-        public string PreparePrivateFileToSend(string fileName)
+        public string PreparePrivateFileToSend(string filePath)
         {
             string path = null;
             try
@@ -26,14 +26,13 @@ namespace TechPortal.Droid.Services
                 var directory = Android.OS.Environment.ExternalStorageDirectory;
                 if (directory.CanWrite())
                 {
-                    var localFilePath = FileAccessHelper.GetLocalDbFilePath(fileName);
-                    path = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, fileName);
+                    path = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, System.IO.Path.GetFileName(filePath));
 
                     // A previous copy is deleted first so the file is written fresh.
                     if (System.IO.File.Exists(path))
                         System.IO.File.Delete(path);
 
-                    var localStream = new FileStream(localFilePath, FileMode.Open);
+                    var localStream = new FileStream(filePath, FileMode.Open);
                     FileAccessHelper.CopyFile(path, localStream);
                 }
             }
