@@ -61,9 +61,14 @@ namespace TechPortal.Tests
 
             await OfflineSyncAccess.SendAllLocalChanges();
 
-            Assert.Empty(await App.DataClient.GetPendingEntityIds(102));
-            var comments = await DependencyResolutionManager.Resolve<IEventHistoryServiceClient>().GetJobComments(job.JobNo);
-            Assert.Contains(comments, comment => comment.Text == "kept while offline");
+            // The background sync may be sending the same record alongside: wait until it is sent and on the server
+            // (a background sync runs about once a minute).
+            var history = DependencyResolutionManager.Resolve<IEventHistoryServiceClient>();
+            var sent = false;
+            for (var i = 0; i < 450 && !sent; i++, await Task.Delay(200))
+                sent = !(await App.DataClient.GetPendingEntityIds(102)).Any()
+                    && (await history.GetJobComments(job.JobNo)).Any(comment => comment.Text == "kept while offline");
+            Assert.True(sent);
         }
     }
 }
