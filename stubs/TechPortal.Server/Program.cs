@@ -962,7 +962,7 @@ Post(Job + "CreateServiceJob", c =>
     var m = (JObject)c.B("jobCreation");
     var site = c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == (int)m["Site_No"]);
     if (site == null) return Api(null, false);
-    var jobNo = c.S.NextId("jobs", "JobNo");
+    var jobNo = Math.Max(c.S.NextId("jobs", "JobNo"), c.S.NextId("unassignedJobs", "JobNo"));
     var request = c.S.All("jobRequests").FirstOrDefault(r => (string)r["Code"] == (string)m["Job_Request_No"]);
     var assign = (bool?)m["Assign"] == true;
     var sys = c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == ((int?)m["Sys_No"] ?? 0));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -109,7 +110,24 @@ namespace TechPortal.Tests
             Assert.True(await Phone.LogIn("5550101001", "1234"));
             Assert.True(App.Tech.CanCreateJobs);
             await OfflineSyncAccess.SyncItems();
+            var start = DateTime.Now;
 
+            // An unassigned job first (the app keeps a "created" message for it), then an assigned one.
+            Assert.True(await CreateJob(false, async () => (await CreatedJobNos(start)).Count > 0));
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            Assert.True(await CreateJob(true, async () => (await jobs.GetJobsByDate(DateTime.Today))
+                .Any(j => j.JobNo > 5010 && j.Sitename == "Maple Street Bakery" && j.JobRequestDescription == "Trouble call")));
+            // Each job created has a number of its own.
+            Assert.True(await Until(() => CreatedJobNos(start), created => created.Count > 1 && created.Distinct().Count() == created.Count));
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
+        }
+
+        async Task<List<int>> CreatedJobNos(DateTime since) =>
+            (await App.DataClient.Get<JobMessage>(m => m.Status == "Open" && m.DateReceived >= since)).Select(m => m.JobNo).ToList();
+
+        /// <summary>Create job for the Maple Street Bakery's trouble call; Create job is tapped until the job is read back.</summary>
+        async Task<bool> CreateJob(bool assign, Func<Task<bool>> created)
+        {
             var createJob = Open<CreateJobViewModel>((object)null);
             Assert.True(createJob.SearchIsAllowed);
             phone.OnMain(() => { createJob.SearchCommand.Execute("Maple"); return 0; });
@@ -118,18 +136,17 @@ namespace TechPortal.Tests
             {
                 createJob.SelectedJobRequest = createJob.JobRequests.First(r => r.Description == "Trouble call");
                 createJob.Comments = "Keypad beeps at the back door";
-                createJob.AssignJob = true;
+                createJob.AssignJob = assign;
+                createJob.UnassignedComments = assign ? null : "No technician free today";
                 return 0;
             });
 
             // A tap is turned away while the search's busy flags clear, so it is tapped until the job is there.
-            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
-            Assert.True(await Until(async () =>
+            return await Until(async () =>
             {
                 phone.OnMain(() => { createJob.CreateJobCommand.Execute(null); return 0; });
-                return await jobs.GetJobsByDate(DateTime.Today);
-            }, list => list.Any(j => j.JobNo > 5010 && j.Sitename == "Maple Street Bakery" && j.JobRequestDescription == "Trouble call")));
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+                return await created();
+            }, done => done);
         }
 
         [Fact]
