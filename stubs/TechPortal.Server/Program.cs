@@ -158,7 +158,9 @@ IEnumerable<JObject> ActiveJobs(Ctx c) => Jobs(c).Where(j => JobDay(j) >= c.Qd("
     && ((string)j["EmployeeStatus"] == "On-site" || (string)j["EmployeeStatus"] == "En-Route"));
 Get(T + "GetOnSiteEnrouteJobsByDate", c => Arr(ActiveJobs(c).Select(j => j["JobNo"])));
 Get(T + "GetOnSiteEnrouteJobEmployeeByDate", c => Arr(ActiveJobs(c)));
-Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any(s => (string)s["signatureType"] != "ARV"));
+// The customer's signature, or the "customer cannot sign" resolution (T2) the app takes in its place.
+Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any(s => (string)s["signatureType"] != "ARV")
+    || ByJob(c, "jobResolutions", c.Qi("jobNo")).Any(r => ((string)r["jobres_id"]).Trim() == "T2"));
 Get(T + "GetSalesPilotEsignatureLinkByJob", c => (string)FindJob(c, c.Qi("jobNo"))?["EsignatureLink"] ?? string.Empty);
 Get(T + "GetEmployeeStatuses", c => Arr(ByJob(c, "statusHistory", c.Qi("jobNo")).Where(h => (int)h["SeqNo"] == c.Qi("seqNo"))
     .Select(h => new JObject { ["Name"] = h["Status"], ["Date"] = h["ChangeDateString"] })));

@@ -79,6 +79,8 @@ namespace TechPortal.Tests
             await ClearJob(job);
             var comments = await DependencyResolutionManager.Resolve<IEventHistoryServiceClient>().GetJobComments(job.JobNo);
             Assert.Contains(comments, comment => comment.Text == "Customer away");
+            // A fresh log-in asks the server: the resolution stands for the signature there too.
+            Assert.True(await DependencyResolutionManager.Resolve<IJobServiceClient>().HasSignature(job.JobNo));
         }
 
         async Task<TechJobModel> LogInAndGetJob(int jobNo)
