@@ -86,7 +86,8 @@ IEnumerable<(DateTime Start, DateTime End, string Reason, int JobNo)> Activities
         if (start.Date >= from.Date && start.Date <= to.Date)
             yield return (start, end, (string)p["Reason"], (int?)p["AssociatedJobNumber"] ?? 0);
     }
-    foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo))
+    // An appointment is worked time once it is started (1) or finished (2); a scheduled one is not yet.
+    foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo && (int?)a["TimeOffState"] is 1 or 2))
     {
         var start = Store.Date(a["TimeOffStart"]).Value;
         if (start.Date >= from.Date && start.Date <= to.Date)

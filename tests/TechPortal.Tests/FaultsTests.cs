@@ -100,6 +100,16 @@ namespace TechPortal.Tests
         }
 
         [Fact]
+        public async Task TheTimeCardCountsNoOtherHoursForAnAppointmentNotYetStarted()
+        {
+            await LogIn("5550101002", "5678");
+            // Technician 102's lunch today is scheduled, not started.
+            var detail = phone.OnMain(() => new TimeCardDetailViewModel(DateTime.Today));
+            var today = phone.WaitFor(() => detail.TimeCardDays?.FirstOrDefault(d => d.TimeCardDate.Date == DateTime.Today));
+            Assert.DoesNotContain(today.ActivityInfo, a => a.Name == "Lunch");
+        }
+
+        [Fact]
         public async Task AnRmrClaimIsLookedUpOnTheFirstTapAndAClaimedJobIsShownAsClaimed()
         {
             await LogIn("5550101001", "1234");
