@@ -264,9 +264,11 @@ Post(T + "InsertJobResolution", c =>
 Get(T + "GetJobResolutions", c => Arr(ByJob(c, "jobResolutions", c.Qi("jobNo")).Where(r => Since(r, "ChangeDate", c.Qd("startDate")))));
 Get(T + "GetResolutions", c => Arr(c.S.All("resolutions").Where(r => (string)r["active_flag"] == "Y")));
 Get(T + "GetChangedResolutions", c => Arr(c.S.All("resolutions").Where(r => Since(r, "ChangeDate", c.Qd("changeDate")))));
+void AddSignature(Ctx c, JToken jobNo, JToken type, JToken image) =>
+    c.S["jobSignatures"].Add(new JObject { ["JobNo"] = jobNo, ["signatureType"] = type, ["base64ImgString"] = image, ["Date"] = Store.Iso(DateTime.Now) });
 Post(T + "InsertJobSignature", c =>
 {
-    c.S["jobSignatures"].Add(new JObject { ["JobNo"] = c.Bi("jobNo"), ["signatureType"] = c.B("signatureType"), ["base64ImgString"] = c.B("base64ImgString"), ["Date"] = Store.Iso(DateTime.Now) });
+    AddSignature(c, c.Bi("jobNo"), c.B("signatureType"), c.B("base64ImgString"));
     return true;
 });
 
@@ -1081,6 +1083,9 @@ Post(Coc + "SubmitCoc", c =>
     ByJob(c, "cocForms", (int)f["JobNo"]).ToList().ForEach(o => o.Remove());
     f["CocDataId"] = c.S.NextId("cocForms", "CocDataId"); f["IsSubmitted"] = true; f["CreateDate"] ??= Store.Iso(DateTime.Now);
     c.S["cocForms"].Add(f);
+    // The customer's signature on the form is the job's signature, as the clearing checks ask for it.
+    if (!string.IsNullOrEmpty((string)f["CustomerSignature"]))
+        AddSignature(c, f["JobNo"], "JOB", f["CustomerSignature"]);
     if (!string.IsNullOrEmpty(c.Bs("emails")))
         c.S["sentEmails"].Add(new JObject { ["JobNo"] = f["JobNo"], ["To"] = c.B("emails"), ["Kind"] = "Coc", ["Date"] = Store.Iso(DateTime.Now) });
     return Api(true);
