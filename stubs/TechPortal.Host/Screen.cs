@@ -271,7 +271,7 @@ namespace TechPortal.Host
                         if (value == null)
                             ((ISearchBarController)searchBar).OnSearchButtonPressed();
                         else
-                            searchBar.Text = value;
+                            Type(searchBar, () => searchBar.Text = value);
                     });
                     return;
                 case Button button:
