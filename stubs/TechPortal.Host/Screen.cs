@@ -211,9 +211,19 @@ namespace TechPortal.Host
 
         void Line(string line) => text.Append("  ").Append(line).Append(Environment.NewLine);
 
-        void Target(string line, Action<string> touch)
+        /// <summary>
+        /// A thing that can be touched; a control takes the touch only when it and every view around it
+        /// are enabled, as the phone's renderers let it through.
+        /// </summary>
+        void Target(string line, Action<string> touch, Element control = null)
         {
-            targets.Add(touch);
+            targets.Add(value =>
+            {
+                for (var e = control; e != null; e = e.Parent)
+                    if (e is VisualElement { IsEnabled: false })
+                        return;
+                touch(value);
+            });
             Line($"[{targets.Count}] {line}");
         }
 
@@ -260,10 +270,10 @@ namespace TechPortal.Host
                         Line(labelText);
                     return;
                 case Entry entry:
-                    Target($"entry \"{entry.Placeholder}\": {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", value => Type(entry, () => entry.Text = value));
+                    Target($"entry \"{entry.Placeholder}\": {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", value => Type(entry, () => entry.Text = value), entry);
                     return;
                 case Editor editor:
-                    Target($"editor \"{editor.Placeholder}\": {editor.Text}", value => Type(editor, () => editor.Text = value));
+                    Target($"editor \"{editor.Placeholder}\": {editor.Text}", value => Type(editor, () => editor.Text = value), editor);
                     return;
                 case SearchBar searchBar:
                     Target($"search \"{searchBar.Placeholder}\": {searchBar.Text}", value =>
@@ -272,7 +282,7 @@ namespace TechPortal.Host
                             ((ISearchBarController)searchBar).OnSearchButtonPressed();
                         else
                             Type(searchBar, () => searchBar.Text = value);
-                    });
+                    }, searchBar);
                     return;
                 case Button button:
                     Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(button.IsEnabled ? "" : " (disabled)")}", _ =>
@@ -285,37 +295,37 @@ namespace TechPortal.Host
                     Target($"image button: {(imageButton.Source as FileImageSource)?.File}", _ => ((IButtonController)imageButton).SendClicked());
                     return;
                 case Switch toggle:
-                    Target($"switch: {(toggle.IsToggled ? "on" : "off")}", _ => toggle.IsToggled = !toggle.IsToggled);
+                    Target($"switch: {(toggle.IsToggled ? "on" : "off")}", _ => toggle.IsToggled = !toggle.IsToggled, toggle);
                     return;
                 case CheckBox checkBox:
-                    Target($"check box: {(checkBox.IsChecked ? "checked" : "not checked")}", _ => checkBox.IsChecked = !checkBox.IsChecked);
+                    Target($"check box: {(checkBox.IsChecked ? "checked" : "not checked")}", _ => checkBox.IsChecked = !checkBox.IsChecked, checkBox);
                     return;
                 case TelnoTor.Mobile.MelleMex.Controls.MultilineTextPicker shown when shown.ShowItemsCommand != null:
                     // As the phone's renderer does, a touch runs the command that shows the items.
-                    Target($"picker \"{shown.Title}\": {shown.SelectedItem}", _ => Run(shown.ShowItemsCommand, shown.ShowItemsCommandParameter));
+                    Target($"picker \"{shown.Title}\": {shown.SelectedItem}", _ => Run(shown.ShowItemsCommand, shown.ShowItemsCommandParameter), shown);
                     return;
                 case Picker picker:
                     Target($"picker \"{picker.Title}\": {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}  ({string.Join(" | ", picker.Items.Take(MaxRows))})",
-                        value => picker.SelectedIndex = picker.Items.IndexOf(picker.Items.FirstOrDefault(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase))));
+                        value => picker.SelectedIndex = picker.Items.IndexOf(picker.Items.FirstOrDefault(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase))), picker);
                     return;
                 case DatePicker datePicker:
                     Target($"date: {datePicker.Date:yyyy-MM-dd}", value =>
                     {
                         if (DateTime.TryParse(value, out var date))
                             datePicker.Date = date;
-                    });
+                    }, datePicker);
                     return;
                 case TimePicker timePicker:
                     Target($"time: {timePicker.Time:hh\\:mm}", value =>
                     {
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
-                    });
+                    }, timePicker);
                     return;
                 case SignaturePad.Forms.SignaturePadView pad:
                     // A finger drawing on the pad: "N sign" adds a stroke across it.
                     Target($"signature pad: {(pad.IsBlank ? "blank" : "signed")} (N sign draws){(pad.IsEnabled ? "" : " (disabled)")}",
-                        _ => pad.AddStroke(Enumerable.Range(0, 30).Select(i => new Point(20 + i * 10, 100 + 30 * Math.Sin(i * 0.8)))));
+                        _ => pad.AddStroke(Enumerable.Range(0, 30).Select(i => new Point(20 + i * 10, 100 + 30 * Math.Sin(i * 0.8)))), pad);
                     return;
                 case TelnoTor.Mobile.MelleMex.Controls.PdfView pdfView when !string.IsNullOrEmpty(pdfView.Uri):
                     PdfFile(pdfView.Uri);
