@@ -86,7 +86,8 @@ IEnumerable<(DateTime Start, DateTime End, string Reason, int JobNo)> Activities
         if (start.Date >= from.Date && start.Date <= to.Date)
             yield return (start, end, (string)p["Reason"], (int?)p["AssociatedJobNumber"] ?? 0);
     }
-    foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo))
+    // An appointment is worked time once it is started (1) or finished (2); a scheduled one is not yet.
+    foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo && (int?)a["TimeOffState"] is 1 or 2))
     {
         var start = Store.Date(a["TimeOffStart"]).Value;
         if (start.Date >= from.Date && start.Date <= to.Date)
@@ -158,7 +159,9 @@ IEnumerable<JObject> ActiveJobs(Ctx c) => Jobs(c).Where(j => JobDay(j) >= c.Qd("
     && ((string)j["EmployeeStatus"] == "On-site" || (string)j["EmployeeStatus"] == "En-Route"));
 Get(T + "GetOnSiteEnrouteJobsByDate", c => Arr(ActiveJobs(c).Select(j => j["JobNo"])));
 Get(T + "GetOnSiteEnrouteJobEmployeeByDate", c => Arr(ActiveJobs(c)));
-Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any(s => (string)s["signatureType"] != "ARV"));
+// The customer's signature, or the "customer cannot sign" resolution (T2) the app takes in its place.
+Get(T + "HasSignature", c => ByJob(c, "jobSignatures", c.Qi("jobNo")).Any(s => (string)s["signatureType"] != "ARV")
+    || ByJob(c, "jobResolutions", c.Qi("jobNo")).Any(r => ((string)r["jobres_id"]).Trim() == "T2"));
 Get(T + "GetSalesPilotEsignatureLinkByJob", c => (string)FindJob(c, c.Qi("jobNo"))?["EsignatureLink"] ?? string.Empty);
 Get(T + "GetEmployeeStatuses", c => Arr(ByJob(c, "statusHistory", c.Qi("jobNo")).Where(h => (int)h["SeqNo"] == c.Qi("seqNo"))
     .Select(h => new JObject { ["Name"] = h["Status"], ["Date"] = h["ChangeDateString"] })));
@@ -261,9 +264,11 @@ Post(T + "InsertJobResolution", c =>
 Get(T + "GetJobResolutions", c => Arr(ByJob(c, "jobResolutions", c.Qi("jobNo")).Where(r => Since(r, "ChangeDate", c.Qd("startDate")))));
 Get(T + "GetResolutions", c => Arr(c.S.All("resolutions").Where(r => (string)r["active_flag"] == "Y")));
 Get(T + "GetChangedResolutions", c => Arr(c.S.All("resolutions").Where(r => Since(r, "ChangeDate", c.Qd("changeDate")))));
+void AddSignature(Ctx c, JToken jobNo, JToken type, JToken image) =>
+    c.S["jobSignatures"].Add(new JObject { ["JobNo"] = jobNo, ["signatureType"] = type, ["base64ImgString"] = image, ["Date"] = Store.Iso(DateTime.Now) });
 Post(T + "InsertJobSignature", c =>
 {
-    c.S["jobSignatures"].Add(new JObject { ["JobNo"] = c.Bi("jobNo"), ["signatureType"] = c.B("signatureType"), ["base64ImgString"] = c.B("base64ImgString"), ["Date"] = Store.Iso(DateTime.Now) });
+    AddSignature(c, c.Bi("jobNo"), c.B("signatureType"), c.B("base64ImgString"));
     return true;
 });
 
@@ -962,7 +967,7 @@ Post(Job + "CreateServiceJob", c =>
     var m = (JObject)c.B("jobCreation");
     var site = c.S.All("sites").FirstOrDefault(s => (int)s["SiteNo"] == (int)m["Site_No"]);
     if (site == null) return Api(null, false);
-    var jobNo = c.S.NextId("jobs", "JobNo");
+    var jobNo = Math.Max(c.S.NextId("jobs", "JobNo"), c.S.NextId("unassignedJobs", "JobNo"));
     var request = c.S.All("jobRequests").FirstOrDefault(r => (string)r["Code"] == (string)m["Job_Request_No"]);
     var assign = (bool?)m["Assign"] == true;
     var sys = c.S.All("systems").FirstOrDefault(s => (int)s["SystemNo"] == ((int?)m["Sys_No"] ?? 0));
@@ -1078,6 +1083,9 @@ Post(Coc + "SubmitCoc", c =>
     ByJob(c, "cocForms", (int)f["JobNo"]).ToList().ForEach(o => o.Remove());
     f["CocDataId"] = c.S.NextId("cocForms", "CocDataId"); f["IsSubmitted"] = true; f["CreateDate"] ??= Store.Iso(DateTime.Now);
     c.S["cocForms"].Add(f);
+    // The customer's signature on the form is the job's signature, as the clearing checks ask for it.
+    if (!string.IsNullOrEmpty((string)f["CustomerSignature"]))
+        AddSignature(c, f["JobNo"], "JOB", f["CustomerSignature"]);
     if (!string.IsNullOrEmpty(c.Bs("emails")))
         c.S["sentEmails"].Add(new JObject { ["JobNo"] = f["JobNo"], ["To"] = c.B("emails"), ["Kind"] = "Coc", ["Date"] = Store.Iso(DateTime.Now) });
     return Api(true);
