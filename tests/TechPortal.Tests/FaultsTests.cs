@@ -25,8 +25,8 @@ using Xunit;
 namespace TechPortal.Tests
 {
     /// <summary>
-    /// Rules and branches of the app that gave a wrong result on good input (issue 21), each through the app's own
-    /// view models and managers against the server stand-in.
+    /// Rules and branches of the app that gave a wrong result on good input (issues 21 and 25), each through the app's
+    /// own view models and managers against the server stand-in.
     /// </summary>
     public class FaultsTests
     {
@@ -149,6 +149,17 @@ namespace TechPortal.Tests
                 Filter = DateFilterType.Today;
                 return GetLocalJobsAndAppointments(DateTime.Today, DateTime.Today, CancellationToken.None);
             }
+        }
+
+        [Fact]
+        public async Task AfterTheItemsSyncTheAs400TimeOutOffersTheTimeOffTypes()
+        {
+            await LogIn("5550101001", "1234");
+            await App.DataClient.Delete<TimeOffTypeModel>(t => true);
+            await BackgroundItemsSyncer.SyncItems();
+
+            var timeOut = phone.OnMain(() => new TimeOutPunchAs400ViewModel());
+            Assert.NotNull(phone.WaitFor(() => !timeOut.IsBusy && timeOut.PayTypesUI.Count > 0 ? "" : null));
         }
 
         [Fact]

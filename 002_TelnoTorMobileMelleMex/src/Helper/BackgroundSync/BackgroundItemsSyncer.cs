@@ -33,6 +33,7 @@ namespace TelnoTor.Mobile.MelleMex.Helper.BackgroundSync
             await Sync(new ResolutionsSynchronizer()).ConfigureAwait(false);
             await Sync(new MdnResolutionsSynchronizer()).ConfigureAwait(false);
             await Sync(new JobRequestSynchronizer()).ConfigureAwait(false);
+            await Sync(new TimeOffTypesSynchronizer()).ConfigureAwait(false);
 
             await SaveLastUpdate(AllItemsCode, started).ConfigureAwait(false);
         }
