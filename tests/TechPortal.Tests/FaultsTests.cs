@@ -163,6 +163,21 @@ namespace TechPortal.Tests
         }
 
         [Fact]
+        public async Task AJobsHistoryIsListedOnceHoweverOftenItIsOpened()
+        {
+            await LogIn("5550101001", "1234");
+            var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5001));
+            JobHistoryViewModel history = null;
+            for (var i = 0; i < 2; i++)
+            {
+                history = phone.OnMain(() => (JobHistoryViewModel)DependencyResolutionManager.Resolve(typeof(JobHistoryViewModel), job));
+                await history.InitializeAsync(job);
+            }
+
+            Assert.Single(phone.OnMain(() => history.History), h => h.Status == "Assigned");
+        }
+
+        [Fact]
         public async Task ASiteNoteSentOnASyncPassIsNotSentAgain()
         {
             await LogIn("5550101001", "1234");
