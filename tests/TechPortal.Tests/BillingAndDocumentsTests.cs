@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -130,6 +131,22 @@ namespace TechPortal.Tests
             summary = Shown<BillingSummaryViewModel>(vm => vm.PaymentsCount > 0);
             Go<JobPaymentsViewModel>(() => summary.PaymentsCommand);
             Assert.Contains(Shown<JobPaymentsViewModel>(vm => vm.Payments?.Count > 0).Payments, p => p.Amount == 150m);
+        }
+
+        [Fact]
+        public async Task AJobsPaymentsAreStoredOnceAndListedForThatJobAlone()
+        {
+            await JobAsync();
+            List<JobPaymentUiModel> Listed(int jobNo)
+            {
+                var payments = phone.OnMain(() => new JobPaymentsViewModel(new TechJobModel { JobNo = jobNo, EmpNo = 101 }, null));
+                return phone.WaitFor(() => payments.Payments);
+            }
+
+            Listed(5006);
+            Listed(5006);
+            Assert.Single(await App.DataClient.Get<JobPaymentModel>(p => p.JobNo == 5006));
+            Assert.Empty(Listed(5001));
         }
 
         [Fact]

@@ -27,6 +27,9 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
                 JobPaymentModel jp = new JobPaymentModel(rp);
                 payments.Add(jp);
             }
+            // The server's payments become the job's stored ones, in place of those stored before.
+            var jobNo = remotePayments[0].job_no;
+            await App.DataClient.Delete<JobPaymentModel>(p => p.JobNo == jobNo);
             await App.DataClient.SaveAll(payments);
         }
 

@@ -176,7 +176,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Payments
         /// <param name="arg">Arguments.</param>
         protected override async Task GetLocalData(params object[] arg)
         {
-            var sqlPayments = await StorageClient.Get<JobPaymentModel>().ConfigureAwait(false);
+            var sqlPayments = await StorageClient.Get<JobPaymentModel>(p => p.JobNo == techJob.JobNo).ConfigureAwait(false);
             localPayments = sqlPayments;
         }
 
