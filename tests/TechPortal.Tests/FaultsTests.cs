@@ -149,6 +149,47 @@ namespace TechPortal.Tests
                 Filter = DateFilterType.Today;
                 return GetLocalJobsAndAppointments(DateTime.Today, DateTime.Today, CancellationToken.None);
             }
+
+            /// <summary>The tab's load from the local database, as the tab makes it off the main thread.</summary>
+            public Task LoadLocal()
+            {
+                Filter = DateFilterType.Today;
+                return GetLocalData(DateTime.Today, DateTime.Today, CancellationToken.None);
+            }
+        }
+
+        [Fact]
+        public async Task TheJobListShowsAJobStoredSinceItsLastLoad()
+        {
+            await LogIn("5550101001", "1234");
+            TechJobModel Job(int jobNo) => new TechJobModel { JobNo = jobNo, seqNo = 1, EmpNo = 101, assign_date = DateTime.Today.AddHours(9), EmployeeStatus = "Assigned" };
+            var (listed, added) = (Job(5097), Job(5098));
+            await App.DataClient.Save(listed);
+            try
+            {
+                var list = phone.OnMain(() => new TodaysJobs());
+                await list.LoadLocal();
+                await Task.Delay(500);
+                phone.WaitFor(() => list.Jobs?.Count > 0 ? list.Jobs : null);
+                await App.DataClient.Save(added);
+                var sets = 0;
+                list.PropertyChanged += (sender, e) => sets += e.PropertyName == nameof(list.Jobs) ? 1 : 0;
+                // The main thread is busy (drawing, on a phone) while the second load is made.
+                using (var busy = new ManualResetEventSlim())
+                {
+                    phone.Looper.Post(busy.Wait);
+                    await list.LoadLocal();
+                    await Task.Delay(500);
+                    busy.Set();
+                }
+
+                phone.WaitFor(() => sets == 2 ? "" : null);
+                Assert.Contains(phone.OnMain(() => list.Jobs), j => j is TechJobModel { JobNo: 5098 });
+            }
+            finally
+            {
+                await App.DataClient.Delete<TechJobModel>(j => j.JobNo == 5097 || j.JobNo == 5098);
+            }
         }
 
         [Fact]

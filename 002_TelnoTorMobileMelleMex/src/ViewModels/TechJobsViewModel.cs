@@ -352,9 +352,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 // 0 so the calculation is not repeated on every load.
                 if (Configuration.ClientOptions.AllowInventory && fromDate.Date >= DateTime.Today && _loadDataCounter > 1)
                 {
-                    if (Jobs?.Count > 0)
+                    if (localData.Count > 0)
                     {
-                        var jobsWithInventory = await InventoryHelper.CalculateMissingInventoriesForJobsAsync<ITechJob>(Jobs, fromDate).ConfigureAwait(false);
+                        var jobsWithInventory = await InventoryHelper.CalculateMissingInventoriesForJobsAsync<ITechJob>(localData, fromDate).ConfigureAwait(false);
                         InvokeOnMainThread(() => Jobs = jobsWithInventory);
                         _loadDataCounter = 0; // to calculate inventory only on first tab open
                     }
