@@ -131,13 +131,13 @@ namespace TelnoTor.Mobile.MelleMex
                     }
                 }
 
-                var jobDates = myJobs.Select(j => j.assign_date).Distinct();
+                var jobDates = myJobs.Select(j => j.assign_date.Date).Distinct();
 
                 // Jobs are saved one date at a time, with that date passed as both ends of the
                 // range, so each save covers a single day.
                 foreach (var jobsDate in jobDates)
                 {
-                    var jobsPerDate = myJobs.Where(j => j.assign_date == jobsDate).AsEnumerable();
+                    var jobsPerDate = myJobs.Where(j => j.assign_date.Date == jobsDate).AsEnumerable();
                     await App.DataClient.SaveAll(jobsPerDate, jobsDate, jobsDate, App.empNo);
                 }
             }

@@ -219,6 +219,18 @@ namespace TechPortal.Tests
         }
 
         [Fact]
+        public async Task YesterdaysClearedJobsAreAllOfferedForAnRmrAfterTheJobsSync()
+        {
+            await LogIn("5550101001", "1234");
+            await OfflineSyncAccess.SynchTechJobs();
+
+            var rmr = phone.OnMain(() => new RmrCommissionViewModel());
+            var offered = phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? rmr.Jobs : null);
+            Assert.Contains(offered, j => j.JobNo == 100005011);
+            Assert.Contains(offered, j => j.JobNo == 100005012);
+        }
+
+        [Fact]
         public async Task ASiteNoteSentOnASyncPassIsNotSentAgain()
         {
             await LogIn("5550101001", "1234");
