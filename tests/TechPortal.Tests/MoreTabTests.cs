@@ -10,12 +10,14 @@ using TechPortal.Common.Enums;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.UI.SendImage;
 using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Repositories;
 using TelnoTor.Mobile.MelleMex.Repositories.Base;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.Services.Interfaces;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 using TelnoTor.Mobile.MelleMex.ViewModels.More;
+using TelnoTor.Mobile.MelleMex.ViewModels.More.Settings;
 using TelnoTor.Mobile.MelleMex.ViewModels.More.Settings.About;
 using TelnoTor.Mobile.MelleMex.ViewModels.SendImage;
 using Xamarin.Forms;
@@ -177,6 +179,24 @@ namespace TechPortal.Tests
             Assert.True(await Phone.LogIn("5550101002", "5678"));
             Assert.False(setting.AreUpcomingNotificationsAllowedToShow);
             await setting.ChangeShowPermissionAsync(true);
+        }
+
+        [Fact]
+        public async Task AppointmentsSetting_AStoredOffIsShownOnANewStart()
+        {
+            phone.WaitForPage<LoginPage>();
+            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().ChangeShowPermissionAsync(false);
+            try
+            {
+                // A new theme or language makes a new App, which registers the repository anew.
+                DependencyService.Register<IUpcomingAppointmentsNotificationsEnablingRepository, UpcomingAppointmentsNotificationsEnablingRepository>();
+                Assert.False(Open<AppointmentsSettingsViewModel>().SwitchOn);
+            }
+            finally
+            {
+                await DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().ChangeShowPermissionAsync(true);
+            }
         }
 
         [Fact]

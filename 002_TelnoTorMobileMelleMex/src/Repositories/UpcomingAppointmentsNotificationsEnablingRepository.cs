@@ -14,10 +14,7 @@ namespace TelnoTor.Mobile.MelleMex.Repositories
         public UpcomingAppointmentsNotificationsEnablingRepository()
         {
             _notificationsShowPermissionModel = new UpcomingNotificationShowPermissionModel() { EmpNo = App.empNo };
-            // Not awaited: the load finishes after construction, so until then the property reads
-            // the model's default, and a load that finishes after ChangeShowPermissionAsync
-            // overwrites the new value.
-            LoadPermissionFromDbAsync();
+            AsyncHelper.RunSync(LoadPermissionFromDbAsync);
         }
 
         public bool AreUpcomingNotificationsAllowedToShow
