@@ -140,6 +140,13 @@ namespace TechPortal.Host
                 else
                     changedText = drawn;
             }
+            else
+            {
+                // Drawn as printed, though maybe anew (a list given again with the same rows): the
+                // numbers touch what is drawn now, as a finger touches what the screen shows.
+                printedTargets = targets;
+                printedLongPresses = longPresses;
+            }
         }
 
         void Print(Page page, string drawn, string note)
