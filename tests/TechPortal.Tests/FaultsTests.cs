@@ -25,8 +25,8 @@ using Xunit;
 namespace TechPortal.Tests
 {
     /// <summary>
-    /// Rules and branches of the app that gave a wrong result on good input (issue 21), each through the app's own
-    /// view models and managers against the server stand-in.
+    /// Rules and branches of the app that gave a wrong result on good input (issues 21 and 25), each through the app's
+    /// own view models and managers against the server stand-in.
     /// </summary>
     public class FaultsTests
     {
@@ -159,6 +159,85 @@ namespace TechPortal.Tests
                 Filter = DateFilterType.Today;
                 return GetLocalJobsAndAppointments(DateTime.Today, DateTime.Today, CancellationToken.None);
             }
+
+            /// <summary>The tab's load from the local database, as the tab makes it off the main thread.</summary>
+            public Task LoadLocal()
+            {
+                Filter = DateFilterType.Today;
+                return GetLocalData(DateTime.Today, DateTime.Today, CancellationToken.None);
+            }
+        }
+
+        [Fact]
+        public async Task TheJobListShowsAJobStoredSinceItsLastLoad()
+        {
+            await LogIn("5550101001", "1234");
+            TechJobModel Job(int jobNo) => new TechJobModel { JobNo = jobNo, seqNo = 1, EmpNo = 101, assign_date = DateTime.Today.AddHours(9), EmployeeStatus = "Assigned" };
+            var (listed, added) = (Job(5097), Job(5098));
+            await App.DataClient.Save(listed);
+            try
+            {
+                var list = phone.OnMain(() => new TodaysJobs());
+                await list.LoadLocal();
+                await Task.Delay(500);
+                phone.WaitFor(() => list.Jobs?.Count > 0 ? list.Jobs : null);
+                await App.DataClient.Save(added);
+                var sets = 0;
+                list.PropertyChanged += (sender, e) => sets += e.PropertyName == nameof(list.Jobs) ? 1 : 0;
+                // The main thread is busy (drawing, on a phone) while the second load is made.
+                using (var busy = new ManualResetEventSlim())
+                {
+                    phone.Looper.Post(busy.Wait);
+                    await list.LoadLocal();
+                    await Task.Delay(500);
+                    busy.Set();
+                }
+
+                phone.WaitFor(() => sets == 2 ? "" : null);
+                Assert.Contains(phone.OnMain(() => list.Jobs), j => j is TechJobModel { JobNo: 5098 });
+            }
+            finally
+            {
+                await App.DataClient.Delete<TechJobModel>(j => j.JobNo == 5097 || j.JobNo == 5098);
+            }
+        }
+
+        [Fact]
+        public async Task AfterTheItemsSyncTheAs400TimeOutOffersTheTimeOffTypes()
+        {
+            await LogIn("5550101001", "1234");
+            await App.DataClient.Delete<TimeOffTypeModel>(t => true);
+            await BackgroundItemsSyncer.SyncItems();
+
+            var timeOut = phone.OnMain(() => new TimeOutPunchAs400ViewModel());
+            Assert.NotNull(phone.WaitFor(() => !timeOut.IsBusy && timeOut.PayTypesUI.Count > 0 ? "" : null));
+        }
+
+        [Fact]
+        public async Task AJobsHistoryIsListedOnceHoweverOftenItIsOpened()
+        {
+            await LogIn("5550101001", "1234");
+            var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5001));
+            JobHistoryViewModel history = null;
+            for (var i = 0; i < 2; i++)
+            {
+                history = phone.OnMain(() => (JobHistoryViewModel)DependencyResolutionManager.Resolve(typeof(JobHistoryViewModel), job));
+                await history.InitializeAsync(job);
+            }
+
+            Assert.Single(phone.OnMain(() => history.History), h => h.Status == "Assigned");
+        }
+
+        [Fact]
+        public async Task YesterdaysClearedJobsAreAllOfferedForAnRmrAfterTheJobsSync()
+        {
+            await LogIn("5550101001", "1234");
+            await OfflineSyncAccess.SynchTechJobs();
+
+            var rmr = phone.OnMain(() => new RmrCommissionViewModel());
+            var offered = phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? rmr.Jobs : null);
+            Assert.Contains(offered, j => j.JobNo == 100005011);
+            Assert.Contains(offered, j => j.JobNo == 100005012);
         }
 
         [Fact]
