@@ -249,6 +249,18 @@ namespace TechPortal.Tests
         }
 
         [Fact]
+        public async Task ASystemChosenInZonesOrEventHistoryLeavesTheJobOnItsOwn()
+        {
+            var job = await OpenJob(5001);
+            var zones = Choose<ZoneMenuViewModel>(job, ActionTitleConsts.SystemZoneTemplate);
+            Show<ZoneTemplateListViewModel>(() => zones.SelectSystemCommand.Execute(zones.Systems?.First(s => s.SystemNo == 4002)));
+            var events = Choose<EventHistoryMenuViewModel>(job, ActionTitleConsts.ViewEventHistory);
+            Show<EventHistoryItemsViewModel>(() => events.SelectSystemCommand.Execute(events.Systems?.First(s => s.SystemNo == 4002)));
+
+            Assert.Equal(4001, job.techJob.systemNo);
+        }
+
+        [Fact]
         public async Task SystemsArePlacedOnTestAndCleared()
         {
             var menu = Choose<PlaceOnTestMenuViewModel>(await OpenJob(5001), ActionTitleConsts.PlaceClearTest);

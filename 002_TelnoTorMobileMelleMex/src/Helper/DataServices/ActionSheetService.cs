@@ -58,8 +58,9 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                 [ActionTitleConsts.EditCrossStreet.Text] = () => navigation.ShowViewModelAsync<SiteCrossStreetViewModel>(onClose, job, job?.SiteCrossStreet ?? string.Empty),
                 [ActionTitleConsts.EditSubdivision.Text] = () => navigation.ShowViewModelAsync<SiteSubdivisionViewModel>(onClose, job, job?.SiteSubdivision ?? string.Empty),
                 [ActionTitleConsts.ViewSiteSystemsList.Text] = () => navigation.ShowViewModelAsync<SiteSystemsListViewModel>(onClose, args),
-                [ActionTitleConsts.SystemZoneTemplate.Text] = () => navigation.ShowViewModelAsync<ZoneMenuViewModel>(onClose, args),
-                [ActionTitleConsts.ViewEventHistory.Text] = () => navigation.ShowViewModelAsync<EventHistoryMenuViewModel>(onClose, args),
+                // A copy of the job: the system chosen there is that screen's, not the job's.
+                [ActionTitleConsts.SystemZoneTemplate.Text] = () => navigation.ShowViewModelAsync<ZoneMenuViewModel>(onClose, ObjectHelper.Clone(job)),
+                [ActionTitleConsts.ViewEventHistory.Text] = () => navigation.ShowViewModelAsync<EventHistoryMenuViewModel>(onClose, ObjectHelper.Clone(job)),
                 [ActionTitleConsts.PlaceClearTest.Text] = () => navigation.ShowViewModelAsync<PlaceOnTestMenuViewModel>(onClose, args),
                 [ActionTitleConsts.JhaForm.Text] = () => navigation.ShowModalNavViewModelAsync<JhaFormViewModel>(onClose, args),
                 [ActionTitleConsts.AddContact.Text] = () => navigation.ShowModalNavViewModelAsync<AddContactViewModel>(onClose, args),
