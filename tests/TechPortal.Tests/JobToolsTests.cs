@@ -241,6 +241,31 @@ namespace TechPortal.Tests
             Assert.NotNull(await Until(() => jobs.GetTechJob(5011), j => j.Is3GOfferCompleted));
         }
 
+        [Fact]
+        public async Task Clearing_ATestClearedFromItsPopupNoLongerHoldsTheJob()
+        {
+            var job = await Job(5003);
+            Assert.True(job.SystemsInTest);
+            var page = phone.WaitFor(() => App.CurrentViewModel as TechJobViewModel);
+            var from = phone.Printed.Length;
+            // A tap is turned away while the page is busy, so Cleared is submitted until it asks.
+            phone.WaitFor(() =>
+            {
+                if (phone.Printed.IndexOf("A signature is required", from, StringComparison.Ordinal) >= 0) return "";
+                page.SelectedStatus = "Cleared";
+                page.SubmitCommand.Execute(null);
+                return null;
+            });
+            Answer(from, "A signature is required before clearing the job.\n  answer:", "2");
+            Answer(from, "still on test.\n  Do you want to clear the test?\n  answer:", "1");
+
+            var tests = phone.WaitFor(() => App.CurrentViewModel is PlaceOnTestMenuViewModel m && m.Systems?.Count > 0 ? m : null);
+            from = phone.Printed.Length;
+            phone.OnMain(() => { tests.ClearTestCommand.Execute(tests.Systems.Single()); return 0; });
+            Answer(from, "Clear test\n  Do you want to clear the test?\n  answer:", "1");
+            Assert.NotNull(phone.WaitFor(() => job.SystemsInTest ? null : job));
+        }
+
         static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
     }

@@ -266,8 +266,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                     // The MDN upgrade offer the technician answered for this job is completed with the job.
                     var offer = await DependencyResolutionManager.Resolve<Managers.Interfaces.IMdn3GManager>().GetLocalAnswer3GOfferAsync(techJob.JobNo, empNo);
                     Action<object[]> refresh = async args => await RefreshClearedRequiredVariablesAsync();
+                    // After the tests popup the job is on test only while one of the site's systems still is.
+                    Action<object[]> clearTest = async args => techJob.SystemsInTest =
+                        (await DependencyResolutionManager.Resolve<Services.IJobServiceClient>().GetActiveTestInfo(techJob.SiteNo)).Any();
                     result = await SetStatusService.SetClearedStatus(techJob, employeeStatus, ClearedStatusRequirements, approval, offer?.ResId,
-                        refresh, refresh, refresh, refresh, args => GoToJobListRoot());
+                        refresh, refresh, refresh, clearTest, args => GoToJobListRoot());
                     break;
                 case "On-site":
                     result = await SetStatusService.SetOnsiteStatus(techJob, employeeStatus, async args => await RefreshAsync());
