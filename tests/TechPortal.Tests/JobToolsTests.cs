@@ -16,6 +16,7 @@ using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.CsNo;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
 using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using Xamarin.Forms;
 using Xunit;
@@ -264,6 +265,20 @@ namespace TechPortal.Tests
             phone.OnMain(() => { tests.ClearTestCommand.Execute(tests.Systems.Single()); return 0; });
             Answer(from, "Clear test\n  Do you want to clear the test?\n  answer:", "1");
             Assert.NotNull(phone.WaitFor(() => job.SystemsInTest ? null : job));
+        }
+
+        /// <summary>The Add part screen of the job's parts.</summary>
+        AddJobPartViewModel AddPart(TechJobModel job)
+        {
+            var parts = Open<JobPartsViewModel>(ActionTitleConsts.ViewJobParts.Text, job);
+            return Touch(() => parts.AddJobPartCommand.Execute(null), () => App.CurrentViewModel as AddJobPartViewModel);
+        }
+
+        [Fact]
+        public async Task AddPart_ShowsOneSave()
+        {
+            AddPart(await Job(5001));
+            Assert.Single(phone.OnMain(() => App.CurrentPage.ToolbarItems.Where(item => item.Text == "Save").ToList()));
         }
 
         static IEnumerable<Element> Descendants(Element element) =>

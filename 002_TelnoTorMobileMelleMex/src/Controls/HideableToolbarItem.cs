@@ -13,8 +13,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
                 propertyChanged: (bindable, oldValue, newValue) => ((HideableToolbarItem)bindable).UpdateVisibility());
 
         public static readonly BindableProperty ParentPageProperty =
-            BindableProperty.Create(nameof(ParentPage), typeof(Page), typeof(HideableToolbarItem), null, BindingMode.OneWay,
-                propertyChanged: (bindable, oldValue, newValue) => ((HideableToolbarItem)bindable).UpdateVisibility());
+            BindableProperty.Create(nameof(ParentPage), typeof(Page), typeof(HideableToolbarItem), null, BindingMode.OneWay);
 
         public bool IsVisible
         {
