@@ -281,6 +281,15 @@ namespace TechPortal.Tests
             Assert.Single(phone.OnMain(() => App.CurrentPage.ToolbarItems.Where(item => item.Text == "Save").ToList()));
         }
 
+        [Fact]
+        public async Task AddPart_TheIssueTypePickerListsTheTypesNames()
+        {
+            var add = AddPart(await Job(5001));
+            var types = phone.WaitFor(() => add.ManufacturerIssueTypeModels);
+            Assert.Contains("Dead on arrival", phone.OnMain(() =>
+                Descendants(App.CurrentPage).OfType<Picker>().Single(picker => picker.ItemsSource == types).Items.ToList()));
+        }
+
         static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
     }
