@@ -12,6 +12,7 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.CsNo;
@@ -288,6 +289,15 @@ namespace TechPortal.Tests
             var types = phone.WaitFor(() => add.ManufacturerIssueTypeModels);
             Assert.Contains("Dead on arrival", phone.OnMain(() =>
                 Descendants(App.CurrentPage).OfType<Picker>().Single(picker => picker.ItemsSource == types).Items.ToList()));
+        }
+
+        [Fact]
+        public async Task PartsList_ShowsThePartsSystemConfigurationItem()
+        {
+            var parts = Open<JobPartsViewModel>(ActionTitleConsts.ViewJobParts.Text, await Job(5006));
+            var battery = phone.WaitFor(() => parts.JobParts?.FirstOrDefault(part => part.item_no == "BAT-12V7"));
+            Assert.Equal("BAT-12V7", phone.OnMain(() => new JobPartView { BindingContext = battery }.Children.OfType<FixedTitleLabel>()
+                .Single(label => label.Title == Texts.JobPartSystemConfiguration).Text));
         }
 
         static IEnumerable<Element> Descendants(Element element) =>

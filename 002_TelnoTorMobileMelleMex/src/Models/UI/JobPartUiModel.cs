@@ -16,6 +16,8 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
 
         public bool IsEditable { get; set; } = true;
 
+        public string SysConfigItemNo => sysConfigItemNo;
+
         /// <summary>
         /// When the amount is not above the rate, the rate is shown. Amount 5 with rate 10 gives
         /// "10%". Amount 12.5 with rate 10 gives "$12.50". Amount 1.125 gives "$1.125".
