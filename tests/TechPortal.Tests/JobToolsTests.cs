@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Controls;
+using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
@@ -289,6 +290,19 @@ namespace TechPortal.Tests
             var types = phone.WaitFor(() => add.ManufacturerIssueTypeModels);
             Assert.Contains("Dead on arrival", phone.OnMain(() =>
                 Descendants(App.CurrentPage).OfType<Picker>().Single(picker => picker.ItemsSource == types).Items.ToList()));
+        }
+
+        [Fact]
+        public async Task AddPart_LabourKeepsItsQuantityOpen()
+        {
+            var add = AddPart(await Job(5001));
+            await BackgroundItemsSyncer.SyncJobItems<JobItemsSynchronizer>();
+            var labour = Touch(() => add.GoToActionCommand.Execute(ActionTitleConsts.SelectLabor), () => App.CurrentViewModel as LaborsViewModel);
+            var hour = phone.WaitFor(() => labour.UIJobItems?.OfType<JobItemModel>().FirstOrDefault(item => item.Code == "LAB-HR"));
+            phone.OnMain(() => { labour.SelectJobItemCommand.Execute(hour); return 0; });
+
+            Assert.NotNull(phone.WaitFor(() => add.billing_code == "LABOR" ? add : null));
+            Assert.True(add.IsQuantityEnabled);
         }
 
         [Fact]

@@ -301,9 +301,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
         public bool IsDiscountExceedPrice => disc_amt > unit_price * quantity;
 
         /// <summary>
-        /// An equipment item carries a serial number.
+        /// An item of the serial-required equipment type carries a serial number.
         /// </summary>
-        public bool IsSerialNumberNeeded => !string.IsNullOrEmpty(_part.ItemEquipmentTypeId) || !string.IsNullOrEmpty(_part.newItemSerialNo);
+        public bool IsSerialNumberNeeded => _part.ItemEquipmentTypeId == Configuration.SerialIsRequiredEquipmentType || !string.IsNullOrEmpty(_part.newItemSerialNo);
 
         public bool IsSerialNumberProvided
         {
