@@ -177,8 +177,8 @@ namespace TechPortal.Tests
             Tap(() => siteDoc.UploadCommand, () => phone.Printed.Contains("Document wiring-5004.txt uploaded to site 3003"));
         }
 
-        [Fact]
-        public async Task AnImageIsSentForTheJob()
+        /// <summary>The image screen with a photo of the device's pictures added and selected.</summary>
+        async Task<SendImageViewModel> ImageSelectedAsync()
         {
             var pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
             File.WriteAllBytes(Path.Combine(pictures, "reader-5004.png"), Convert.FromBase64String(
@@ -187,8 +187,29 @@ namespace TechPortal.Tests
             var send = Open<SendImageViewModel>(ActionTitleConsts.AddImage, await JobAsync());
             send = Shown<SendImageViewModel>(vm => vm.Categories?.Any() == true);
             Tap(() => send.AddImageCommand, () => send.ImagesSource.OfType<StringImageSource>().Any());
-            var image = send.ImagesSource.OfType<StringImageSource>().Single();
-            Tap(() => send.SelectImageCommand, () => send.SelectedImage != null, image);
+            Tap(() => send.SelectImageCommand, () => send.SelectedImage != null, send.ImagesSource.OfType<StringImageSource>().Single());
+            return send;
+        }
+
+        [Fact]
+        public async Task AnImagesSavedCommentTurnsItsButtonToEdit()
+        {
+            var send = await ImageSelectedAsync();
+            var retitled = false;
+            send.PropertyChanged += (sender, e) => retitled |= e.PropertyName == nameof(send.AddEditCommentsButtonTitle);
+            var comment = Go<ImageCommentViewModel>(() => send.AddEditCommentsCommand);
+            phone.OnMain(() => { comment.Text = "New reader at the gate"; comment.SaveCommand.Execute(null); return 0; });
+
+            Shown<SendImageViewModel>(vm => vm.CommentIsValid);
+            Assert.True(retitled);
+            Assert.Equal("EDIT", send.AddEditCommentsButtonTitle);
+        }
+
+        [Fact]
+        public async Task AnImageIsSentForTheJob()
+        {
+            var send = await ImageSelectedAsync();
+            var image = send.SelectedImage;
             phone.OnMain(() =>
             {
                 image.Category = send.Categories.First(c => c.Name == "Device");

@@ -323,6 +323,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.SendImage
                                 SelectedImage.Comments = comment;
 
                                 NotifyPropertyChanged(nameof(SelectedImage));
+                                NotifyPropertyChanged(nameof(AddEditCommentsButtonTitle));
                                 NotifyPropertyChanged(nameof(IsCurrentFieldsValid));
                                 NotifyPropertyChanged(nameof(IsValid));
                             }
