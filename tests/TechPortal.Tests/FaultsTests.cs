@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
@@ -118,6 +119,20 @@ namespace TechPortal.Tests
 
             Assert.NotNull(phone.WaitFor(() => shown ? "" : null));
             Assert.False(phone.OnMain(() => rmr.IsValid));
+        }
+
+        [Fact]
+        public async Task TheRmrCaptionOfTodaysClearedJobsShowsOnlyOverAList()
+        {
+            await LogIn("5550101001", "1234");
+            var rmr = phone.OnMain(() => new RmrCommissionViewModel());
+            var caption = phone.OnMain(() => JobToolsTests.Descendants(ViewFactory.CreatePage(rmr, null)).OfType<Label>()
+                .Single(label => label.Text == "Today's Cleared Jobs:"));
+
+            phone.OnMain(() => rmr.JobsString = new List<string> { "100005011" });
+            Assert.True(caption.IsVisible);
+            phone.OnMain(() => rmr.JobsString = new List<string>());
+            Assert.False(caption.IsVisible);
         }
 
         [Fact]

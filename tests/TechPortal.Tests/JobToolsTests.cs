@@ -314,7 +314,7 @@ namespace TechPortal.Tests
                 .Single(label => label.Title == Texts.JobPartSystemConfiguration).Text));
         }
 
-        static IEnumerable<Element> Descendants(Element element) =>
+        internal static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
     }
 }

@@ -155,7 +155,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
 
             var suggestionsTitle = new CaptionLabel { BindingContext = this };
             suggestionsTitle.SetBinding(Label.TextProperty, nameof(SuggestionsTitle));
-            suggestionsTitle.SetBinding(IsVisibleProperty, nameof(Suggestions), converter: new Converters.ListToEmptyStateVisibleConverter());
+            suggestionsTitle.SetBinding(IsVisibleProperty, new Binding(nameof(Suggestions), converter: new Converters.ListToEmptyStateVisibleConverter(), converterParameter: "reverse"));
 
             var suggestions = new StackLayout { BindingContext = this };
             suggestions.SetBinding(BindableLayout.ItemsSourceProperty, nameof(Suggestions));
