@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -17,6 +18,7 @@ using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
 using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
+using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using TelnoTor.Mobile.MelleMex.ViewModels.Systems;
 using TelnoTor.Mobile.MelleMex.ViewModels.Tests;
 using Xamarin.Forms;
@@ -258,6 +260,21 @@ namespace TechPortal.Tests
             Show<EventHistoryItemsViewModel>(() => events.SelectSystemCommand.Execute(events.Systems?.First(s => s.SystemNo == 4002)));
 
             Assert.Equal(4001, job.techJob.systemNo);
+        }
+
+        [Fact]
+        public async Task ACciCustomersJobSendsItsWorkOrder()
+        {
+            var order = Choose<PrintReportViewModel>(await OpenJob(5013), ActionTitleConsts.СciWorkOrder);
+            Assert.Contains("Service receipt - job 5013", File.ReadAllText(phone.WaitFor(() => order.ReportUri)));
+            Do(() => order.EnableSendingCommand.Execute(null));
+            var branch = phone.WaitFor(() => order.Emails.FirstOrDefault(e => e.Email == "branch.manager@clearwatercu.example"));
+            Do(() => { branch.IsChecked = true; order.CheckSelectedEmails(); });
+            var mark = Mark;
+            Do(() => order.SendEmailCommand.Execute(null));
+
+            Answer(mark, "Do you want to send the work order to the selected recipient?", "1");
+            Answer(mark, "Emails have been sent successfully", "1");
         }
 
         [Fact]

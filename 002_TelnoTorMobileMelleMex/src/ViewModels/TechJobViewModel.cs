@@ -167,6 +167,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 (techJob.GetIsBillingAllowedForTechJob(), ActionTitleConsts.BillingSummary),
                 (EditAllowed, ActionTitleConsts.ESign),
                 (true, ActionTitleConsts.ServiceReceiptPdf),
+                (techJob.IsCciCustomer, ActionTitleConsts.СciWorkOrder),
                 (EditAllowed, ActionTitleConsts.UploadDocument),
                 (EditAllowed && options.IsUploadSiteDocument, ActionTitleConsts.UploadSiteDocument),
                 (EditAllowed, ActionTitleConsts.AddImage),

@@ -37,6 +37,8 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
                 [ActionTitleConsts.BillingSummary.Text] = () => navigation.ShowViewModelAsync<BillingSummaryViewModel>(onClose, args),
                 [ActionTitleConsts.ESign.Text] = () => navigation.ShowViewModelAsync<ESignViewModel>(onClose, args),
                 [ActionTitleConsts.ServiceReceiptPdf.Text] = () => navigation.ShowViewModelAsync<SendReceiptViewModel>(onClose, args),
+                // The work order takes the job's numbers; sending it reads the job.
+                [ActionTitleConsts.СciWorkOrder.Text] = () => navigation.ShowViewModelAsync(new PrintReportViewModel(job.JobNo, job.custNo ?? 0, job.SiteNo) { techJob = job }),
                 [ActionTitleConsts.UploadDocument.Text] = () => navigation.ShowViewModelAsync<UploadJobDocViewModel>(onClose, args),
                 [ActionTitleConsts.UploadSiteDocument.Text] = () => navigation.ShowViewModelAsync<UploadSiteDocViewModel>(onClose, args),
                 [ActionTitleConsts.CreateJob.Text] = () => navigation.ShowViewModelAsync<CreateJobViewModel>(onClose, args),
