@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Controls;
+using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
@@ -12,10 +13,12 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages;
+using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.CsNo;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobParts;
 using TelnoTor.Mobile.MelleMex.ViewModels.Print;
 using Xamarin.Forms;
 using Xunit;
@@ -241,7 +244,77 @@ namespace TechPortal.Tests
             Assert.NotNull(await Until(() => jobs.GetTechJob(5011), j => j.Is3GOfferCompleted));
         }
 
-        static IEnumerable<Element> Descendants(Element element) =>
+        [Fact]
+        public async Task Clearing_ATestClearedFromItsPopupNoLongerHoldsTheJob()
+        {
+            var job = await Job(5003);
+            Assert.True(job.SystemsInTest);
+            var page = phone.WaitFor(() => App.CurrentViewModel as TechJobViewModel);
+            var from = phone.Printed.Length;
+            // A tap is turned away while the page is busy, so Cleared is submitted until it asks.
+            phone.WaitFor(() =>
+            {
+                if (phone.Printed.IndexOf("A signature is required", from, StringComparison.Ordinal) >= 0) return "";
+                page.SelectedStatus = "Cleared";
+                page.SubmitCommand.Execute(null);
+                return null;
+            });
+            Answer(from, "A signature is required before clearing the job.\n  answer:", "2");
+            Answer(from, "still on test.\n  Do you want to clear the test?\n  answer:", "1");
+
+            var tests = phone.WaitFor(() => App.CurrentViewModel is PlaceOnTestMenuViewModel m && m.Systems?.Count > 0 ? m : null);
+            from = phone.Printed.Length;
+            phone.OnMain(() => { tests.ClearTestCommand.Execute(tests.Systems.Single()); return 0; });
+            Answer(from, "Clear test\n  Do you want to clear the test?\n  answer:", "1");
+            Assert.NotNull(phone.WaitFor(() => job.SystemsInTest ? null : job));
+        }
+
+        /// <summary>The Add part screen of the job's parts.</summary>
+        AddJobPartViewModel AddPart(TechJobModel job)
+        {
+            var parts = Open<JobPartsViewModel>(ActionTitleConsts.ViewJobParts.Text, job);
+            return Touch(() => parts.AddJobPartCommand.Execute(null), () => App.CurrentViewModel as AddJobPartViewModel);
+        }
+
+        [Fact]
+        public async Task AddPart_ShowsOneSave()
+        {
+            AddPart(await Job(5001));
+            Assert.Single(phone.OnMain(() => App.CurrentPage.ToolbarItems.Where(item => item.Text == "Save").ToList()));
+        }
+
+        [Fact]
+        public async Task AddPart_TheIssueTypePickerListsTheTypesNames()
+        {
+            var add = AddPart(await Job(5001));
+            var types = phone.WaitFor(() => add.ManufacturerIssueTypeModels);
+            Assert.Contains("Dead on arrival", phone.OnMain(() =>
+                Descendants(App.CurrentPage).OfType<Picker>().Single(picker => picker.ItemsSource == types).Items.ToList()));
+        }
+
+        [Fact]
+        public async Task AddPart_LabourKeepsItsQuantityOpen()
+        {
+            var add = AddPart(await Job(5001));
+            await BackgroundItemsSyncer.SyncJobItems<JobItemsSynchronizer>();
+            var labour = Touch(() => add.GoToActionCommand.Execute(ActionTitleConsts.SelectLabor), () => App.CurrentViewModel as LaborsViewModel);
+            var hour = phone.WaitFor(() => labour.UIJobItems?.OfType<JobItemModel>().FirstOrDefault(item => item.Code == "LAB-HR"));
+            phone.OnMain(() => { labour.SelectJobItemCommand.Execute(hour); return 0; });
+
+            Assert.NotNull(phone.WaitFor(() => add.billing_code == "LABOR" ? add : null));
+            Assert.True(add.IsQuantityEnabled);
+        }
+
+        [Fact]
+        public async Task PartsList_ShowsThePartsSystemConfigurationItem()
+        {
+            var parts = Open<JobPartsViewModel>(ActionTitleConsts.ViewJobParts.Text, await Job(5006));
+            var battery = phone.WaitFor(() => parts.JobParts?.FirstOrDefault(part => part.item_no == "BAT-12V7"));
+            Assert.Equal("BAT-12V7", phone.OnMain(() => new JobPartView { BindingContext = battery }.Children.OfType<FixedTitleLabel>()
+                .Single(label => label.Title == Texts.JobPartSystemConfiguration).Text));
+        }
+
+        internal static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
     }
 }
