@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Services;
 using TelnoTor.Mobile.MelleMex;
-using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
@@ -38,45 +36,11 @@ namespace TechPortal.Tests
         /// <summary>The job's page as the jobs list opens it, on top of the page shown.</summary>
         async Task<TechJobViewModel> OpenJob(int jobNo)
         {
-            phone.WaitFor(() => phone.OnMain(() => App.CurrentPage is LoginPage || App.HomePage != null) ? "" : null);
             before ??= App.Tech ?? new TechnicianModel();
-            // The messages that pop up after a log-in on the screen are closed first, as the user would.
-            while (phone.OnMain(() => PopupNavigation.Instance.PopupStack.Any()))
-            {
-                PopupService.HidePopupPages();
-                Thread.Sleep(1000);
-            }
-            Assert.True(await Phone.LogIn("5550101001", "1234"));
+            await phone.LogInAs("5550101001", "1234");
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
             start ??= phone.OnMain(() => App.CurrentPage);
-            return Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
-        }
-
-        /// <summary>
-        /// The view model's screen once the phone has shown it, and a little after: the screen that
-        /// opened it takes no other push until then.
-        /// </summary>
-        T Shown<T>(int mark, int seconds = 30) where T : BaseViewModel
-        {
-            var shown = phone.WaitFor(() => phone.TopPage.BindingContext is T vm
-                && phone.Printed.IndexOf("== " + phone.TopPage.GetType().Name, mark, StringComparison.Ordinal) >= 0 ? vm : null, seconds);
-            if (shown != null)
-                Thread.Sleep(2100);
-            return shown;
-        }
-
-        /// <summary>Touches until the view model's screen is shown.</summary>
-        T Show<T>(Action touch) where T : BaseViewModel
-        {
-            var mark = Mark;
-            phone.WaitFor(() =>
-            {
-                if (phone.TopPage.BindingContext is T shown)
-                    return shown;
-                touch();
-                return null;
-            });
-            return Shown<T>(mark);
+            return phone.Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
         }
 
         /// <summary>The Actions toolbar item's sheet, as printed.</summary>
@@ -95,7 +59,7 @@ namespace TechPortal.Tests
             {
                 var mark = Mark;
                 phone.Type(Regex.Match(Actions(job), @"(\d+) = " + Regex.Escape(action.Text) + @"(,|\s*$)").Groups[1].Value);
-                shown = Shown<T>(mark, 5);
+                shown = phone.Shown<T>(mark, seconds: 5);
             }
             return shown;
         }
@@ -129,7 +93,7 @@ namespace TechPortal.Tests
         public async Task ACommentIsAddedListedAndShown_AnEmptyOneIsRefused()
         {
             var comments = Choose<JobCommentsViewModel>(await OpenJob(5001), ActionTitleConsts.Comments);
-            var add = Show<AddJobCommentViewModel>(() => comments.GoToActionCommand.Execute(ActionTitleConsts.AddComment));
+            var add = phone.Show<AddJobCommentViewModel>(() => comments.GoToActionCommand.Execute(ActionTitleConsts.AddComment));
 
             Do(() => add.Text = "   ");
             Assert.False(phone.OnMain(() => add.SaveCommand.CanExecute(null)));
@@ -138,7 +102,7 @@ namespace TechPortal.Tests
 
             var listed = phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced"));
             Assert.NotNull(listed);
-            Assert.Equal("Rear door contact replaced", Show<JobCommentViewModel>(() => comments.SelectedComment = listed).Text);
+            Assert.Equal("Rear door contact replaced", phone.Show<JobCommentViewModel>(() => comments.SelectedComment = listed).Text);
         }
 
         [Fact]
@@ -168,7 +132,7 @@ namespace TechPortal.Tests
             var mark = Mark;
             Do(() => jha.SaveFormCommand.Execute(null));
 
-            Shown<TechJobViewModel>(mark);
+            phone.Shown<TechJobViewModel>(mark);
             Assert.True(await DependencyResolutionManager.Resolve<IJhaFormServiceClient>().JhaFormIsSubmitted(5001, 1));
         }
 
@@ -181,7 +145,7 @@ namespace TechPortal.Tests
             var mark = Mark;
             Do(() => edit.SaveCommand.Execute(null));
 
-            Shown<TechJobViewModel>(mark);
+            phone.Shown<TechJobViewModel>(mark);
             Assert.Equal("Dock Lane", Choose<SiteCrossStreetViewModel>(job, ActionTitleConsts.EditCrossStreet).Text);
             Assert.Equal("Dock Lane", (await DependencyResolutionManager.Resolve<ISiteServiceClient>().GetSiteAsync(3001)).CrossStreet);
         }
@@ -192,22 +156,22 @@ namespace TechPortal.Tests
             var list = Choose<SiteSystemsListViewModel>(await OpenJob(5001), ActionTitleConsts.ViewSiteSystemsList);
             SystemInfoUiModel Fire() => list.Systems.FirstOrDefault(s => s.SystemNo == 4002 && s.IsSysTypeUpdateRequired);
 
-            var select = Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
+            var select = phone.Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
             var fire = phone.WaitFor(() => select.Items.FirstOrDefault(t => t.SysTypeId == "FIRE"));
             var mark = Mark;
             Do(() => select.SelectItemCommand.Execute(fire));
             Answer(mark, "Update the system type to FIRE - Fire", "1");
-            Shown<SiteSystemsListViewModel>(mark);
+            phone.Shown<SiteSystemsListViewModel>(mark);
             Assert.Equal("FIRE", phone.WaitFor(() => Fire()?.NewSysTypeRequestedId));
 
-            select = Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
-            var typed = Show<FreeEntrySystemTypeViewModel>(() => select.OpenFreeEntryPageCommand.Execute(null));
+            select = phone.Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
+            var typed = phone.Show<FreeEntrySystemTypeViewModel>(() => select.OpenFreeEntryPageCommand.Execute(null));
             Do(() => typed.Text = "Addressable fire panel");
             mark = Mark;
             Do(() => typed.SaveCommand.Execute(null));
             Answer(mark, "to Addressable fire panel", "1");
 
-            Shown<SiteSystemsListViewModel>(mark);
+            phone.Shown<SiteSystemsListViewModel>(mark);
             Assert.Equal("Addressable fire panel", phone.WaitFor(() => Fire()?.NewSysTypeRequestedDesc));
         }
 
@@ -217,8 +181,8 @@ namespace TechPortal.Tests
             var job = await OpenJob(5001);
             await OfflineSyncAccess.SyncItems();
             var menu = Choose<ZoneMenuViewModel>(job, ActionTitleConsts.SystemZoneTemplate);
-            var zones = Show<ZoneTemplateListViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
-            var pick = Show<ZoneEquipmentLocationsViewModel>(() => zones.PickEquipmentLocationsCommand.Execute(zones.Zones?.First(z => z.ZoneId == "2")));
+            var zones = phone.Show<ZoneTemplateListViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
+            var pick = phone.Show<ZoneEquipmentLocationsViewModel>(() => zones.PickEquipmentLocationsCommand.Execute(zones.Zones?.First(z => z.ZoneId == "2")));
 
             var glass = phone.WaitFor(() => pick.EquipmentLocations?.FirstOrDefault(l => l.equiploc_id == "GLASS"));
             Do(() => pick.UpdateSelectedItem(glass));
@@ -234,11 +198,11 @@ namespace TechPortal.Tests
             var shown = menu.HistoryPeriods.ToDictionary(p => p, p =>
             {
                 Do(() => menu.SelectedPeriod = p);
-                var items = Show<EventHistoryItemsViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
+                var items = phone.Show<EventHistoryItemsViewModel>(() => menu.SelectSystemCommand.Execute(menu.Systems?.First(s => s.SystemNo == 4001)));
                 var list = phone.WaitFor(() => items.HistoryItems?.ToList());
                 var mark = Mark;
                 Do(() => items.BackAsync());
-                Shown<EventHistoryMenuViewModel>(mark);
+                phone.Shown<EventHistoryMenuViewModel>(mark);
                 return list;
             });
 
@@ -255,9 +219,9 @@ namespace TechPortal.Tests
         {
             var job = await OpenJob(5001);
             var zones = Choose<ZoneMenuViewModel>(job, ActionTitleConsts.SystemZoneTemplate);
-            Show<ZoneTemplateListViewModel>(() => zones.SelectSystemCommand.Execute(zones.Systems?.First(s => s.SystemNo == 4002)));
+            phone.Show<ZoneTemplateListViewModel>(() => zones.SelectSystemCommand.Execute(zones.Systems?.First(s => s.SystemNo == 4002)));
             var events = Choose<EventHistoryMenuViewModel>(job, ActionTitleConsts.ViewEventHistory);
-            Show<EventHistoryItemsViewModel>(() => events.SelectSystemCommand.Execute(events.Systems?.First(s => s.SystemNo == 4002)));
+            phone.Show<EventHistoryItemsViewModel>(() => events.SelectSystemCommand.Execute(events.Systems?.First(s => s.SystemNo == 4002)));
 
             Assert.Equal(4001, job.techJob.systemNo);
         }
@@ -281,20 +245,20 @@ namespace TechPortal.Tests
         public async Task SystemsArePlacedOnTestAndCleared()
         {
             var menu = Choose<PlaceOnTestMenuViewModel>(await OpenJob(5001), ActionTitleConsts.PlaceClearTest);
-            var systems = Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null));
+            var systems = phone.Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null));
             var burglary = phone.WaitFor(() => systems.Systems?.FirstOrDefault(s => s.SystemNo == 4001));
             Do(() => burglary.Checked = true);
-            var test = Show<PlaceOnTestViewModel>(() => systems.PlaceOnTestCommand.Execute(null));
+            var test = phone.Show<PlaceOnTestViewModel>(() => systems.PlaceOnTestCommand.Execute(null));
             var mark = Mark;
             Do(() => test.SubmitTestCommand.Execute(null));
-            Shown<PlaceOnTestMenuViewModel>(mark);
+            phone.Shown<PlaceOnTestMenuViewModel>(mark);
 
             var onTest = phone.WaitFor(() => menu.Systems?.FirstOrDefault(s => s.system_no == 4001));
             mark = Mark;
             Do(() => menu.ClearTestCommand.Execute(onTest));
             Answer(mark, "Do you want to clear the test?", "1");
 
-            Shown<TechJobViewModel>(mark);
+            phone.Shown<TechJobViewModel>(mark);
             var active = await DependencyResolutionManager.Resolve<IJobServiceClient>().GetActiveTestInfo(3001);
             Assert.DoesNotContain(active, s => s.system_no == 4001);
         }
@@ -304,7 +268,7 @@ namespace TechPortal.Tests
         {
             var parts = Choose<JobPartsViewModel>(await OpenJob(5003), ActionTitleConsts.ViewJobParts);
             Assert.Empty(phone.WaitFor(() => parts.IsShowPartsList ? parts.JobParts : null));
-            var add = Show<AddJobPartViewModel>(() => parts.AddJobPartCommand.Execute(null));
+            var add = phone.Show<AddJobPartViewModel>(() => parts.AddJobPartCommand.Execute(null));
 
             Do(() => add.GetOnClosePageAction(ActionTitleConsts.SelectJobPartItem.Text, null)(new object[]
                 { new JobItemModel { Code = "DC-200", Description = "Door contact, recessed", BillingCode = "ITEM", UnitPrice = 24m } }));
@@ -320,12 +284,12 @@ namespace TechPortal.Tests
         public async Task ThePanelLocationIsSavedFromTheJobPageAndReadBack()
         {
             var job = await OpenJob(5001);
-            var edit = Show<PanelLocationEditViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.EditPanelLocation));
+            var edit = phone.Show<PanelLocationEditViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.EditPanelLocation));
             Do(() => edit.Text = "Utility closet, top shelf");
             var mark = Mark;
             Do(() => edit.SaveCommand.Execute(null));
 
-            Shown<TechJobViewModel>(mark);
+            phone.Shown<TechJobViewModel>(mark);
             Assert.Equal("Utility closet, top shelf", job.techJob.panelLocation);
             var systems = await DependencyResolutionManager.Resolve<ISystemsServiceClient>().GetSystemsInfoForSiteAsync(5001, 3001);
             Assert.Equal("Utility closet, top shelf", systems.Single(s => s.SystemNo == 4001).PanelLocation);
@@ -335,13 +299,13 @@ namespace TechPortal.Tests
         public async Task TheSystemConfigurationIsSaved()
         {
             var job = await OpenJob(5001);
-            var config = Show<SystemConfigurationViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.SystemConfiguration));
+            var config = phone.Show<SystemConfigurationViewModel>(() => job.GoToActionCommand.Execute(ActionTitleConsts.SystemConfiguration));
             phone.WaitFor(() => config.System);
             Do(() => config.TelcoLeaseLine = "TL-5550-77");
             var mark = Mark;
             Do(() => config.SaveCommand.Execute(null));
 
-            Shown<TechJobViewModel>(mark);
+            phone.Shown<TechJobViewModel>(mark);
             var systems = await DependencyResolutionManager.Resolve<ISystemsServiceClient>().GetSystemsForSiteAsync(3001);
             Assert.Equal("TL-5550-77", systems.Single(s => s.SystemNo == 4001).TelcoLeaseLine);
         }
@@ -351,8 +315,8 @@ namespace TechPortal.Tests
         {
             var job = await OpenJob(5003);
             // As the cleared status opens the tests of a job with systems in test.
-            var menu = Show<PlaceOnTestMenuViewModel>(() => job.ShowModalNavViewModelAsync<PlaceOnTestMenuViewModel>(null, job.techJob));
-            Assert.NotNull(Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null)));
+            var menu = phone.Show<PlaceOnTestMenuViewModel>(() => job.ShowModalNavViewModelAsync<PlaceOnTestMenuViewModel>(null, job.techJob));
+            Assert.NotNull(phone.Show<PlaceOnTestSystemsViewModel>(() => menu.PlaceOnTestCommand.Execute(null)));
         }
 
         /// <summary>Back to the page the test started on, and to the technician logged in before it.</summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Input;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
@@ -12,7 +11,6 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Models.UI.SendImage;
-using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
@@ -33,47 +31,13 @@ namespace TechPortal.Tests
 
         async Task<TechJobModel> JobAsync()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101001", "1234"));
+            await phone.LogInAs("5550101001", "1234");
             return await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5004);
         }
 
-        /// <summary>The action's screen, opened as the job page's Actions menu opens it.</summary>
-        TViewModel Open<TViewModel>(ActionItem action, TechJobModel job) where TViewModel : BaseViewModel
-        {
-            // A screen pushed less than two seconds after the last one appeared is turned away, so it is asked again.
-            Assert.NotNull(phone.WaitFor(() =>
-            {
-                if (phone.TopPage.BindingContext is TViewModel) return "";
-                ActionSheetService.GoToAction(action.Text, null, job);
-                return null;
-            }));
-            return Shown<TViewModel>();
-        }
-
-        /// <summary>The screen on top once it is not busy and has appeared (the host looks every half second).</summary>
-        TViewModel Shown<TViewModel>(Func<TViewModel, bool> ready = null) where TViewModel : BaseViewModel
-        {
-            var shown = phone.WaitFor(() => phone.TopPage.BindingContext is TViewModel vm && !vm.IsBusy && (ready?.Invoke(vm) ?? true) ? vm : null);
-            System.Threading.Thread.Sleep(700);
-            return shown;
-        }
-
-        /// <summary>A tap is turned away while the screen is busy, so it is tapped until it takes.</summary>
-        void Tap(Func<ICommand> command, Func<bool> taken, object parameter = null) =>
-            Assert.NotNull(phone.WaitFor(() =>
-            {
-                if (taken()) return "";
-                command().Execute(parameter);
-                return null;
-            }));
-
-        /// <summary>Taps until the screen of TViewModel is on top.</summary>
-        TViewModel Go<TViewModel>(Func<ICommand> command, object parameter = null) where TViewModel : BaseViewModel
-        {
-            Tap(command, () => phone.TopPage.BindingContext is TViewModel, parameter);
-            return Shown<TViewModel>();
-        }
+        /// <summary>The action's screen, opened as the job page's Actions menu opens it, once ready.</summary>
+        TViewModel Open<TViewModel>(ActionItem action, TechJobModel job, Func<TViewModel, bool> ready) where TViewModel : BaseViewModel =>
+            phone.Show(() => ActionSheetService.GoToAction(action.Text, null, job), ready);
 
         /// <summary>Answers the question once it is printed after the mark (what had been printed before the tap).</summary>
         void Answer(int mark, string question, string answer)
@@ -88,8 +52,8 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TheBillingSummaryTotalsTheJobsParts()
         {
-            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync());
-            summary = Shown<BillingSummaryViewModel>(vm => vm.billingSummary != null && vm.JobParts?.Count == 2);
+            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync(),
+                vm => vm.billingSummary != null && vm.JobParts?.Count == 2);
 
             var parts = phone.OnMain(() => summary.JobParts.Sum(p => p.charged_amount * p.quantity - p.disc_amt));
             Assert.Equal(375m, parts);
@@ -100,19 +64,18 @@ namespace TechPortal.Tests
         [Fact]
         public async Task APaymentKeyedInWithoutAnAmountIsRefusedThenSignedAndListed()
         {
-            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync());
-            summary = Shown<BillingSummaryViewModel>(vm => vm.billingSummary != null);
-            Go<AddPaymentViewModel>(() => summary.AddPaymentCommand);
-            var payment = Shown<AddPaymentViewModel>(vm => vm.Payments.Count == 3);
+            var summary = Open<BillingSummaryViewModel>(ActionTitleConsts.BillingSummary, await JobAsync(), vm => vm.billingSummary != null);
+            var payment = phone.Show<AddPaymentViewModel>(() => summary.AddPaymentCommand.Execute(null), vm => vm.Payments.Count == 3);
 
             phone.OnMain(() => { payment.Amount = 0; payment.PaymentType = "Check"; payment.CheckNumber = "2071"; return 0; });
-            Tap(() => payment.NextCommand, () => payment.IsAmountErrorVisible);
+            phone.TouchUntil(() => payment.NextCommand.Execute(null), () => payment.IsAmountErrorVisible);
             phone.OnMain(() => payment.Amount = 150m);
             var mark = phone.Printed.Length;
-            Tap(() => payment.NextCommand, () => phone.Printed.IndexOf("is different than the amount due", mark, StringComparison.Ordinal) >= 0);
+            phone.TouchUntil(() => payment.NextCommand.Execute(null),
+                () => phone.Printed.IndexOf("is different than the amount due", mark, StringComparison.Ordinal) >= 0);
             phone.Type("1");
 
-            var signature = Shown<JobSignaturePaymentViewModel>();
+            var signature = phone.Shown<JobSignaturePaymentViewModel>(mark);
             phone.OnMain(() =>
             {
                 var pad = ((Layout<View>)phone.TopPage.FindByName<View>("Signature")).Children.OfType<SignaturePad.Forms.SignaturePadView>().Single();
@@ -128,9 +91,9 @@ namespace TechPortal.Tests
 
             var paid = await DependencyResolutionManager.Resolve<IPaymentServiceClient>().GetJobPayment(5004);
             Assert.Contains(paid, p => p.amt == 150m && p.check_no == "2071");
-            summary = Shown<BillingSummaryViewModel>(vm => vm.PaymentsCount > 0);
-            Go<JobPaymentsViewModel>(() => summary.PaymentsCommand);
-            Assert.Contains(Shown<JobPaymentsViewModel>(vm => vm.Payments?.Count > 0).Payments, p => p.Amount == 150m);
+            summary = phone.Shown<BillingSummaryViewModel>(mark, vm => vm.PaymentsCount > 0);
+            Assert.Contains(phone.Show<JobPaymentsViewModel>(() => summary.PaymentsCommand.Execute(null), vm => vm.Payments?.Count > 0).Payments,
+                p => p.Amount == 150m);
         }
 
         [Fact]
@@ -152,21 +115,21 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TheReceiptIsSentToAnAddedAndEditedAddress()
         {
-            var send = Open<SendReceiptViewModel>(ActionTitleConsts.ServiceReceiptPdf, await JobAsync());
-            send = Shown<SendReceiptViewModel>(vm => vm.Emails.Count == 3);
-            var add = Go<SendReceiptAddEmailViewModel>(() => send.AddEmailCommand);
+            var send = Open<SendReceiptViewModel>(ActionTitleConsts.ServiceReceiptPdf, await JobAsync(), vm => vm.Emails.Count == 3);
+            var add = phone.Show<SendReceiptAddEmailViewModel>(() => send.AddEmailCommand.Execute(null));
+            var mark = phone.Printed.Length;
             phone.OnMain(() => { add.Text = "gatehouse@northgate.example"; add.SaveCommand.Execute(null); return 0; });
-            var added = Shown<SendReceiptViewModel>(vm => vm.Emails.Count == 4).Emails.Last();
+            var added = phone.Shown<SendReceiptViewModel>(mark, vm => vm.Emails.Count == 4).Emails.Last();
 
-            var edit = Go<SendReceiptEditEmailViewModel>(() => send.EditEmailCommand, added);
+            var edit = phone.Show<SendReceiptEditEmailViewModel>(() => send.EditEmailCommand.Execute(added));
+            mark = phone.Printed.Length;
             phone.OnMain(() => { edit.Text = "gate.office@northgate.example"; edit.SaveCommand.Execute(null); return 0; });
-            Shown<SendReceiptViewModel>(vm => vm.IsValid);
+            phone.Shown<SendReceiptViewModel>(mark, vm => vm.IsValid);
             Assert.Equal("gate.office@northgate.example", added.Email);
 
-            Go<ServiceReceiptViewModel>(() => send.SendEmailCommand);
-            var receipt = Shown<ServiceReceiptViewModel>(vm => !string.IsNullOrEmpty(vm.ReportUri));
+            var receipt = phone.Show<ServiceReceiptViewModel>(() => send.SendEmailCommand.Execute(null), vm => !string.IsNullOrEmpty(vm.ReportUri));
             Assert.Contains("Service receipt - job 5004", File.ReadAllText(receipt.ReportUri));
-            var mark = phone.Printed.Length;
+            mark = phone.Printed.Length;
             phone.OnMain(() => { receipt.SendEmailCommand.Execute(null); return 0; });
             Answer(mark, "Send to the selected emails?", "1");
             Printed("Email for receipt sent successfully");
@@ -179,19 +142,17 @@ namespace TechPortal.Tests
             var file = Path.Combine(Path.GetTempPath(), "wiring-5004.txt");
             File.WriteAllText(file, "Gate reader wiring");
 
-            var jobDoc = Open<UploadJobDocViewModel>(ActionTitleConsts.UploadDocument, job);
-            jobDoc = Shown<UploadJobDocViewModel>(vm => vm.CategoriesNames?.Count > 0);
+            var jobDoc = Open<UploadJobDocViewModel>(ActionTitleConsts.UploadDocument, job, vm => vm.CategoriesNames?.Count > 0);
             Console.SetIn(new StringReader(file)); // the device's file picker reads the path typed
             phone.OnMain(() => { jobDoc.SelectedCategory = "Installation docs"; jobDoc.Comments = "As installed"; jobDoc.SelectCommand.Execute(null); return 0; });
             Assert.NotNull(phone.WaitFor(() => jobDoc.FileLoaded ? "" : null));
-            Tap(() => jobDoc.UploadCommand, () => phone.Printed.Contains("Document wiring-5004.txt uploaded to job 5004"));
+            phone.TouchUntil(() => jobDoc.UploadCommand.Execute(null), () => phone.Printed.Contains("Document wiring-5004.txt uploaded to job 5004"));
 
-            var siteDoc = Open<UploadSiteDocViewModel>(ActionTitleConsts.UploadSiteDocument, job);
-            siteDoc = Shown<UploadSiteDocViewModel>(vm => vm.CategoriesNames?.Count > 0);
+            var siteDoc = Open<UploadSiteDocViewModel>(ActionTitleConsts.UploadSiteDocument, job, vm => vm.CategoriesNames?.Count > 0);
             Console.SetIn(new StringReader(file));
             phone.OnMain(() => { siteDoc.SelectedCategory = "Others"; siteDoc.Comments = "Floor plan"; siteDoc.SelectCommand.Execute(null); return 0; });
             Assert.NotNull(phone.WaitFor(() => siteDoc.FileLoaded ? "" : null));
-            Tap(() => siteDoc.UploadCommand, () => phone.Printed.Contains("Document wiring-5004.txt uploaded to site 3003"));
+            phone.TouchUntil(() => siteDoc.UploadCommand.Execute(null), () => phone.Printed.Contains("Document wiring-5004.txt uploaded to site 3003"));
         }
 
         /// <summary>The image screen with a photo of the device's pictures added and selected.</summary>
@@ -201,10 +162,9 @@ namespace TechPortal.Tests
             File.WriteAllBytes(Path.Combine(pictures, "reader-5004.png"), Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
 
-            var send = Open<SendImageViewModel>(ActionTitleConsts.AddImage, await JobAsync());
-            send = Shown<SendImageViewModel>(vm => vm.Categories?.Any() == true);
-            Tap(() => send.AddImageCommand, () => send.ImagesSource.OfType<StringImageSource>().Any());
-            Tap(() => send.SelectImageCommand, () => send.SelectedImage != null, send.ImagesSource.OfType<StringImageSource>().Single());
+            var send = Open<SendImageViewModel>(ActionTitleConsts.AddImage, await JobAsync(), vm => vm.Categories?.Any() == true);
+            phone.TouchUntil(() => send.AddImageCommand.Execute(null), () => send.ImagesSource.OfType<StringImageSource>().Any());
+            phone.TouchUntil(() => send.SelectImageCommand.Execute(send.ImagesSource.OfType<StringImageSource>().Single()), () => send.SelectedImage != null);
             return send;
         }
 
@@ -214,10 +174,11 @@ namespace TechPortal.Tests
             var send = await ImageSelectedAsync();
             var retitled = false;
             send.PropertyChanged += (sender, e) => retitled |= e.PropertyName == nameof(send.AddEditCommentsButtonTitle);
-            var comment = Go<ImageCommentViewModel>(() => send.AddEditCommentsCommand);
+            var comment = phone.Show<ImageCommentViewModel>(() => send.AddEditCommentsCommand.Execute(null));
+            var mark = phone.Printed.Length;
             phone.OnMain(() => { comment.Text = "New reader at the gate"; comment.SaveCommand.Execute(null); return 0; });
 
-            Shown<SendImageViewModel>(vm => vm.CommentIsValid);
+            phone.Shown<SendImageViewModel>(mark, vm => vm.CommentIsValid);
             Assert.True(retitled);
             Assert.Equal("EDIT", send.AddEditCommentsButtonTitle);
         }
@@ -234,7 +195,7 @@ namespace TechPortal.Tests
                 image.Comments = "New reader at the gate";
                 return 0;
             });
-            Tap(() => send.SendImagesCommand, () => phone.Printed.Contains("reader-5004.png uploaded to job 5004"));
+            phone.TouchUntil(() => send.SendImagesCommand.Execute(null), () => phone.Printed.Contains("reader-5004.png uploaded to job 5004"));
         }
     }
 }

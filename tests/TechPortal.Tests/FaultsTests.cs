@@ -15,7 +15,6 @@ using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.BusinessObjects.Enums;
-using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
@@ -33,16 +32,10 @@ namespace TechPortal.Tests
     {
         readonly Phone phone = Phone.Instance;
 
-        async Task LogIn(string phoneNo, string pin)
-        {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn(phoneNo, pin));
-        }
-
         [Fact]
         public async Task AContactListsWithItsLookupsAndAnEditWithItsOwnPinKeepsItsPhoneTypes()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var job = new TechJobModel { JobNo = 5001, EmpNo = 101, SiteNo = 3001 };
             var list = phone.OnMain(() => new ContactsViewModel(job));
             var dana = phone.WaitFor(() => list.Contacts?.FirstOrDefault(c => c.LastName == "Whitfield"));
@@ -63,7 +56,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AJobItemSearchFindsTheItem()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             await BackgroundItemsSyncer.SyncJobItems<JobItemsSynchronizer>();
             var items = phone.OnMain(() => new JobItemsViewModel());
             phone.WaitFor(() => items.UIJobItems);
@@ -81,7 +74,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task HomeArrivalIsSavedOnTheDateChosenInTheEntry()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var day = DateTime.Today.AddDays(-3);
             var arrival = phone.OnMain(() => new HomeArrivalTimeViewModel());
             phone.WaitFor(() => arrival.FirstArrivalTime);
@@ -103,7 +96,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TheTimeCardCountsNoOtherHoursForAnAppointmentNotYetStarted()
         {
-            await LogIn("5550101002", "5678");
+            await phone.LogInAs("5550101002", "5678");
             // Technician 102's lunch today is scheduled, not started.
             var detail = phone.OnMain(() => new TimeCardDetailViewModel(DateTime.Today));
             var today = phone.WaitFor(() => detail.TimeCardDays?.FirstOrDefault(d => d.TimeCardDate.Date == DateTime.Today));
@@ -113,7 +106,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AnRmrClaimIsLookedUpOnTheFirstTapAndAClaimedJobIsShownAsClaimed()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var rmr = phone.OnMain(() => new RmrCommissionViewModel());
             phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? "" : null);
             var shown = false;
@@ -134,7 +127,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TheRmrCaptionOfTodaysClearedJobsShowsOnlyOverAList()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var rmr = phone.OnMain(() => new RmrCommissionViewModel());
             var caption = phone.OnMain(() => JobToolsTests.Descendants(ViewFactory.CreatePage(rmr, null)).OfType<Label>()
                 .Single(label => label.Text == "Today's Cleared Jobs:"));
@@ -148,7 +141,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TodaysListShowsAStartedAppointmentOnce()
         {
-            await LogIn("5550101002", "5678");
+            await phone.LogInAs("5550101002", "5678");
             var started = new TimeOffAppointmentModel
             {
                 EmpNo = 102, TimeOffType = "Lunch", TimeOffStart = DateTime.Today.AddHours(12), TimeOffEnd = DateTime.Today.AddHours(12.5),
@@ -186,7 +179,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task TheJobListShowsAJobStoredSinceItsLastLoad()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             TechJobModel Job(int jobNo) => new TechJobModel { JobNo = jobNo, seqNo = 1, EmpNo = 101, assign_date = DateTime.Today.AddHours(9), EmployeeStatus = "Assigned" };
             var (listed, added) = (Job(5097), Job(5098));
             await App.DataClient.Save(listed);
@@ -220,7 +213,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AfterTheItemsSyncTheAs400TimeOutOffersTheTimeOffTypes()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             await App.DataClient.Delete<TimeOffTypeModel>(t => true);
             await BackgroundItemsSyncer.SyncItems();
 
@@ -231,7 +224,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AJobsHistoryIsListedOnceHoweverOftenItIsOpened()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(5001));
             JobHistoryViewModel history = null;
             for (var i = 0; i < 2; i++)
@@ -246,7 +239,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task YesterdaysClearedJobsAreAllOfferedForAnRmrAfterTheJobsSync()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             await OfflineSyncAccess.SynchTechJobs();
 
             var rmr = phone.OnMain(() => new RmrCommissionViewModel());
@@ -258,7 +251,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task ASiteNoteSentOnASyncPassIsNotSentAgain()
         {
-            await LogIn("5550101001", "1234");
+            await phone.LogInAs("5550101001", "1234");
             var note = new SiteNoteModel { SiteNo = 3002, Note = "Side gate chained", Author = "Alex Carter", StartDate = DateTime.Now, EntityStatus = EntityStatus.Pending };
             await App.DataClient.Save(note);
 

@@ -12,7 +12,6 @@ using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.UI;
-using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
@@ -39,14 +38,10 @@ namespace TechPortal.Tests
         /// </summary>
         async Task<TechJobModel> Job(int jobNo)
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101001", "1234"));
+            await phone.LogInAs("5550101001", "1234");
             var job = await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo);
             var uiJob = global::AutoMapper.Mapper.Map<TechJobUiModel>(job);
-            // The messages that a log-in pops up are closed.
-            phone.OnMain(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false));
-            Assert.NotNull(Touch(() => App.CurrentViewModel.ShowModalNavViewModelAsync<TechJobViewModel>(null, uiJob),
-                () => App.CurrentViewModel as TechJobViewModel));
+            Assert.NotNull(phone.Show<TechJobViewModel>(() => App.CurrentViewModel.ShowModalNavViewModelAsync<TechJobViewModel>(null, uiJob)));
             return uiJob;
         }
 
@@ -58,33 +53,8 @@ namespace TechPortal.Tests
             return 0;
         });
 
-        /// <summary>
-        /// A touch that opens a screen, repeated until it is shown (a page refuses a push for a while
-        /// after its last one).
-        /// </summary>
-        T Touch<T>(Action touch, Func<T> shown) where T : class
-        {
-            var from = phone.Printed.Length;
-            for (var i = 0; i < 30; i++)
-            {
-                phone.OnMain(() => { touch(); return 0; });
-                if (phone.WaitFor(shown, 1) is T found)
-                {
-                    // A screen is used once it has come to the top (and so is printed).
-                    var page = phone.OnMain(() => found is BaseViewModel ? "== " + App.CurrentPage.GetType().Name : "");
-                    Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf(page, from, StringComparison.Ordinal) >= 0 ? "" : null));
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        TViewModel Open<TViewModel>(string action, TechJobModel job) where TViewModel : BaseViewModel
-        {
-            var shown = phone.OnMain(() => App.CurrentViewModel);
-            return Touch(() => ActionSheetService.GoToAction(action, null, job),
-                () => App.CurrentViewModel != shown ? App.CurrentViewModel as TViewModel : null);
-        }
+        TViewModel Open<TViewModel>(string action, TechJobModel job) where TViewModel : BaseViewModel =>
+            phone.Show<TViewModel>(() => ActionSheetService.GoToAction(action, null, job));
 
         /// <summary>Answers the dialog that shows the text, once it is shown.</summary>
         void Answer(int from, string shown, string answer)
@@ -111,7 +81,7 @@ namespace TechPortal.Tests
             var job = await Job(5012);
             var list = Open<LiftInspectionListViewModel>(ActionTitleConsts.LiftInspection.Text, job);
             var newest = phone.WaitFor(() => list.LiftInspections.FirstOrDefault(d => d.IsEditable));
-            var form = Touch(() => list.FormCommand.Execute(newest), () => App.CurrentViewModel as LiftInspectionViewModel);
+            var form = phone.Show<LiftInspectionViewModel>(() => list.FormCommand.Execute(newest));
             Assert.False(phone.OnMain(() => form.IsValid));
 
             // The seeded inspection left the operating manual unanswered: FAIL is tapped on its row.
@@ -130,16 +100,15 @@ namespace TechPortal.Tests
             Assert.Contains("\"Manual\":\"FAIL\"", sent.FormContent);
 
             list = phone.WaitFor(() => App.CurrentViewModel is LiftInspectionListViewModel l && l.LiftInspections.Count == 2 ? l : null);
-            var pdf = Touch(() => list.PdfCommand.Execute(list.LiftInspections.First()),
-                () => App.CurrentViewModel is LiftInspectionPdfViewModel p && p.ReportUri != null ? p : null);
+            var pdf = phone.Show<LiftInspectionPdfViewModel>(() => list.PdfCommand.Execute(list.LiftInspections.First()), p => p.ReportUri != null);
             var text = File.ReadAllText(pdf.ReportUri);
             Assert.StartsWith("%PDF", text);
             Assert.Contains("OperatorName: Jamie Ortiz", text);
 
-            var mail = Touch(() => pdf.MailCommand.Execute(null), () => App.CurrentViewModel as LiftInspectionSendViewModel);
+            var mail = phone.Show<LiftInspectionSendViewModel>(() => pdf.MailCommand.Execute(null));
             var from = phone.Printed.Length;
             phone.OnMain(() => { mail.NewEmail = "site.manager@northgate.example"; mail.AddEmailCommand.Execute(null); return 0; });
-            Touch(() => mail.SendEmailCommand.Execute(null), () => phone.Printed.IndexOf("Do you want to send the email?", from, StringComparison.Ordinal) >= 0 ? "" : null);
+            phone.TouchUntil(() => mail.SendEmailCommand.Execute(null), () => phone.Printed.IndexOf("Do you want to send the email?", from, StringComparison.Ordinal) >= 0);
             phone.Type("1");
             Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf("Lift inspection emailed successfully.", from, StringComparison.Ordinal) >= 0 ? "" : null));
         }
@@ -252,13 +221,8 @@ namespace TechPortal.Tests
             var page = phone.WaitFor(() => App.CurrentViewModel as TechJobViewModel);
             var from = phone.Printed.Length;
             // A tap is turned away while the page is busy, so Cleared is submitted until it asks.
-            phone.WaitFor(() =>
-            {
-                if (phone.Printed.IndexOf("A signature is required", from, StringComparison.Ordinal) >= 0) return "";
-                page.SelectedStatus = "Cleared";
-                page.SubmitCommand.Execute(null);
-                return null;
-            });
+            phone.TouchUntil(() => { page.SelectedStatus = "Cleared"; page.SubmitCommand.Execute(null); },
+                () => phone.Printed.IndexOf("A signature is required", from, StringComparison.Ordinal) >= 0);
             Answer(from, "A signature is required before clearing the job.\n  answer:", "2");
             Answer(from, "still on test.\n  Do you want to clear the test?\n  answer:", "1");
 
@@ -273,7 +237,7 @@ namespace TechPortal.Tests
         AddJobPartViewModel AddPart(TechJobModel job)
         {
             var parts = Open<JobPartsViewModel>(ActionTitleConsts.ViewJobParts.Text, job);
-            return Touch(() => parts.AddJobPartCommand.Execute(null), () => App.CurrentViewModel as AddJobPartViewModel);
+            return phone.Show<AddJobPartViewModel>(() => parts.AddJobPartCommand.Execute(null));
         }
 
         [Fact]
@@ -297,7 +261,7 @@ namespace TechPortal.Tests
         {
             var add = AddPart(await Job(5001));
             await BackgroundItemsSyncer.SyncJobItems<JobItemsSynchronizer>();
-            var labour = Touch(() => add.GoToActionCommand.Execute(ActionTitleConsts.SelectLabor), () => App.CurrentViewModel as LaborsViewModel);
+            var labour = phone.Show<LaborsViewModel>(() => add.GoToActionCommand.Execute(ActionTitleConsts.SelectLabor));
             var hour = phone.WaitFor(() => labour.UIJobItems?.OfType<JobItemModel>().FirstOrDefault(item => item.Code == "LAB-HR"));
             phone.OnMain(() => { labour.SelectJobItemCommand.Execute(hour); return 0; });
 

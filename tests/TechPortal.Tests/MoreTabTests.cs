@@ -86,8 +86,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AddImage_OpenedWithoutAJob_SendsAnImageForTheJobNumberTyped()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await phone.LogInAs("5550101002", "5678");
             var addImage = Open<SendImageViewModel>((object)null);
             Assert.True(addImage.ShouldEnterJobNo);
             Assert.NotNull(phone.WaitFor(() => addImage.Categories?.FirstOrDefault()));
@@ -108,8 +107,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task CreateJob_FindsTheCustomerAndCreatesAJobReadBackFromTheServer()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101001", "1234"));
+            await phone.LogInAs("5550101001", "1234");
             Assert.True(App.Tech.CanCreateJobs);
             await OfflineSyncAccess.SyncItems();
             var start = DateTime.Now;
@@ -201,8 +199,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AppointmentsSetting_AStoredOffIsShownOnANewStart()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await phone.LogInAs("5550101002", "5678");
             await DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().ChangeShowPermissionAsync(false);
             try
             {
@@ -219,8 +216,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task SendLocalData_MailsTheDatabaseFile()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await phone.LogInAs("5550101002", "5678");
             var sendLocalData = Open<SendLocalDataViewModel>();
             phone.OnMain(() => { sendLocalData.Text = "Jobs list was slow"; sendLocalData.SaveCommand.Execute(null); return 0; });
 
@@ -232,8 +228,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task VendorSupportLinks_APhoneLinkIsDialled()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await phone.LogInAs("5550101002", "5678");
             var links = Open<VendorSupportLinksViewModel>();
             var phoneLink = phone.WaitFor(() => links.VendorSupportLinks?.FirstOrDefault(l => l.Action.ActionValue == "5550107001"));
 

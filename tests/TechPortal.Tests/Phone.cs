@@ -6,11 +6,14 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
 using TechPortal.Host;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
+using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Services;
+using TelnoTor.Mobile.MelleMex.ViewModels;
 using Xamarin.Forms;
 using Xunit;
 
@@ -117,11 +120,56 @@ namespace TechPortal.Tests
             return null;
         }
 
-        public TPage WaitForPage<TPage>(int seconds = 30) where TPage : Page =>
-            WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack
-                .Concat(Application.Current.MainPage.Navigation.ModalStack)
-                .SelectMany(p => p is MultiPage<Page> tabs ? tabs.Children.Prepend(p) : new[] { p })
-                .OfType<TPage>().LastOrDefault(), seconds);
+        public TPage WaitForPage<TPage>(int seconds = 30) where TPage : Page => WaitFor(Stacked<TPage>, seconds);
+
+        static TPage Stacked<TPage>() where TPage : Page => Application.Current.MainPage.Navigation.NavigationStack
+            .Concat(Application.Current.MainPage.Navigation.ModalStack)
+            .SelectMany(p => p is MultiPage<Page> tabs ? tabs.Children.Prepend(p) : new[] { p })
+            .OfType<TPage>().LastOrDefault();
+
+        /// <summary>
+        /// The technician logged in once the app has started, as the login page logs in, and the messages that
+        /// pop up after a log-in closed with the back button, as the technician would.
+        /// </summary>
+        public async Task LogInAs(string phoneNo, string pin)
+        {
+            WaitFor(() => App.HomePage ?? (Page)Stacked<LoginPage>());
+            Assert.True(await LogIn(phoneNo, pin));
+            while (OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+            {
+                Type("back");
+                Thread.Sleep(500);
+            }
+        }
+
+        /// <summary>Touches until the touch has done its work: a touch is turned away while the screen is busy.</summary>
+        public void TouchUntil(Action touch, Func<bool> done) => Assert.NotNull(WaitFor(() =>
+        {
+            if (done()) return "";
+            touch();
+            return null;
+        }));
+
+        /// <summary>Touches until the view model's screen is on top, then waits for it as Shown does.</summary>
+        public T Show<T>(Action touch, Func<T, bool> ready = null) where T : BaseViewModel
+        {
+            var mark = Printed.Length;
+            TouchUntil(touch, () => TopPage.BindingContext is T);
+            return Shown(mark, ready);
+        }
+
+        /// <summary>
+        /// The view model's screen once it is on top, not busy, ready and printed after the mark (it came to the top),
+        /// and a little after: the screen that opened it takes no other push until 2 s after it appeared.
+        /// </summary>
+        public T Shown<T>(int mark, Func<T, bool> ready = null, int seconds = 30) where T : BaseViewModel
+        {
+            var shown = WaitFor(() => TopPage.BindingContext is T vm && !vm.IsBusy && (ready?.Invoke(vm) ?? true)
+                && Printed.IndexOf("== " + TopPage.GetType().Name, mark, StringComparison.Ordinal) >= 0 ? vm : null, seconds);
+            if (shown != null)
+                Thread.Sleep(2100);
+            return shown;
+        }
 
         public void Dispose()
         {

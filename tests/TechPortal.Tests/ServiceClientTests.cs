@@ -52,8 +52,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task ARecordKeptOfflineIsSentWhenTheAppSyncs()
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
+            await phone.LogInAs("5550101002", "5678");
             var job = (await DependencyResolutionManager.Resolve<IJobServiceClient>().GetJobsByDate(DateTime.Today)).First();
 
             await App.DataClient.Save(new JobCommentLocal { JobNo = job.JobNo, seqNo = job.seqNo, comment = "kept while offline" });

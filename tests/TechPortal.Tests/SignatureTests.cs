@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Services;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
@@ -85,14 +84,7 @@ namespace TechPortal.Tests
 
         async Task<TechJobModel> LogInAndGetJob(int jobNo)
         {
-            phone.WaitForPage<LoginPage>();
-            Assert.True(await Phone.LogIn("5550101002", "5678"));
-            // The messages shown after a log-in on the phone are closed, as the technician would.
-            while (phone.OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0)
-            {
-                phone.Type("back");
-                Thread.Sleep(500);
-            }
+            await phone.LogInAs("5550101002", "5678");
             mark = phone.Printed.Length;
             Thread.Sleep(2500); // a view model pushes no page within 2 s of the last one it pushed appearing
             return await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo);
