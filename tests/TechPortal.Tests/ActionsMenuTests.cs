@@ -9,6 +9,8 @@ using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages;
@@ -235,10 +237,13 @@ namespace TechPortal.Tests
             var branch = phone.WaitFor(() => order.Emails.FirstOrDefault(e => e.Email == "branch.manager@clearwatercu.example"));
             Do(() => { branch.IsChecked = true; order.CheckSelectedEmails(); });
             var mark = Mark;
-            Do(() => order.SendEmailCommand.Execute(null));
+            // A tap is turned away while the screen is busy with the addresses, so it is tapped until it asks.
+            phone.TouchUntil(() => order.SendEmailCommand.Execute(null), () => phone.Printed.IndexOf("Do you want to send the work order", mark, StringComparison.Ordinal) >= 0);
 
             Answer(mark, "Do you want to send the work order to the selected recipient?", "1");
             Answer(mark, "Emails have been sent successfully", "1");
+            var sent = (await App.DataClient.GetEntitiesByType(nameof(EmailForReceiptLocal), App.empNo)).Select(e => e.GetEntity<EmailForReceiptLocal>());
+            Assert.Contains(sent, s => s.JobNo == 5013 && s.Emails == "branch.manager@clearwatercu.example" && s.EntityStatus == EntityStatus.Synchronized);
         }
 
         [Fact]
