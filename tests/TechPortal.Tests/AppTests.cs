@@ -72,7 +72,7 @@ namespace TechPortal.Tests
         [Fact]
         public void TheContainerResolvesWhatTheAppRegisters()
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             var assembly = typeof(App).Assembly;
             var registered = AppTypes()
                 .Where(t => t.IsClass && !t.IsAbstract && (t.Name.EndsWith("ServiceClient")
@@ -112,7 +112,7 @@ namespace TechPortal.Tests
         [InlineData("TimeCardMenuViewModel", "TimeCardMenuPage")]
         public void EachScreenIsMadeThroughTheViewFactory(string viewModelName, string pageName)
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             var viewModelType = AppTypes().Single(t => t.Name == viewModelName);
             var job = new TechJobModel { JobNo = 1001, EmpNo = 101, systemNo = 1 };
             var uiJob = new TechJobUiModel { JobNo = 1001, EmpNo = 101, systemNo = 1 };

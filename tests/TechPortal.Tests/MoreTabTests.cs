@@ -168,7 +168,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AtStart_TheLastTechniciansSessionHoursDecideTheSavedLogin()
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             while (await App.DataClient.GetActiveLoginAsync() != null)
                 await LoginHelper.LogOutAsync(App.DataClient, DependencyResolutionManager.Resolve<IAppService>());
             Assert.True(await Phone.LogIn("5550101002", "5678"));
@@ -184,7 +184,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task AppointmentsSetting_IsEachTechniciansOwn()
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             var setting = DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>();
             Assert.True(await Phone.LogIn("5550101002", "5678"));
             await setting.ChangeShowPermissionAsync(false);
@@ -239,7 +239,7 @@ namespace TechPortal.Tests
         [Fact]
         public void About_ALongPressOnTheVersionShowsTheAvailableVersion()
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             var about = phone.OnMain(() => (AboutViewModel)new NavigationPage(ViewFactory.CreatePage<AboutViewModel>()).CurrentPage.BindingContext);
 
             // What the long press on the current version runs.

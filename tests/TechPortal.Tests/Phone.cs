@@ -127,13 +127,16 @@ namespace TechPortal.Tests
             .SelectMany(p => p is MultiPage<Page> tabs ? tabs.Children.Prepend(p) : new[] { p })
             .OfType<TPage>().LastOrDefault();
 
+        /// <summary>The app started: its login page is shown, or its home page once a technician has logged in.</summary>
+        public void WaitForStart() => WaitFor(() => App.HomePage ?? (Page)Stacked<LoginPage>());
+
         /// <summary>
         /// The technician logged in once the app has started, as the login page logs in, and the messages that
         /// pop up after a log-in closed with the back button, as the technician would.
         /// </summary>
         public async Task LogInAs(string phoneNo, string pin)
         {
-            WaitFor(() => App.HomePage ?? (Page)Stacked<LoginPage>());
+            WaitForStart();
             Assert.True(await LogIn(phoneNo, pin));
             while (OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0)
             {

@@ -23,7 +23,7 @@ namespace TechPortal.Tests
         [Fact]
         public async Task LogInReadTheDaysJobsAndReadBackAPostedStatusChange()
         {
-            phone.WaitForPage<LoginPage>();
+            phone.WaitForStart();
             var appService = DependencyResolutionManager.Resolve<IAppService>();
             var infoService = DependencyService.Get<IInfoService>();
 
