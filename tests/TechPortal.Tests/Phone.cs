@@ -127,8 +127,11 @@ namespace TechPortal.Tests
             .SelectMany(p => p is MultiPage<Page> tabs ? tabs.Children.Prepend(p) : new[] { p })
             .OfType<TPage>().LastOrDefault();
 
-        /// <summary>The app started: its login page is shown, or its home page once a technician has logged in.</summary>
-        public void WaitForStart() => WaitFor(() => App.HomePage ?? (Page)Stacked<LoginPage>());
+        /// <summary>
+        /// The app started: it has shown its login page (a test may since have left another page on top, such as
+        /// the root a sent work order goes back to).
+        /// </summary>
+        public void WaitForStart() => WaitFor(() => Printed.Contains("== LoginPage") ? "" : null);
 
         /// <summary>
         /// The technician logged in once the app has started, as the login page logs in, and the messages that
