@@ -86,12 +86,12 @@ IEnumerable<(DateTime Start, DateTime End, string Reason, int JobNo)> Activities
         if (start.Date >= from.Date && start.Date <= to.Date)
             yield return (start, end, (string)p["Reason"], (int?)p["AssociatedJobNumber"] ?? 0);
     }
-    // An appointment is worked time once it is started (1) or finished (2); a scheduled one is not yet.
+    // An appointment is worked time once it is started (1, running until now) or finished (2, until its end); a scheduled one is not yet.
     foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo && (int?)a["TimeOffState"] is 1 or 2))
     {
         var start = Store.Date(a["TimeOffStart"]).Value;
         if (start.Date >= from.Date && start.Date <= to.Date)
-            yield return (start, Store.Date(a["TimeOffEnd"]).Value, (string)a["TimeOffType"], (int?)a["AssociatedJobNumber"] ?? 0);
+            yield return (start, (int)a["TimeOffState"] == 2 ? Store.Date(a["TimeOffEnd"]).Value : DateTime.Now, (string)a["TimeOffType"], (int?)a["AssociatedJobNumber"] ?? 0);
     }
 }
 string Hours(double minutes) => ((int)minutes / 60) + ":" + ((int)minutes % 60).ToString("00");
@@ -285,9 +285,6 @@ Post(T + "CreateOrUpdateJobPart", c =>
     var line = ByJob(c, "jobParts", jobNo, "job_no").Select(p => (int)p["jobline_no"]).DefaultIfEmpty(0).Max() + 1;
     part["jobline_no"] = line;
     c.S["jobParts"].Add(part);
-    // A part taken from the truck leaves the truck inventory.
-    var truck = c.S.All("truckItems").FirstOrDefault(t => (int)t["EmpNo"] == c.EmpNo && (string)t["Item_No"] == (string)part["item_no"]);
-    if (truck != null) { truck["Qty"] = Math.Max(0, (int)truck["Qty"] - (int)(decimal)part["quantity"]); truck["ActualDate"] = Store.Iso(DateTime.Now); }
     return line;
 });
 Get(T + "DeleteJobPart", c =>
@@ -299,7 +296,13 @@ Get(T + "DeleteJobPart", c =>
 Post(T + "UpdateJobPartsCompleteStatus", c =>
 {
     var lines = JArray.Parse(c.Bs("partsNo") ?? "[]").Values<int>().ToList();
-    foreach (var p in ByJob(c, "jobParts", c.Bi("jobNo"), "job_no").Where(p => lines.Contains((int)p["jobline_no"]))) p["IsCompleted"] = true;
+    foreach (var p in ByJob(c, "jobParts", c.Bi("jobNo"), "job_no").Where(p => lines.Contains((int)p["jobline_no"]) && (bool?)p["IsCompleted"] != true))
+    {
+        p["IsCompleted"] = true;
+        // A completed part taken from the truck leaves the truck inventory.
+        var truck = c.S.All("truckItems").FirstOrDefault(t => (int)t["EmpNo"] == c.EmpNo && (string)t["Item_No"] == (string)p["item_no"]);
+        if (truck != null) { truck["Qty"] = Math.Max(0, (int)truck["Qty"] - (int)(decimal)p["quantity"]); truck["ActualDate"] = Store.Iso(DateTime.Now); }
+    }
     return true;
 });
 Get(T + "GetItemPrice", c => (decimal?)c.S.All("items").FirstOrDefault(i => (string)i["Code"] == c.Q("item_no"))?["UnitPrice"] ?? 0m);
@@ -980,7 +983,7 @@ Post(Job + "CreateServiceJob", c =>
         ["SiteAddress"] = site["Address1"], ["SiteAddress2"] = site["Address2"], ["siteCity"] = site["City"], ["siteState"] = site["State"],
         ["siteZip"] = site["Zip"], ["sitePhone"] = site["Phone"], ["siteType"] = site["SiteType"], ["jobType"] = "SV", ["jobTypeDescr"] = "Service",
         ["JobRequest"] = m["Job_Request_No"], ["JobRequestDescription"] = request?["Description"], ["systemNo"] = sys?["SystemNo"],
-        ["sysType"] = sys?["Description"], ["SysTypeId"] = sys?["SysTypeId"], ["ScheduledDate"] = Store.Iso(date), ["assign_date"] = Store.Iso(date),
+        ["sysType"] = sys?["Description"], ["SysTypeId"] = sys?["SysTypeId"], ["panelLocation"] = sys?["PanelLocation"], ["ScheduledDate"] = Store.Iso(date), ["assign_date"] = Store.Iso(date),
         ["SiteBranchNo"] = site["BranchNo"], ["JobComment"] = m["Comment"], ["RequestedBy"] = c.EmpName, ["CustomerName"] = Customer(c, (int)site["CustNo"])?["Name"],
     };
     if (assign) c.S["jobs"].Add(job);
