@@ -24,7 +24,7 @@ namespace TechPortal.Host
         const int MaxRows = 50;
         static readonly Rectangle Bounds = new Rectangle(0, 0, 360, 640);
         static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        static readonly ConditionalWeakTable<object, View> itemViews = new ConditionalWeakTable<object, View>();
+        static readonly ConditionalWeakTable<ItemsView, ConditionalWeakTable<object, View>> itemViews = new ConditionalWeakTable<ItemsView, ConditionalWeakTable<object, View>>();
         static readonly BindablePropertyKey isFocusedKey = (BindablePropertyKey)typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
 
         List<Page> shown = new List<Page>();
@@ -220,24 +220,36 @@ namespace TechPortal.Host
 
         /// <summary>
         /// A thing that can be touched; a control takes the touch only when it and every view around it
-        /// are enabled, as the phone's renderers let it through.
+        /// are enabled, as the phone's renderers let it through. An input transparent control is no
+        /// target: the touch goes to what is beneath it.
         /// </summary>
         void Target(string line, Action<string> touch, Element control = null)
         {
+            if (control is VisualElement { InputTransparent: true })
+            {
+                Line(line);
+                return;
+            }
             targets.Add(value =>
             {
-                for (var e = control; e != null; e = e.Parent)
-                    if (e is VisualElement { IsEnabled: false })
-                        return;
-                touch(value);
+                if (Enabled(control))
+                    touch(value);
             });
             Line($"[{targets.Count}] {line}");
         }
+
+        static bool Enabled(Element e) => e == null || !(e is VisualElement { IsEnabled: false }) && Enabled(e.Parent);
 
         void Walk(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible)
                 return;
+            // An input transparent view takes no touch (its taps go to what is beneath it): it is only drawn.
+            if (element is VisualElement { InputTransparent: true })
+            {
+                Draw(element);
+                return;
+            }
             // A view with the app's touch effect: a tap runs its tap command, "N long" its long press.
             if (TouchEffect.GetLongPressCommand(element) != null)
                 longPresses[targets.Count + 1] = element;
@@ -296,10 +308,10 @@ namespace TechPortal.Host
                     {
                         if (button.IsEnabled)
                             ((IButtonController)button).SendClicked();
-                    });
+                    }, button);
                     return;
                 case ImageButton imageButton:
-                    Target($"image button: {(imageButton.Source as FileImageSource)?.File}", _ => ((IButtonController)imageButton).SendClicked());
+                    Target($"image button: {(imageButton.Source as FileImageSource)?.File}", _ => ((IButtonController)imageButton).SendClicked(), imageButton);
                     return;
                 case Switch toggle:
                     Target($"switch: {(toggle.IsToggled ? "on" : "off")}", _ => toggle.IsToggled = !toggle.IsToggled, toggle);
@@ -316,14 +328,14 @@ namespace TechPortal.Host
                         value => picker.SelectedIndex = picker.Items.IndexOf(picker.Items.FirstOrDefault(i => string.Equals(i, value, StringComparison.OrdinalIgnoreCase))), picker);
                     return;
                 case DatePicker datePicker:
-                    Target($"date: {datePicker.Date:yyyy-MM-dd}", value =>
+                    Target($"date: {datePicker.Date:yyyy-MM-dd}{(Enabled(datePicker) ? "" : " (disabled)")}", value =>
                     {
                         if (DateTime.TryParse(value, out var date))
                             datePicker.Date = date;
                     }, datePicker);
                     return;
                 case TimePicker timePicker:
-                    Target($"time: {timePicker.Time:hh\\:mm}", value =>
+                    Target($"time: {timePicker.Time:hh\\:mm}{(Enabled(timePicker) ? "" : " (disabled)")}", value =>
                     {
                         if (TimeSpan.TryParse(value, out var time))
                             timePicker.Time = time;
@@ -432,7 +444,7 @@ namespace TechPortal.Host
 
         /// <summary>
         /// A collection view's items are made from its templates, as its renderer would, and kept for
-        /// the item.
+        /// the item in that view.
         /// </summary>
         void WalkItems(ItemsView itemsView)
         {
@@ -479,7 +491,8 @@ namespace TechPortal.Host
                 return;
             }
 
-            if (!itemViews.TryGetValue(item, out var view))
+            var views = itemViews.GetOrCreateValue(itemsView);
+            if (!views.TryGetValue(item, out var view))
             {
                 var selected = template is DataTemplateSelector selector ? selector.SelectTemplate(item, itemsView) : template;
                 var content = selected.CreateContent();
@@ -491,7 +504,7 @@ namespace TechPortal.Host
                 }
                 view.BindingContext = item;
                 view.Parent = itemsView;
-                itemViews.Add(item, view);
+                views.Add(item, view);
             }
             Walk(view);
         }
