@@ -10,6 +10,7 @@ using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
 using TelnoTor.Mobile.MelleMex.Models.Local;
+using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Pages.Job;
 using TelnoTor.Mobile.MelleMex.Services;
@@ -23,7 +24,8 @@ namespace TechPortal.Tests
 {
     /// <summary>
     /// Signatures drawn on the host's pad: the arrival signature after the JHA form, a job cleared with
-    /// the customer's signature, and one cleared when the customer cannot sign.
+    /// the customer's signature, one cleared when the customer cannot sign, and the COC's kept when Clear is
+    /// answered No.
     /// </summary>
     public class SignatureTests
     {
@@ -82,9 +84,28 @@ namespace TechPortal.Tests
             Assert.True(await DependencyResolutionManager.Resolve<IJobServiceClient>().HasSignature(job.JobNo));
         }
 
-        async Task<TechJobModel> LogInAndGetJob(int jobNo)
+        [Fact]
+        public async Task CocForm_ClearAnsweredNo_KeepsTheSignatureThatIsSent()
         {
-            await phone.LogInAs("5550101002", "5678");
+            var job = global::AutoMapper.Mapper.Map<TechJobUiModel>(await LogInAndGetJob(5005, "5550101001", "1234")); // as the job page holds it
+            await phone.OnMain(() => ActionSheetService.GoToAction(ActionTitleConsts.CocFormOrSignature.Text, null, job));
+            Assert.NotNull(phone.Shown<CocFormViewModel>(mark, form => form.CocForm != null));
+            phone.Type("2");
+            phone.Type("3");
+            phone.Type("5");
+            Answer("[2] signature pad: blank", "2 sign");
+            Answer("[3] button: Clear", "3");
+            Answer("Do you want to clear the signature?", "2");
+            Answer("[alert] No");
+            Thread.Sleep(1000); // the screen turns away a tap within 0.8 s of the last one (MultiTapProtector)
+            phone.Type("4");
+            Answer("COC form sent successfully.");
+            Assert.True(await DependencyResolutionManager.Resolve<IJobServiceClient>().HasSignature(job.JobNo));
+        }
+
+        async Task<TechJobModel> LogInAndGetJob(int jobNo, string phoneNo = "5550101002", string pin = "5678")
+        {
+            await phone.LogInAs(phoneNo, pin);
             mark = phone.Printed.Length;
             Thread.Sleep(2500); // a view model pushes no page within 2 s of the last one it pushed appearing
             return await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo);
