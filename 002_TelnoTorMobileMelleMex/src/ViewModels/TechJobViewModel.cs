@@ -185,7 +185,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
 
         /// <summary>
         /// The cross street or subdivision saved on its page is the job's site's from then on; the
-        /// panel location page closes by the system type's name, and the job shows its new location.
+        /// panel location page closes by the system type's name, and the job shows its new location. The
+        /// COC or signature, a modal page, closes and the job reads again what clearing still needs.
         /// </summary>
         public override Action<object[]> GetOnClosePageAction(string actionName, TechJobModel job = null)
         {
@@ -195,6 +196,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 return args => techJob.SiteSubdivision = args?.FirstOrDefault() as string ?? techJob.SiteSubdivision;
             if (actionName == ActionTitleConsts.EnterSystemType.Text)
                 return args => NotifyPropertyChanged(nameof(techJob));
+            if (actionName == ActionTitleConsts.CocFormOrSignature.Text)
+                return async args => await RefreshClearedRequiredVariablesAsync();
             return base.GetOnClosePageAction(actionName, job);
         }
 
