@@ -9,6 +9,7 @@ using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TechPortal.Common.Enums;
 using TelnoTor.Mobile.MelleMex.Models;
+using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI.SendImage;
 using TelnoTor.Mobile.MelleMex.Pages;
 using TelnoTor.Mobile.MelleMex.Repositories;
@@ -209,6 +210,29 @@ namespace TechPortal.Tests
             }
             finally
             {
+                await DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().ChangeShowPermissionAsync(true);
+            }
+        }
+
+        [Fact]
+        public async Task AppointmentsSetting_OffAfterAThemeChange_NoReminderShows()
+        {
+            await phone.LogInAs("5550101002", "5678");
+            await AppointmentHelper.CheckForUpcomingAppointmentAsync(); // the reminder service of the process, made before
+            var appointment = new TimeOffAppointmentModel { EmpNo = App.empNo, TimeOffType = "Training", TimeOffStart = DateTime.Now.AddMinutes(20.5), TimeOffEnd = DateTime.Now.AddHours(1) };
+            await App.DataClient.Save(appointment);
+            try
+            {
+                // A new theme or language makes a new App, which registers the repository anew.
+                DependencyService.Register<IUpcomingAppointmentsNotificationsEnablingRepository, UpcomingAppointmentsNotificationsEnablingRepository>();
+                Open<AppointmentsSettingsViewModel>().SwitchOn = false;
+                var reminders = Count("Training starts in");
+                _ = phone.OnMain(AppointmentHelper.RemindAboutUpcomingAppointmentAsync);
+                Assert.Null(phone.WaitFor(() => Count("Training starts in") > reminders ? "" : null, 5));
+            }
+            finally
+            {
+                await App.DataClient.Delete<TimeOffAppointmentModel>(appointment.Id);
                 await DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().ChangeShowPermissionAsync(true);
             }
         }

@@ -28,12 +28,10 @@ namespace TelnoTor.Mobile.MelleMex.Services
     {
         private static readonly string UpcomingAppointmentPopupTitle = Texts.UpcomingAppointmentPopupTitle;
 
-        private readonly IUpcomingAppointmentsNotificationsEnablingRepository _notificationShowPermissionRepo;
         private readonly IDeviceNotification _deviceNotification;
 
         public UpcomingAppointmentsService()
         {
-            _notificationShowPermissionRepo = DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>();
             _deviceNotification = DependencyService.Resolve<IDeviceNotification>();
         }
 
@@ -54,7 +52,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         {
             // When the user has turned these reminders off, nothing is fetched and no message is
             // shown.
-            if (!_notificationShowPermissionRepo.AreUpcomingNotificationsAllowedToShow)
+            if (!DependencyService.Resolve<IUpcomingAppointmentsNotificationsEnablingRepository>().AreUpcomingNotificationsAllowedToShow)
             {
                 return;
             }
