@@ -1,6 +1,6 @@
 // Stand-in for SignaturePad.Forms (package Xamarin.Controls.SignaturePad.Forms): a pad to sign on. It keeps the
-// strokes drawn on it (each a list of points), tells when a stroke is completed or the pad cleared, and draws
-// the strokes into an image with SkiaSharp.
+// strokes drawn on it (each a list of points), tells when a stroke is completed or the pad cleared (its event and
+// its ClearedCommand), and draws the strokes into an image with SkiaSharp.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -127,6 +127,7 @@ namespace SignaturePad.Forms
             strokes.Clear();
             IsBlank = true;
             Cleared?.Invoke(this, EventArgs.Empty);
+            ClearedCommand?.Execute(null);
         }
 
         /// <summary>
