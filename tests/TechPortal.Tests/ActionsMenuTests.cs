@@ -102,9 +102,24 @@ namespace TechPortal.Tests
             Do(() => add.Text = "Rear door contact replaced");
             Do(() => add.SaveCommand.Execute(null));
 
-            var listed = phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => !c.IsHeader && c.Comment.Text == "Rear door contact replaced"));
+            var listed = phone.WaitFor(() => comments.Comments?.FirstOrDefault(c => c.Comment.Text == "Rear door contact replaced"));
             Assert.NotNull(listed);
             Assert.Equal("Rear door contact replaced", phone.Show<JobCommentViewModel>(() => comments.SelectedComment = listed).Text);
+        }
+
+        [Fact]
+        public async Task AGroupsCommentIsListedOnce_ItsHeaderOpensIt()
+        {
+            var page = await OpenJob(5001);
+            var jobs = phone.Show<PreviousJobsCommentsViewModel>(() => page.GoToActionCommand.Execute(ActionTitleConsts.PreviousJobComments));
+            var job = phone.WaitFor(() => jobs.Jobs?.FirstOrDefault(j => j.Job?.JobNo == 5001));
+            var comments = phone.Show<OtherJobCommentsViewModel>(() => jobs.SelectedItem = job);
+            var listed = phone.WaitFor(() => comments.Comments?.Where(c => c.Comment.Text == "Customer reports zone 10 faults at night").ToList() is { Count: > 0 } l ? l : null);
+
+            var header = Assert.Single(listed);
+            Assert.True(header.IsHeader);
+            Assert.Contains("Dispatch", header.Title);
+            Assert.Equal(header.Comment.Text, phone.Show<JobCommentViewModel>(() => comments.SelectedComment = header).Text);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             get => null;
             set
             {
-                if (value == null || value.IsHeader)
+                if (value == null)
                     return;
 
                 techJob.JobCommentUiModel = value.Comment;
@@ -103,23 +103,20 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                     .ThenByDescending(x => x.Date)
                     .ToList();
 
-                // The header takes the first comment, so a group holding an important comment
+                // The header takes the first comment as its row, so a group holding an important comment
                 // gets the important header.
-                commentsUi.Add(new CommentModel
-                {
-                    IsHeader = true,
-                    HeaderText = group.Key.GetResourceText(),
-                    Comment = groupComments.First()
-                });
-
-                commentsUi.AddRange(groupComments.Select(x => new CommentModel
+                var rows = groupComments.Select(x => new CommentModel
                 {
                     Comment = x,
                     Title = $"{TimeHelper.FormatDateValue(x.Date)} {string.Format(Texts.JobCommentsBy, x.Author)}",
                     ChangeUserTitle = string.Format(Texts.JobCommentsBy, x.ChangeUserName),
                     IsChangeUserTitleVisible = !string.IsNullOrWhiteSpace(x.ChangeUserName) && x.ChangeUserName != x.Author,
                     IsVisibleToCustomer = x.IsVisibleForCustomer
-                }));
+                }).ToList();
+                rows[0].IsHeader = true;
+                rows[0].HeaderText = group.Key.GetResourceText();
+
+                commentsUi.AddRange(rows);
             }
 
             InvokeOnMainThread(() => Comments = commentsUi);
