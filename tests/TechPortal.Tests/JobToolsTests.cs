@@ -11,6 +11,7 @@ using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Constants;
+using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
 using TelnoTor.Mobile.MelleMex.Resources;
 using TelnoTor.Mobile.MelleMex.Services;
@@ -267,6 +268,17 @@ namespace TechPortal.Tests
 
             Assert.NotNull(phone.WaitFor(() => add.billing_code == "LABOR" ? add : null));
             Assert.True(add.IsQuantityEnabled);
+        }
+
+        [Fact]
+        public async Task AddPart_AnItemFromTheTruckIsPriced()
+        {
+            var add = AddPart(await Job(5001));
+            var items = phone.Show<JobItemsViewModel>(() => add.GoToActionCommand.Execute(ActionTitleConsts.SelectJobPartItem));
+            var detector = phone.WaitFor(() => items.UIJobItems?.OfType<TruckItemModel>().FirstOrDefault(item => item.Item_No == "PIR-100"));
+            phone.OnMain(() => { items.SelectJobItemCommand.Execute(detector); return 0; });
+
+            Assert.NotNull(phone.WaitFor(() => add.unit_price == 64m ? add : null));
         }
 
         [Fact]

@@ -399,6 +399,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
                     _part.billing_code = BillingCode.ITEM.ToString();
                     _part.RequiresInventory = true;
                     MaxInventoryQuantity = truckItem.Qty;
+                    SetItemPrice(truckItem.Item_No);
                     if (!string.IsNullOrEmpty(truckItem.SelectedSerialNumber))
                     {
                         // A serialized truck item is one piece with the serial number chosen.
@@ -421,6 +422,17 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
             NotifyPropertyChanged(nameof(BtnNewSerialScanVisible));
             NotifyPropertyChanged(nameof(ItemBeingReplacedSerialNoNeeded));
             NotifyPropertyChanged(nameof(IsDiscountExceedPrice));
+        }
+
+        /// <summary>
+        /// An item taken from the truck is priced by the service for this job and disposition.
+        /// </summary>
+        private async void SetItemPrice(string itemNo)
+        {
+            var price = await DependencyResolutionManager.Resolve<IJobPartsServiceClient>().GetItemsPrice(itemNo, _part.item_disposition,
+                techJob.SiteBranchNo, techJob.siteType, techJob.jobType, techJob.JobRequest, techJob.IsNationalAccountSite, techJob.JobNo, techJob.District).ConfigureAwait(false);
+
+            InvokeOnMainThread(() => unit_price = price);
         }
 
         protected override bool ShouldStartSyncProgress => false;
