@@ -86,12 +86,12 @@ IEnumerable<(DateTime Start, DateTime End, string Reason, int JobNo)> Activities
         if (start.Date >= from.Date && start.Date <= to.Date)
             yield return (start, end, (string)p["Reason"], (int?)p["AssociatedJobNumber"] ?? 0);
     }
-    // An appointment is worked time once it is started (1, running until now) or finished (2, until its end); a scheduled one is not yet.
+    // An appointment is worked time once it is started (1, running until now, or until its start if that is later) or finished (2, until its end); a scheduled one is not yet.
     foreach (var a in c.S.All("timeOffAppointments").Where(a => (int)a["EmpNo"] == c.EmpNo && (int?)a["TimeOffState"] is 1 or 2))
     {
         var start = Store.Date(a["TimeOffStart"]).Value;
         if (start.Date >= from.Date && start.Date <= to.Date)
-            yield return (start, (int)a["TimeOffState"] == 2 ? Store.Date(a["TimeOffEnd"]).Value : DateTime.Now, (string)a["TimeOffType"], (int?)a["AssociatedJobNumber"] ?? 0);
+            yield return (start, (int)a["TimeOffState"] == 2 ? Store.Date(a["TimeOffEnd"]).Value : DateTime.Now > start ? DateTime.Now : start, (string)a["TimeOffType"], (int?)a["AssociatedJobNumber"] ?? 0);
     }
 }
 string Hours(double minutes) => ((int)minutes / 60) + ":" + ((int)minutes % 60).ToString("00");
@@ -216,6 +216,7 @@ Post(T + "UpdateJobEmployeeStatusExt", c =>
     job["EmployeeStatus"] = status;
     var dateField = status switch { "En-Route" => "enroute_date", "On-site" => "onsite_date", "Cleared" => "clear_date", _ => null };
     if (dateField != null) job[dateField] = Store.Iso(when);
+    if (status == "Cleared") foreach (var p in ByJob(c, "jobParts", (int)job["JobNo"], "job_no").Where(p => (bool?)p["IsCompleted"] == true)) TakeFromTruck(c, p);
     if ((bool?)c.B("partsPending") == true) job["JobStatus"] = "Parts Pending";
     else if (status == "Cleared") job["JobStatus"] = (bool?)c.B("clearJob") == true ? "Cleared" : "Incomplete";
     if (c.B("jobLevel") is { Type: not JTokenType.Null } level) job["joblevel_no"] = level;
@@ -273,6 +274,18 @@ Post(T + "InsertJobSignature", c =>
 });
 
 // ---------- Parts, items, truck inventory ----------
+// A completed part taken from the truck leaves the truck inventory once: its quantity and its serial, with a new
+// ActualDate so that SyncTruckItems hands the change on.
+void TakeFromTruck(Ctx c, JObject p)
+{
+    if ((bool?)p["TakenFromTruck"] == true) return;
+    p["TakenFromTruck"] = true;
+    var truck = c.S.All("truckItems").FirstOrDefault(t => (int)t["EmpNo"] == c.EmpNo && (string)t["Item_No"] == (string)p["item_no"]);
+    if (truck == null) return;
+    truck["Qty"] = Math.Max(0, (int)truck["Qty"] - (int)(decimal)p["quantity"]);
+    ((JArray)truck["SerialNumbers"])?.FirstOrDefault(s => (string)s == (string)p["newItemSerialNo"])?.Remove();
+    truck["ActualDate"] = Store.Iso(DateTime.Now);
+}
 Get(T + "GetJobParts", c => Arr(ByJob(c, "jobParts", c.Qi("jobNo"), "job_no")));
 Post(T + "GetJobPartsByJobNos", c => Arr(c.S.All("jobParts").Where(p => c.B("jobNos").Values<int>().Contains((int)p["job_no"]))));
 Get(T + "GetJobPart", c => ByJob(c, "jobParts", c.Qi("jobNo"), "job_no").FirstOrDefault(p => (int)p["jobline_no"] == c.Qi("jobPartNo")));
@@ -299,9 +312,7 @@ Post(T + "UpdateJobPartsCompleteStatus", c =>
     foreach (var p in ByJob(c, "jobParts", c.Bi("jobNo"), "job_no").Where(p => lines.Contains((int)p["jobline_no"]) && (bool?)p["IsCompleted"] != true))
     {
         p["IsCompleted"] = true;
-        // A completed part taken from the truck leaves the truck inventory.
-        var truck = c.S.All("truckItems").FirstOrDefault(t => (int)t["EmpNo"] == c.EmpNo && (string)t["Item_No"] == (string)p["item_no"]);
-        if (truck != null) { truck["Qty"] = Math.Max(0, (int)truck["Qty"] - (int)(decimal)p["quantity"]); truck["ActualDate"] = Store.Iso(DateTime.Now); }
+        TakeFromTruck(c, p);
     }
     return true;
 });
@@ -382,7 +393,7 @@ Post(T + "CreateACHPayment", c =>
 {
     if (Customer(c, c.Bi("custNumber")) == null) return "Customer not found";
     if ((bool?)c.B("savepayment") == true) SavePayment(c, c.Bi("custNumber"), "BA," + Last4(c.Bs("bankAccountNumber")));
-    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("paymentAmount"), "BA", null);
+    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("paymentAmount"), "EC", null);
     return "ACH payment success";
 });
 Post(T + "CreateCCPayment", c =>
@@ -397,7 +408,7 @@ Post(T + "PaymentWithExistingPayment", c =>
     var saved = (JArray)Customer(c, c.Bi("custNumber"))?["SavedPayments"];
     if (saved == null || !saved.Any(s => ((string)s).StartsWith(c.Bs("paymentType") ?? "\0") || (string)s == c.Bs("paymentType")))
         return "Saved payment not found";
-    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("amt"), c.Bs("paymentType").Split(',')[0], null);
+    AddPayment(c, JobOf(c.Bs("strJobNo")), (decimal)c.B("amt"), c.Bs("paymentType").Split(',')[0].Replace("BA", "EC"), null);
     return "Payment success";
 });
 
