@@ -304,7 +304,7 @@ namespace TechPortal.Host
                     }, searchBar);
                     return;
                 case Button button:
-                    Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(button.IsEnabled ? "" : " (disabled)")}", _ =>
+                    Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(Enabled(button) ? "" : " (disabled)")}", _ =>
                     {
                         if (button.IsEnabled)
                             ((IButtonController)button).SendClicked();
