@@ -304,11 +304,7 @@ namespace TechPortal.Host
                     }, searchBar);
                     return;
                 case Button button:
-                    Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(Enabled(button) ? "" : " (disabled)")}", _ =>
-                    {
-                        if (button.IsEnabled)
-                            ((IButtonController)button).SendClicked();
-                    }, button);
+                    Target($"button: {(string.IsNullOrEmpty(button.Text) ? (button.ImageSource as FileImageSource)?.File : button.Text)}{(Enabled(button) ? "" : " (disabled)")}", _ => ((IButtonController)button).SendClicked(), button);
                     return;
                 case ImageButton imageButton:
                     Target($"image button: {(imageButton.Source as FileImageSource)?.File}", _ => ((IButtonController)imageButton).SendClicked(), imageButton);

@@ -309,7 +309,7 @@ Get(T + "DeleteJobPart", c =>
 Post(T + "UpdateJobPartsCompleteStatus", c =>
 {
     var lines = JArray.Parse(c.Bs("partsNo") ?? "[]").Values<int>().ToList();
-    foreach (var p in ByJob(c, "jobParts", c.Bi("jobNo"), "job_no").Where(p => lines.Contains((int)p["jobline_no"]) && (bool?)p["IsCompleted"] != true))
+    foreach (var p in ByJob(c, "jobParts", c.Bi("jobNo"), "job_no").Where(p => lines.Contains((int)p["jobline_no"])))
     {
         p["IsCompleted"] = true;
         TakeFromTruck(c, p);
