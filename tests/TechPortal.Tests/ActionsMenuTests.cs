@@ -33,6 +33,7 @@ namespace TechPortal.Tests
     {
         readonly Phone phone = Phone.Instance;
         Page start;
+        NavigationPage startStack;
         TechnicianModel before;
 
         /// <summary>The job's page as the jobs list opens it, on top of the page shown.</summary>
@@ -42,6 +43,7 @@ namespace TechPortal.Tests
             await phone.LogInAs("5550101001", "1234");
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
             start ??= phone.OnMain(() => App.CurrentPage);
+            startStack ??= phone.OnMain(() => start.Parent as NavigationPage);
             return phone.Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
         }
 
@@ -351,6 +353,9 @@ namespace TechPortal.Tests
                 var main = Application.Current.MainPage.Navigation;
                 while (main.ModalStack.Any())
                     await main.PopModalAsync(false);
+                // A screen that goes back to the jobs list (a sent work order) clears the stack the test started on.
+                if (startStack != null && !startStack.Navigation.NavigationStack.Contains(start))
+                    startStack.Navigation.InsertPageBefore(start, startStack.Navigation.NavigationStack[0]);
                 while (start.Navigation.NavigationStack.Count > 1 && start.Navigation.NavigationStack.Last() != start)
                     await start.Navigation.PopAsync(false);
                 return 0;
