@@ -34,6 +34,7 @@ namespace TechPortal.Tests
         readonly Phone phone = Phone.Instance;
         Page start;
         NavigationPage startStack;
+        Page[] startPages;
         TechnicianModel before;
 
         /// <summary>The job's page as the jobs list opens it, on top of the page shown.</summary>
@@ -44,6 +45,7 @@ namespace TechPortal.Tests
             var job = AutoMapper.Mapper.Map<TechJobUiModel>(await DependencyResolutionManager.Resolve<IJobServiceClient>().GetTechJob(jobNo));
             start ??= phone.OnMain(() => App.CurrentPage);
             startStack ??= phone.OnMain(() => start.Parent as NavigationPage);
+            startPages ??= phone.OnMain(() => startStack?.Navigation.NavigationStack.ToArray());
             return phone.Show<TechJobViewModel>(() => App.CurrentViewModel.ShowViewModel<TechJobViewModel>(job));
         }
 
@@ -353,9 +355,14 @@ namespace TechPortal.Tests
                 var main = Application.Current.MainPage.Navigation;
                 while (main.ModalStack.Any())
                     await main.PopModalAsync(false);
-                // A screen that goes back to the jobs list (a sent work order) clears the stack the test started on.
+                // A screen that goes back to the jobs list (a sent work order) clears the stack the test started on:
+                // its pages (the login page among them) are put back under what is left.
                 if (startStack != null && !startStack.Navigation.NavigationStack.Contains(start))
-                    startStack.Navigation.InsertPageBefore(start, startStack.Navigation.NavigationStack[0]);
+                {
+                    var left = startStack.Navigation.NavigationStack[0];
+                    foreach (var page in startPages)
+                        startStack.Navigation.InsertPageBefore(page, left);
+                }
                 while (start.Navigation.NavigationStack.Count > 1 && start.Navigation.NavigationStack.Last() != start)
                     await start.Navigation.PopAsync(false);
                 return 0;

@@ -53,6 +53,7 @@ namespace TechPortal.Tests
 
             // A tap is turned away while the last one's busy flags clear, so it is tapped until taken.
             phone.OnMain(() => viewModel.Password = "1234");
+            var mark = phone.Printed.Length;
             Assert.NotNull(phone.WaitFor(() =>
             {
                 if (Home() == null && !viewModel.IsBusy)
@@ -61,9 +62,9 @@ namespace TechPortal.Tests
             }));
             Assert.Equal(101, phone.OnMain(() => App.empNo));
 
-            // The time card alert that follows a log-in is skipped; the jobs tab then shows today's jobs.
-            Assert.NotNull(phone.WaitFor(() => phone.Printed.Contains("[alert] Time card not approved") ? "" : null));
-            phone.Type("2");
+            // The time card alert that follows a log-in (once a run) is skipped; the jobs tab then shows today's jobs.
+            if (phone.WaitFor(() => phone.Printed.IndexOf("[alert] Time card not approved", mark, StringComparison.Ordinal) >= 0 ? "" : null, 5) != null)
+                phone.Type("2");
             var jobs = phone.WaitFor(() => phone.TopPage is TechJobsPage page && page.BindingContext is TechJobsViewModel list && list.Jobs?.Count > 0 ? list.Jobs : null);
             Assert.NotNull(jobs);
             Assert.All(jobs, job => Assert.Equal(101, ((TechJobModel)job).EmpNo));
