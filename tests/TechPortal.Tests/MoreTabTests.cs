@@ -90,7 +90,8 @@ namespace TechPortal.Tests
             await phone.LogInAs("5550101002", "5678");
             var addImage = Open<SendImageViewModel>((object)null);
             Assert.True(addImage.ShouldEnterJobNo);
-            Assert.NotNull(phone.WaitFor(() => addImage.Categories?.FirstOrDefault()));
+            // A tap is turned away while the screen is busy, and the stored categories show before its load clears that.
+            Assert.NotNull(phone.WaitFor(() => addImage.IsBusy ? null : addImage.Categories?.FirstOrDefault()));
             phone.OnMain(() =>
             {
                 addImage.JobNoString = "5008";
