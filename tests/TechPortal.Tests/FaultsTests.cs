@@ -5,19 +5,24 @@ using System.Threading;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
+using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Helper.BackgroundSync;
+using TelnoTor.Mobile.MelleMex.Helper.DataServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Managers.Base;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Base;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
+using TelnoTor.Mobile.MelleMex.Models.Local;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Models.UI;
+using TelnoTor.Mobile.BusinessObjects;
 using TelnoTor.Mobile.BusinessObjects.Enums;
 using TelnoTor.Mobile.MelleMex.Services;
 using TelnoTor.Mobile.MelleMex.ViewModels;
 using TelnoTor.Mobile.MelleMex.ViewModels.Job;
+using TelnoTor.Mobile.MelleMex.ViewModels.JobStatus;
 using TelnoTor.Mobile.MelleMex.ViewModels.TimeCard;
 using Xamarin.Forms;
 using Xunit;
@@ -25,7 +30,7 @@ using Xunit;
 namespace TechPortal.Tests
 {
     /// <summary>
-    /// Rules and branches of the app that gave a wrong result on good input (issues 21 and 25), each through the app's
+    /// Rules and branches of the app that gave a wrong result on good input (issues 21, 25 and 39), each through the app's
     /// own view models and managers against the server stand-in.
     /// </summary>
     public class FaultsTests
@@ -122,6 +127,62 @@ namespace TechPortal.Tests
 
             Assert.NotNull(phone.WaitFor(() => shown ? "" : null));
             Assert.False(phone.OnMain(() => rmr.IsValid));
+        }
+
+        [Fact]
+        public async Task AfterAJobSetStraightToOnSiteAndCleared_AnotherJobsOnSiteBringsUpItsJhaForm()
+        {
+            await phone.LogInAs("5550101002", "5678");
+            await OfflineSyncAccess.SynchTechJobs();
+            Thread.Sleep(2500); // a view model pushes no page within 2 s of the last one it pushed appearing
+            var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
+            var (done, next) = (await jobs.GetTechJob(5009), await jobs.GetTechJob(5003));
+            EmployeeStatusLocal Status(TechJobModel job, string status) =>
+                new EmployeeStatusLocal { JobNo = job.JobNo, seqNo = (short)job.seqNo, newStatus = status, jobLevel = job.joblevel_no };
+
+            // 5009 goes straight to On-site, its JHA form is submitted, and it is cleared.
+            await SetStatusService.SubmitStatus(Status(done, "On-site"));
+            var form = new JhaFormModel { JobNo = done.JobNo, SeqNo = done.seqNo, EmpNo = 102, JobDescription = "Battery swap" };
+            await DependencyResolutionManager.Resolve<IPostDataServiceClient>().PostObjectTask(form.Copy(), PostObjectNotifyOption.None, false);
+            await SetStatusService.SubmitStatus(Status(done, "Cleared"));
+
+            await SetStatusService.SubmitStatus(Status(next, "En-Route"));
+            var mark = phone.Printed.Length;
+            await phone.OnMain(() => SetStatusService.SetOnsiteStatus(next, Status(next, "On-site"), _ => { }));
+            var shown = phone.Shown<JhaFormForOnsiteStatusViewModel>(mark);
+            await phone.OnMain(() => Application.Current.MainPage.Navigation.PopModalAsync(false));
+            await SetStatusService.SubmitStatus(Status(next, "Cleared")); // no job is left on site for the next test
+            Assert.Equal(next.JobNo, shown?.techJob.JobNo);
+        }
+
+        [Fact]
+        public async Task AnRmrIsSentForTheNumberOnScreen_NotForOneLookedUpBefore()
+        {
+            await phone.LogInAs("5550101001", "1234");
+            var rmr = phone.OnMain(() => new RmrCommissionViewModel());
+            phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? "" : null);
+            phone.OnMain(() =>
+            {
+                rmr.JobNoString = "123456781";
+                rmr.RmrIncreaseString = "15";
+                rmr.SaveTimeCommand.Execute(null); // refused: no description, but the number is looked up
+                return 0;
+            });
+            phone.WaitFor(() => rmr.JobIsValidated && !rmr.IsBusy ? "" : null);
+            Thread.Sleep(1000); // the screen takes a tap once the first one's command has let go of it
+            phone.OnMain(() =>
+            {
+                rmr.JobNoString = "123456782";
+                rmr.Description = "Added a keypad";
+                rmr.SaveTimeCommand.Execute(null);
+                return 0;
+            });
+
+            var client = DependencyResolutionManager.Resolve<ITimeCardServiceClient>();
+            RmrCommission sent = null;
+            for (var i = 0; i < 50 && sent == null; i++, await Task.Delay(200))
+                sent = (await client.GetRmrCommissions()).FirstOrDefault(r => r.Description == "Added a keypad");
+            Assert.Equal(123456782, sent?.JobNo);
         }
 
         [Fact]

@@ -723,11 +723,12 @@ namespace TelnoTor.Mobile.MelleMex.Data
         }
 
         /// <summary>
-        /// The technician's records of one kind, sent or not.
+        /// The technician's records of one kind, sent or not, newest first.
         /// </summary>
         public Task<List<LocallyStoredEntity>> GetEntitiesByType(string entityType, int empNo)
         {
-            return Get<LocallyStoredEntity>(x => x.EntityType == entityType && x.EmpNo == empNo);
+            return Connection.Table<LocallyStoredEntity>().Where(x => x.EntityType == entityType && x.EmpNo == empNo)
+                .OrderByDescending(x => x.Id).ToListAsync();
         }
 
         /// <summary>

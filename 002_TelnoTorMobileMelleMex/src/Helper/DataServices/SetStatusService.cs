@@ -456,8 +456,8 @@ namespace TelnoTor.Mobile.MelleMex.Helper.DataServices
             var currentKey = keys.FirstOrDefault(el => el.Item1 == jobNo && el.Item2 == seqNo);
             keys.Remove(currentKey);
 
-            // First matching record per job and sequence pair; First cannot throw because every
-            // key was built from this same list.
+            // First matching record per job and sequence pair, its newest (records come newest
+            // first); First cannot throw because every key was built from this same list.
             var employeeItems = keys.Select(item =>
                          allEmployeeLocalStatuses
                                .First(x => x.JobNo == item.Item1 && x.seqNo == item.Item2))

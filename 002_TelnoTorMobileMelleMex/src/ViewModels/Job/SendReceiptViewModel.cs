@@ -194,8 +194,6 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                 var singleEmail = emailsList.Count == 1;
                 Emails = new ObservableCollectionEx<EmailForReceipt>(emailsList.Select(x =>
                     new EmailForReceipt { Email = x.ToLowerInvariant(), IsChecked = singleEmail }));
-
-                RefreshView();
             }
             catch (Exception e)
             {
@@ -204,6 +202,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             finally
             {
                 IsBusy = false;
+                // Asked again once no longer busy: IsValid needs it clear.
+                RefreshView();
             }
         }
 

@@ -198,8 +198,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                 }
 
                 jobNoString = value;
-                // A new number has not been looked up yet.
+                // A new number has not been looked up yet, nor approved.
                 JobIsValidated = false;
+                JobIsValid = false;
                 NotifyPropertyChanged(nameof(IsJobNoIncorrect));
                 NotifyPropertyChanged(nameof(JobNoManual));
                 NotifyPropertyChanged(nameof(JobIsReported));
