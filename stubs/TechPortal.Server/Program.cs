@@ -363,7 +363,8 @@ Post(T + "InsertJobPayment", c => { AddPayment(c, c.Bi("jobNo"), (decimal)c.B("a
 Get(T + "GetBillingSummary", c =>
 {
     var jobNo = c.Qi("jobNo");
-    var parts = ByJob(c, "jobParts", jobNo, "job_no").Sum(p => (decimal)p["charged_amount"] * (decimal)p["quantity"] - ((decimal?)p["disc_amt"] ?? 0));
+    var parts = ByJob(c, "jobParts", jobNo, "job_no").Sum(p => (decimal)p["charged_amount"] * (decimal)p["quantity"]
+        * (1 - ((decimal?)p["disc_rate"] ?? 0) / 100) - ((decimal?)p["disc_amt"] ?? 0));
     var other = (decimal?)FindJob(c, jobNo)?["OtherCharges"] ?? 0;
     var tax = Math.Round((parts + other) * 0.07m, 2);
     return new JObject
@@ -465,7 +466,7 @@ Get(T + "GetTimeCardDataForEmployeeByEmpId", c =>
         days.Add(new JObject
         {
             ["TCDate"] = day.ToString("M/d/yyyy", CultureInfo.InvariantCulture), ["TimeCardDate"] = Store.Iso(day),
-            ["TotalJobs"] = jobs.Count.ToString(), ["TotalHours"] = Hours(jobs.Sum(JobMinutes)),
+            ["TotalJobs"] = jobs.Count.ToString(), ["TotalHours"] = Hours(jobs.Sum(JobMinutes) + acts.Sum(a => (a.End - a.Start).TotalMinutes)),
             ["OtherHours"] = Hours(acts.Sum(a => (a.End - a.Start).TotalMinutes)),
             ["ActivityInfo"] = Arr(acts.GroupBy(a => a.Reason).Select(g => new JObject { ["Name"] = g.Key, ["Count"] = g.Count() })),
         });
@@ -970,7 +971,8 @@ Get(Cust + "LookupCustomersToCreateJob", c =>
 {
     var q = (c.Q("searchPhrase") ?? "").Trim();
     return Api(Arr(c.S.All("customers").Where(o => q.Length > 0 && (((string)o["Name"]).Contains(q, StringComparison.OrdinalIgnoreCase)
-        || ((int)o["CustNo"]).ToString() == q || ((string)o["City"]).Contains(q, StringComparison.OrdinalIgnoreCase)))));
+        || ((int)o["CustNo"]).ToString() == q || ((string)o["City"]).Contains(q, StringComparison.OrdinalIgnoreCase)
+        || c.S.All("sites").Any(s => (int)s["CustNo"] == (int)o["CustNo"] && (string)s["Phone"] == q)))));
 });
 Get(Cust + "GetCustomerByCustNo", c => Api(Customer(c, c.Qi("customerNo"))));
 
