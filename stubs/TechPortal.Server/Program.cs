@@ -463,11 +463,12 @@ Get(T + "GetTimeCardDataForEmployeeByEmpId", c =>
         var day = d;
         var jobs = Jobs(c).Where(j => JobDay(j) == day).ToList();
         var acts = Activities(c, day, day).ToList();
+        var other = acts.Sum(a => (a.End - a.Start).TotalMinutes);
         days.Add(new JObject
         {
             ["TCDate"] = day.ToString("M/d/yyyy", CultureInfo.InvariantCulture), ["TimeCardDate"] = Store.Iso(day),
-            ["TotalJobs"] = jobs.Count.ToString(), ["TotalHours"] = Hours(jobs.Sum(JobMinutes) + acts.Sum(a => (a.End - a.Start).TotalMinutes)),
-            ["OtherHours"] = Hours(acts.Sum(a => (a.End - a.Start).TotalMinutes)),
+            ["TotalJobs"] = jobs.Count.ToString(), ["TotalHours"] = Hours(jobs.Sum(JobMinutes) + other),
+            ["OtherHours"] = Hours(other),
             ["ActivityInfo"] = Arr(acts.GroupBy(a => a.Reason).Select(g => new JObject { ["Name"] = g.Key, ["Count"] = g.Count() })),
         });
     }
