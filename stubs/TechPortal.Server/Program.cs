@@ -73,7 +73,8 @@ double JobMinutes(JObject j)
 {
     var on = Store.Date(j["onsite_date"]);
     if (on == null) return 0;
-    var off = Store.Date(j["clear_date"]) ?? (on.Value.Date == DateTime.Today ? DateTime.Now : on.Value);
+    var now = (int?)j["SiteTimeUtcOffsetTotalMinutes"] is int offset ? DateTime.UtcNow.AddMinutes(offset) : DateTime.Now; // in the site's time, as on-site is
+    var off = Store.Date(j["clear_date"]) ?? (on.Value.Date == now.Date ? now : on.Value);
     return Math.Max(0, (off - on.Value).TotalMinutes);
 }
 // Time away from work: the punches (out and back in) and the time-off appointments, each with a start, end and reason.
@@ -998,6 +999,7 @@ Post(Job + "CreateServiceJob", c =>
         ["siteZip"] = site["Zip"], ["sitePhone"] = site["Phone"], ["siteType"] = site["SiteType"], ["jobType"] = "SV", ["jobTypeDescr"] = "Service",
         ["JobRequest"] = m["Job_Request_No"], ["JobRequestDescription"] = request?["Description"], ["systemNo"] = sys?["SystemNo"],
         ["sysType"] = sys?["Description"], ["SysTypeId"] = sys?["SysTypeId"], ["panelLocation"] = sys?["PanelLocation"], ["ScheduledDate"] = Store.Iso(date), ["assign_date"] = Store.Iso(date),
+        ["SiteTimeUtcOffsetTotalMinutes"] = c.S.All("jobs").FirstOrDefault(j => (int)j["SiteNo"] == (int)site["SiteNo"])?["SiteTimeUtcOffsetTotalMinutes"],
         ["SiteBranchNo"] = site["BranchNo"], ["JobComment"] = m["Comment"], ["RequestedBy"] = c.EmpName, ["CustomerName"] = Customer(c, (int)site["CustNo"])?["Name"],
     };
     if (assign) c.S["jobs"].Add(job);

@@ -299,9 +299,17 @@ namespace TechPortal.Tests
             var disposition = phone.WaitFor(() => add.Dispositions?.FirstOrDefault());
             Do(() => add.SelectedDisposition = disposition);
             Do(() => add.IsCompleted = true);
+            // The part's row takes the next key of its table; a record stored under that key stays, and the part's queued record is stored beside it.
+            var key = await App.DataClient.Connection.ExecuteScalarAsync<int>("SELECT COALESCE(MAX(seq), 0) + 1 FROM sqlite_sequence WHERE name = ?", nameof(JobPartModel));
+            if (await App.DataClient.FirstOrDefault(key) == null)
+                await App.DataClient.Save(new JobCommentLocal { Id = key, JobNo = 5003, comment = "sent before", EntityStatus = EntityStatus.Synchronized });
+            var stored = await App.DataClient.Connection.Table<LocallyStoredEntity>().ToListAsync();
             Do(() => add.SaveCommand.Execute(null));
 
             Assert.NotNull(phone.WaitFor(() => parts.JobParts?.FirstOrDefault(p => p.item_no == "DC-200" && p.IsCompleted == true)));
+            var kept = await App.DataClient.Connection.Table<LocallyStoredEntity>().ToListAsync();
+            Assert.All(stored, r => Assert.Contains(kept, k => k.Id == r.Id && k.EntityType == r.EntityType && k.JobNo == r.JobNo));
+            Assert.Contains(kept, k => k.EntityType == nameof(JobPartLocal) && k.JobNo == 5003 && stored.All(r => r.Id != k.Id));
         }
 
         [Fact]

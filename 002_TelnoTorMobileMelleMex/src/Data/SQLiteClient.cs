@@ -260,6 +260,17 @@ namespace TelnoTor.Mobile.MelleMex.Data
         }
 
         /// <summary>
+        /// A sub-kind of time off is stored once per SubTypeId.
+        /// </summary>
+        public async Task SaveAll(IEnumerable<TimeOffSubTypeModel> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                await Save(item, x => x.SubTypeId == item.SubTypeId).ConfigureAwait(false);
+            }
+        }
+
+        /// <summary>
         /// A lift inspection document is known by its job, visit and document number.
         /// </summary>
         public async Task SaveAll(IEnumerable<LiftInspectionDocSqlModel> items)

@@ -492,6 +492,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
             await StorageClient.Save(part).ConfigureAwait(false);
 
             var local = _part.CloneTo<JobPartUiModel, JobPartLocal>();
+            local.Id = 0; // the part row's key; the queued record takes one of its own
             local.JobNo = techJob.JobNo;
 
             await DependencyResolutionManager.Resolve<IPostDataServiceClient>()
