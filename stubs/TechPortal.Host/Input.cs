@@ -22,6 +22,14 @@ namespace TechPortal.Host
         }
 
         /// <summary>
+        /// The questions that wait for a line.
+        /// </summary>
+        public int Waiting
+        {
+            get { lock (gate) return waiting.Count; }
+        }
+
+        /// <summary>
         /// The next line typed, or null once the input is closed.
         /// </summary>
         public Task<string> NextAnswerAsync()

@@ -373,7 +373,6 @@ namespace TechPortal.Tests
                 }
                 while (start.Navigation.NavigationStack.Count > 1 && start.Navigation.NavigationStack.Last() != start)
                     await start.Navigation.PopAsync(false);
-                return 0;
             }).Wait();
         }
     }

@@ -38,6 +38,7 @@ namespace TechPortal.Tests
         [Fact]
         public void LoggingIn_RefusesAWrongPinThenTakesTheTechnicianHome()
         {
+            phone.WaitForStart();
             var login = phone.WaitForPage<LoginPage>();
             var viewModel = phone.OnMain(() => (LoginViewModel)login.BindingContext);
 
@@ -54,17 +55,30 @@ namespace TechPortal.Tests
             // A tap is turned away while the last one's busy flags clear, so it is tapped until taken.
             phone.OnMain(() => viewModel.Password = "1234");
             var mark = phone.Printed.Length;
-            Assert.NotNull(phone.WaitFor(() =>
+            // The time card alert, shown once a run as the jobs page appears (the phone starts with it shown), is due again.
+            ApplicationStateService.IsTimeCardShouldApproveReminderShowed = false;
+            try
             {
-                if (Home() == null && !viewModel.IsBusy)
-                    viewModel.LoginCommand.Execute(null);
-                return Home();
-            }));
-            Assert.Equal(101, phone.OnMain(() => App.empNo));
+                Assert.NotNull(phone.WaitFor(() =>
+                {
+                    if (Home() == null && !viewModel.IsBusy)
+                        viewModel.LoginCommand.Execute(null);
+                    return Home();
+                }));
+                Assert.Equal(101, phone.OnMain(() => App.empNo));
 
-            // The time card alert that follows a log-in (once a run) is skipped; the jobs tab then shows today's jobs.
-            if (phone.WaitFor(() => phone.Printed.IndexOf("[alert] Time card not approved", mark, StringComparison.Ordinal) >= 0 ? "" : null, 5) != null)
-                phone.Type("2");
+                // Once the jobs page has asked, the alert follows half a second later, and is skipped; the jobs tab then
+                // shows today's jobs.
+                if (phone.WaitFor(() => ApplicationStateService.IsTimeCardShouldApproveReminderShowed ? "" : null, 5) != null)
+                {
+                    Assert.NotNull(phone.WaitFor(() => phone.Printed.IndexOf("[alert] Time card not approved", mark, StringComparison.Ordinal) >= 0 ? "" : null));
+                    phone.Type("2");
+                }
+            }
+            finally
+            {
+                ApplicationStateService.IsTimeCardShouldApproveReminderShowed = true;
+            }
             var jobs = phone.WaitFor(() => phone.TopPage is TechJobsPage page && page.BindingContext is TechJobsViewModel list && list.Jobs?.Count > 0 ? list.Jobs : null);
             Assert.NotNull(jobs);
             Assert.All(jobs, job => Assert.Equal(101, ((TechJobModel)job).EmpNo));

@@ -119,7 +119,7 @@ namespace TechPortal.Tests
         {
             var job = await Job(5002);
             var from = phone.Printed.Length;
-            phone.OnMain(() => ActionSheetService.GoToAction(ActionTitleConsts.GenerateCsNo.Text, null, job));
+            _ = phone.OnMain<Task>(() => ActionSheetService.GoToAction(ActionTitleConsts.GenerateCsNo.Text, null, job));
             Answer(from, "Please select format", "2");
             var form = phone.WaitFor(() => App.CurrentViewModel is CSGenerateAlarmNetViewModel vm && vm.PanelsStrings.Any() ? vm : null);
 

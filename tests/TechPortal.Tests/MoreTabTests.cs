@@ -67,7 +67,6 @@ namespace TechPortal.Tests
             {
                 var login = phone.WaitFor(() => Application.Current.MainPage.Navigation.NavigationStack.OfType<LoginPage>().LastOrDefault());
                 var viewModel = phone.OnMain(() => (LoginViewModel)login.BindingContext);
-                var reminders = Count("[alert] Time card not approved");
                 phone.WaitFor(() =>
                 {
                     if (!viewModel.IsBusy && App.HomePage == null)
@@ -77,9 +76,6 @@ namespace TechPortal.Tests
                     }
                     return App.HomePage;
                 });
-                // Technician 101's time card reminder, shown once a run, is skipped.
-                if (phoneNo == "5550101001" && phone.WaitFor(() => Count("[alert] Time card not approved") > reminders ? "" : null, 5) != null)
-                    phone.Type("2");
             }
             return phone.OnMain(() => (MoreViewModel)((NavigationPage)App.HomePage.Children.Last()).RootPage.BindingContext);
         }
@@ -154,6 +150,7 @@ namespace TechPortal.Tests
         [Fact]
         public void LogOut_LeavesTheLoginPageAloneAndTheNextTechnicianSeesOnlyTheirJobs()
         {
+            phone.WaitForStart();
             var more = MoreTab("5550101001", "1234");
             Answer("[alert] Log out", "1", () => more.LogOutCommand.Execute(null));
 
@@ -171,7 +168,7 @@ namespace TechPortal.Tests
         public async Task AtStart_TheLastTechniciansSessionHoursDecideTheSavedLogin()
         {
             phone.WaitForStart();
-            while (await App.DataClient.GetActiveLoginAsync() != null)
+            for (var tries = 0; tries < 10 && await App.DataClient.GetActiveLoginAsync() != null; tries++)
                 await LoginHelper.LogOutAsync(App.DataClient, DependencyResolutionManager.Resolve<IAppService>());
             Assert.True(await Phone.LogIn("5550101002", "5678"));
             var lastLogin = await App.DataClient.GetActiveLoginAsync();

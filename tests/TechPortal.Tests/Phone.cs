@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using TechPortal.Host;
 using TelnoTor.Mobile.MelleMex;
+using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Pages;
@@ -31,6 +32,7 @@ namespace TechPortal.Tests
 
         readonly Process server;
         readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        readonly Input input;
 
         /// <summary>The log-in the login page makes, for a technician's phone and PIN.</summary>
         public static Task<bool> LogIn(string phoneNo, string pin) => LoginHelper.LoginUserByPhoneAsync(phoneNo, pin, App.DataClient,
@@ -70,8 +72,13 @@ namespace TechPortal.Tests
 
             Console.SetOut(new Tee(Console.Out, printed));
             var screen = new Screen();
-            var input = new Input(Looper, screen.Touch);
+            input = new Input(Looper, screen.Touch);
             new Thread(() => input.Run(new LineReader(lines))) { IsBackground = true }.Start();
+            // Technician 101's "Time card not approved" reminder shows once a run, as the jobs page appears with the home
+            // page on the stack: after a log-in on the login page, or when a test closes its screens over that page, and
+            // then during the next test, whose typed answer it takes. The phone starts with it shown; AppTests brings it up
+            // on its log-in and answers it there.
+            ApplicationStateService.IsTimeCardShouldApproveReminderShowed = true;
             Looper.Send(_ =>
             {
                 TechPortal.Host.Program.Start(Looper, screen, input, ServerUrl, string.Empty);
@@ -81,18 +88,57 @@ namespace TechPortal.Tests
         /// <summary>A line typed on the phone: it answers a waiting dialog, or touches the page.</summary>
         public void Type(string line) => lines.Add(line);
 
+        /// <summary>How long the main thread is given for work handed to it, or for a task begun there.</summary>
+        static readonly TimeSpan MainThreadLimit = TimeSpan.FromMinutes(1);
+
+        /// <summary>Work that the main thread did not finish within the limit; until it has, no more is handed on.</summary>
+        ManualResetEventSlim stuck;
+
+        /// <summary>
+        /// Runs the work on the main thread and waits for it, for the limit at most: a main thread that does not come back
+        /// fails the test, and each later one at once, so that no run waits on it for ever.
+        /// </summary>
         public T OnMain<T>(Func<T> work)
         {
+            if (Looper.IsCurrent)
+                return work();
+            if (stuck != null && !stuck.IsSet)
+                throw new TimeoutException("The main thread has not finished the work an earlier test gave it.");
             T result = default;
             Exception fault = null;
-            Looper.Send(_ =>
+            var done = new ManualResetEventSlim();
+            Looper.Post(() =>
             {
                 try { result = work(); }
                 catch (Exception ex) { fault = ex; }
-            }, null);
+                finally { done.Set(); }
+            });
+            if (!done.Wait(MainThreadLimit))
+            {
+                stuck = done;
+                throw new TimeoutException($"The main thread did not finish the work in {MainThreadLimit}.");
+            }
             if (fault != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(fault).Throw();
             return result;
+        }
+
+        /// <summary>Begins the task on the main thread and waits for its end, for the limit at most.</summary>
+        public async Task OnMain(Func<Task> work)
+        {
+            var task = OnMain<Task>(work);
+            if (await Task.WhenAny(task, Task.Delay(MainThreadLimit)) != task)
+                throw new TimeoutException($"The task begun on the main thread did not end in {MainThreadLimit}.");
+            await task;
+        }
+
+        /// <summary>Begins the task on the main thread and waits for its result, for the limit at most.</summary>
+        public async Task<T> OnMain<T>(Func<Task<T>> work)
+        {
+            var task = OnMain<Task<T>>(work);
+            if (await Task.WhenAny(task, Task.Delay(MainThreadLimit)) != task)
+                throw new TimeoutException($"The task begun on the main thread did not end in {MainThreadLimit}.");
+            return await task;
         }
 
         /// <summary>The page on top: the last modal, else the last page of the main stack (a tabbed page's current tab).</summary>
@@ -129,9 +175,18 @@ namespace TechPortal.Tests
 
         /// <summary>
         /// The app started: it has shown its login page (a test may since have left another page on top, such as
-        /// the root a sent work order goes back to).
+        /// the root a sent work order goes back to), and no dialog waits for a line.
         /// </summary>
-        public void WaitForStart() => WaitFor(() => Printed.Contains("== LoginPage") ? "" : null);
+        public void WaitForStart()
+        {
+            WaitFor(() => Printed.Contains("== LoginPage") ? "" : null);
+            // A dialog that an earlier test left waiting is dismissed with an empty line, so that this test's lines answer its own.
+            for (var tries = 0; tries < 10 && input.Waiting > 0; tries++)
+            {
+                Type("");
+                Thread.Sleep(300);
+            }
+        }
 
         /// <summary>
         /// The technician logged in once the app has started, as the login page logs in, and the messages that
@@ -141,11 +196,12 @@ namespace TechPortal.Tests
         {
             WaitForStart();
             Assert.True(await LogIn(phoneNo, pin));
-            while (OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+            for (var tries = 0; tries < 60 && OnMain(() => PopupNavigation.Instance.PopupStack.Count) > 0; tries++)
             {
                 Type("back");
                 Thread.Sleep(500);
             }
+            Assert.Equal(0, OnMain(() => PopupNavigation.Instance.PopupStack.Count));
         }
 
         /// <summary>Touches until the touch has done its work: a touch is turned away while the screen is busy.</summary>
