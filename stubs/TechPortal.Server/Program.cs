@@ -68,12 +68,15 @@ JObject TechnicianOut(JObject t)
     return o;
 }
 
+// A moment in the job's site time, in which its dates are kept (as the seed has them and as the app reads a date without an offset).
+DateTime SiteTime(JObject job, DateTime moment) =>
+    (int?)job["SiteTimeUtcOffsetTotalMinutes"] is int offset ? moment.ToUniversalTime().AddMinutes(offset) : moment;
 // Minutes a job took that day: from on-site to clear (or to now while still on site).
 double JobMinutes(JObject j)
 {
     var on = Store.Date(j["onsite_date"]);
     if (on == null) return 0;
-    var now = (int?)j["SiteTimeUtcOffsetTotalMinutes"] is int offset ? DateTime.UtcNow.AddMinutes(offset) : DateTime.Now; // in the site's time, as on-site is
+    var now = SiteTime(j, DateTime.Now);
     var off = Store.Date(j["clear_date"]) ?? (on.Value.Date == now.Date ? now : on.Value);
     return Math.Max(0, (off - on.Value).TotalMinutes);
 }
@@ -210,10 +213,9 @@ Post(T + "UpdateJobEmployeeStatusExt", c =>
     if (job == null) return Tp(null, false, "0", "Job not found");
     if ((int)job["seqNo"] != c.Bi("seqNo")) return Tp(null, false, "101", "Incorrect sequence number");
     var status = c.Bs("newStatus");
-    // The client sends the moment with its own offset; a job's dates are kept in the site's time, as the seed
-    // has them and as the app reads a date without an offset.
+    // The client sends the moment with its own offset; it is kept in the site's time.
     var sent = Store.Date(c.B("sendDate")) ?? DateTime.Now;
-    var when = (int?)job["SiteTimeUtcOffsetTotalMinutes"] is int offset ? sent.ToUniversalTime().AddMinutes(offset) : sent;
+    var when = SiteTime(job, sent);
     job["EmployeeStatus"] = status;
     var dateField = status switch { "En-Route" => "enroute_date", "On-site" => "onsite_date", "Cleared" => "clear_date", _ => null };
     if (dateField != null) job[dateField] = Store.Iso(when);

@@ -124,21 +124,22 @@ namespace TechPortal.Tests
         }
 
         /// <summary>Begins the task on the main thread and waits for its end, for the limit at most.</summary>
-        public async Task OnMain(Func<Task> work)
-        {
-            var task = OnMain<Task>(work);
-            if (await Task.WhenAny(task, Task.Delay(MainThreadLimit)) != task)
-                throw new TimeoutException($"The task begun on the main thread did not end in {MainThreadLimit}.");
-            await task;
-        }
+        public async Task OnMain(Func<Task> work) => await Within(OnMain<Task>(work));
 
         /// <summary>Begins the task on the main thread and waits for its result, for the limit at most.</summary>
         public async Task<T> OnMain<T>(Func<Task<T>> work)
         {
             var task = OnMain<Task<T>>(work);
+            await Within(task);
+            return await task;
+        }
+
+        /// <summary>The task's end, awaited for the limit at most.</summary>
+        static async Task Within(Task task)
+        {
             if (await Task.WhenAny(task, Task.Delay(MainThreadLimit)) != task)
                 throw new TimeoutException($"The task begun on the main thread did not end in {MainThreadLimit}.");
-            return await task;
+            await task;
         }
 
         /// <summary>The page on top: the last modal, else the last page of the main stack (a tabbed page's current tab).</summary>
