@@ -158,6 +158,26 @@ namespace TechPortal.Tests
         }
 
         [Fact]
+        public async Task OfflineTheJhaFormListsTheGroupsAndTasksTheSyncStored()
+        {
+            var job = await OpenJob(5003);
+            await OfflineSyncAccess.SyncItems();
+            App.SetIsOnline(false);
+            try
+            {
+                var jha = Choose<JhaFormViewModel>(job, ActionTitleConsts.JhaForm);
+                var form = phone.WaitFor(() => jha.JhaForm);
+                Assert.Equal(new[] { "Head and eyes", "Hands and fall" }, form.RequiredEquipmentItems.Select(g => g.GroupName));
+                Assert.Equal(("Ladder work", "Electrical shock", "Use insulated tools"),
+                    (jha.JobsAndTasks[0], jha.HazardsAndCauses[0], jha.SolutionsAndControls[0]));
+            }
+            finally
+            {
+                App.SetIsOnline(true);
+            }
+        }
+
+        [Fact]
         public async Task TheCrossStreetIsChangedAndReadBack()
         {
             var job = await OpenJob(5001);

@@ -41,6 +41,7 @@ namespace TelnoTor.Mobile.MelleMex.Data
             typeof(EquipmentLocationModel), typeof(ContactTypeModel), typeof(ContactRelationModel),
             typeof(ContactAuthorityLevelModel), typeof(PhoneTypeModel), typeof(ImageCategoryModel),
             typeof(ImageDescriptionModel), typeof(JhaFormModel), typeof(JhaFormEquipmentItemModel), typeof(FireWatchModel),
+            typeof(JhaFormEquipmentItemGroupModel), typeof(JhaTaskHazardItemModel),
             typeof(EnvironmentSettingsModel), typeof(AppVersion), typeof(TechMessageModel), typeof(VendorSupportLinkModel),
             typeof(UpcomingNotificationShowPermissionModel), typeof(RequestTrackRecordModel),
             typeof(JobRecalculationModel)

@@ -28,6 +28,8 @@ namespace TelnoTor.Mobile.MelleMex.Helper.BackgroundSync
             await Sync(new ContactTypesSynchronizer()).ConfigureAwait(false);
             await Sync(new EquipmentLocationsSynchronizer()).ConfigureAwait(false);
             await Sync(new JhaFormEquipmentItemsSynchronizer()).ConfigureAwait(false);
+            await Sync(new JhaFormEquipmentItemsGroupsSynchronizer()).ConfigureAwait(false);
+            await Sync(new JhaTaskHazardItemsSynchronizer()).ConfigureAwait(false);
             await Sync(new PhoneTypesSynchronizer()).ConfigureAwait(false);
             await Sync(new RelationsSynchronizer()).ConfigureAwait(false);
             await Sync(new ResolutionsSynchronizer()).ConfigureAwait(false);

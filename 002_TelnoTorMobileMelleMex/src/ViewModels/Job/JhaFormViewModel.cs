@@ -233,9 +233,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 
                 var form = await JhaFormHelper.GetJhaFormModelAsync(App.DataClient, techJob.JobNo, techJob.seqNo, empNo).ConfigureAwait(false);
 
-                var equipmentGroups = new List<JhaFormEquipmentItemGroupModel>();
+                var equipmentGroups = await App.DataClient.Get<JhaFormEquipmentItemGroupModel>(x => x.IsActive, false).ConfigureAwait(false);
                 var equipmentItems = await App.DataClient.Get<JhaFormEquipmentItemModel>(x => x.IsActive, false).ConfigureAwait(false);
-                var taskHazardItems = new List<JhaTaskHazardItemModel>();
+                var taskHazardItems = await App.DataClient.Get<JhaTaskHazardItemModel>(x => x.IsActive, false).ConfigureAwait(false);
 
                 if (isOnline)
                 {
@@ -256,8 +256,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                         form = remoteForm;
                     }
 
-                    equipmentGroups = await client.GetJhaFormChangedEquipmentItemsGroups(DateTime.MinValue).ConfigureAwait(false) ?? equipmentGroups;
-                    taskHazardItems = await client.GetJhaFormChangedTaskHazardItems(DateTime.MinValue).ConfigureAwait(false) ?? taskHazardItems;
+                    if (!equipmentGroups.Any())
+                    {
+                        equipmentGroups = await client.GetJhaFormChangedEquipmentItemsGroups(DateTime.MinValue).ConfigureAwait(false) ?? equipmentGroups;
+                    }
+
+                    if (!taskHazardItems.Any())
+                    {
+                        taskHazardItems = await client.GetJhaFormChangedTaskHazardItems(DateTime.MinValue).ConfigureAwait(false) ?? taskHazardItems;
+                    }
 
                     if (!equipmentItems.Any())
                     {

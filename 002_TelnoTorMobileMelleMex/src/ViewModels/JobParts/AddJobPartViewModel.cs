@@ -499,6 +499,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
                 .PostObjectTask(local, PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification, false)
                 .ConfigureAwait(false);
 
+            // The part row takes the line its queued record was given, so an edit finds that record.
+            part.jobline_no = local.jobline_no;
+            await StorageClient.Save(part).ConfigureAwait(false);
+
             IsBusy = false;
             await BackAsync();
         }
