@@ -941,7 +941,29 @@ Post(T + "UpsertFireWatch", c =>
 Get(T + "GetJhaFormChangedEquipmentItems", c => Arr(c.S.All("jhaEquipmentItems").Where(o => Since(o, "ChangeDate", c.Qd("changedDate")))));
 Get(T + "GetJhaFormChangedEquipmentItemsGroups", c => Arr(c.S.All("jhaEquipmentGroups").Where(o => Since(o, "ChangeDate", c.Qd("changedDate")))));
 Get(T + "GetJhaFormChangedTaskHazardItems", c => Arr(c.S.All("jhaTaskHazardItems").Where(o => Since(o, "ChangeDate", c.Qd("changedDate")))));
-Get(T + "GetJhaForm", c => c.S.All("jhaForms").LastOrDefault(f => (int)f["JobNo"] == c.Qi("jobNo") && (int)f["SeqNo"] == c.Qi("seqNo")));
+Get(T + "GetJhaForm", c =>
+{
+    // A form is posted as item ids and free text by group, and answered as whole groups with their items checked.
+    var posted = c.S.All("jhaForms").LastOrDefault(f => (int)f["JobNo"] == c.Qi("jobNo") && (int)f["SeqNo"] == c.Qi("seqNo"));
+    if (posted == null) return null;
+    var form = (JObject)posted.DeepClone();
+    var ids = (form["RequiredEquipmentItemsIds"] as JArray)?.Values<int>().ToList() ?? new List<int>();
+    var other = form["OtherRequiredEquipmentItems"] as JArray;
+    form.Remove("RequiredEquipmentItemsIds");
+    form.Remove("OtherRequiredEquipmentItems");
+    form["RequiredEquipmentItems"] = new JArray(c.S.All("jhaEquipmentGroups").Select(g => new JObject
+    {
+        ["GroupId"] = g["Id"],
+        ["GroupName"] = g["Name"],
+        ["CustomItems"] = other?.FirstOrDefault(o => (int)o["GroupId"] == (int)g["Id"])?["Name"],
+        ["Items"] = new JArray(c.S.All("jhaEquipmentItems").Where(i => (int)i["GroupId"] == (int)g["Id"]).Select(i => new JObject
+        {
+            ["Id"] = i["Id"], ["GroupId"] = i["GroupId"], ["SeqNo"] = i["SeqNo"], ["Name"] = i["Name"], ["IsRequired"] = i["IsRequired"],
+            ["Checked"] = ids.Contains((int)i["Id"])
+        }))
+    }));
+    return form;
+});
 Get(T + "JhaFormIsSubmitted", c => c.S.All("jhaForms").Any(f => (int)f["JobNo"] == c.Qi("jobNo") && (int)f["SeqNo"] == c.Qi("seqNo")));
 Post(T + "SubmitJhaForm", c =>
 {

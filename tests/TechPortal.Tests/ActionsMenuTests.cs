@@ -137,24 +137,31 @@ namespace TechPortal.Tests
         }
 
         [Fact]
-        public async Task TheJhaFormIsSubmittedFromTheMenu()
+        public async Task TheJhaFormIsSubmittedFromTheMenuAndReadBackWithItsEquipment()
         {
             await OfflineSyncAccess.SyncItems();
-            var jha = Choose<JhaFormViewModel>(await OpenJob(5001), ActionTitleConsts.JhaForm);
+            var job = await OpenJob(5001);
+            var jha = Choose<JhaFormViewModel>(job, ActionTitleConsts.JhaForm);
             var form = phone.WaitFor(() => jha.JhaForm?.TasksHazards?.Count > 0 ? jha.JhaForm : null);
             Do(() =>
             {
                 form.JobDescription = "Replace rear door contact";
                 var task = (JhaFormTaskHazardModel)form.TasksHazards[0];
                 (task.Task, task.PotentialHazards, task.Solutions) = ("Ladder work", "Electrical shock", "Use insulated tools");
-                foreach (var item in form.RequiredEquipmentItems.SelectMany(g => g.Items))
+                foreach (var item in form.RequiredEquipmentItems.SelectMany(g => g.Items).SkipLast(1))
                     item.Checked = true;
+                form.CustomEquipmentItems = "Ear plugs";
             });
+            var ticked = form.RequiredEquipmentItems.SelectMany(g => g.Items).Where(i => i.Checked).Select(i => i.Id).ToList();
             var mark = Mark;
             Do(() => jha.SaveFormCommand.Execute(null));
 
             phone.Shown<TechJobViewModel>(mark);
             Assert.True(await DependencyResolutionManager.Resolve<IJhaFormServiceClient>().JhaFormIsSubmitted(5001, 1));
+            var again = Choose<JhaFormViewModel>(job, ActionTitleConsts.JhaForm);
+            var readBack = phone.WaitFor(() => again.JhaForm);
+            Assert.Equal(ticked, readBack.RequiredEquipmentItems.SelectMany(g => g.Items).Where(i => i.Checked).Select(i => i.Id));
+            Assert.Equal("Ear plugs", readBack.CustomEquipmentItems);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 namespace TelnoTor.Mobile.MelleMex.Models.SQL
 {
     using System;
+    using System.Linq;
     using Newtonsoft.Json;
     using SQLite;
     using TelnoTor.Mobile.MelleMex.Collections;
@@ -37,9 +38,19 @@ namespace TelnoTor.Mobile.MelleMex.Models.SQL
         public bool PersonalInjury { get; set; }
 
         /// <summary>
-        /// Equipment the technician adds in free text.
+        /// Equipment the technician adds in free text. The form's one editor stands after the
+        /// switches, so it holds the last group's CustomItems, which is what is posted.
         /// </summary>
-        public string CustomEquipmentItems { get; set; }
+        [Ignore, JsonIgnore]
+        public string CustomEquipmentItems
+        {
+            get => RequiredEquipmentItems?.LastOrDefault()?.CustomItems;
+            set
+            {
+                var group = RequiredEquipmentItems?.LastOrDefault();
+                if (group != null) group.CustomItems = value;
+            }
+        }
 
         /// <summary>
         /// A form filled in by hand and uploaded as a document.
