@@ -229,7 +229,8 @@ namespace TelnoTor.Mobile.MelleMex
 
         public static async Task UpdateTech(TechnicianModel technicianModel)
         {
-            await DataClient.Save(Tech, x => x.Id == Tech.Id).ConfigureAwait(false);
+            await DataClient.Save(technicianModel, x => x.Id == technicianModel.Id).ConfigureAwait(false);
+            Tech = technicianModel;
         }
 
         public static bool CheckConnection()
