@@ -40,9 +40,19 @@ namespace TelnoTor.Mobile.MelleMex.Behaviors
 		protected override void OnAttachedTo(TInput bindable)
 		{
 			bindable.TextChanged += Bindable_TextChanged;
-			// The context is copied once here; later changes to the control's binding context are
-			// not followed.
+			bindable.BindingContextChanged += Bindable_BindingContextChanged;
+			// The context is copied here and again whenever the control's binding context changes.
 			BindingContext = bindable.BindingContext;
+		}
+
+		/// <summary>
+		/// Keeps the behavior's binding context in step with the control's.
+		/// </summary>
+		/// <param name="sender">The source of the event.</param>
+		/// <param name="e">The <see cref="EventArgs" /> instance containing the event data.</param>
+		private void Bindable_BindingContextChanged(object sender, EventArgs e)
+		{
+			BindingContext = ((BindableObject)sender).BindingContext;
 		}
 
 		/// <summary>
@@ -92,6 +102,7 @@ namespace TelnoTor.Mobile.MelleMex.Behaviors
 		protected override void OnDetachingFrom(TInput bindable)
 		{
 			bindable.TextChanged -= Bindable_TextChanged;
+			bindable.BindingContextChanged -= Bindable_BindingContextChanged;
 		}
 
 		#endregion Methods
