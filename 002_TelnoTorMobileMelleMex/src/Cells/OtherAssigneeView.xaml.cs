@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Resources;
 using Xamarin.Forms.Xaml;
@@ -6,6 +7,8 @@ namespace TelnoTor.Mobile.MelleMex.Cells
 {
     public partial class OtherAssigneeView
     {
+        private readonly List<Controls.FixedTitleWithLabelAndPhone> _phoneRows = new List<Controls.FixedTitleWithLabelAndPhone>();
+
         public OtherAssigneeView()
         {
             InitializeComponent();
@@ -20,6 +23,11 @@ namespace TelnoTor.Mobile.MelleMex.Cells
 
         private void AddPhones()
         {
+            foreach (var row in _phoneRows)
+            {
+                layout1.Children.Remove(row);
+            }
+            _phoneRows.Clear();
             // Any other context adds nothing.
             if (!(BindingContext is AssignedEmployeeModel contact))
             {
@@ -48,13 +56,15 @@ namespace TelnoTor.Mobile.MelleMex.Cells
 
         private void AddPhone(string phoneNo, bool underlined)
         {
-            layout1.Children.Add(new Controls.FixedTitleWithLabelAndPhone
+            var row = new Controls.FixedTitleWithLabelAndPhone
             {
                 Title = Texts.PhoneNo,
                 Text = phoneNo,
                 IsUnderlined = underlined,
                 PhoneNumber = phoneNo
-            });
+            };
+            _phoneRows.Add(row);
+            layout1.Children.Add(row);
         }
     }
 }
