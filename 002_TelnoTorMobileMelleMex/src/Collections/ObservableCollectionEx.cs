@@ -64,7 +64,7 @@ namespace TelnoTor.Mobile.MelleMex.Collections
                     ((INotifyPropertyChanged)item).PropertyChanged += ItemPropertyChanged;
                 }
             }
-            // A Reset from Clear carries no OldItems, so items removed that way keep their
+            // A Reset from Clear carries no OldItems; ClearItems releases those items'
             // handlers.
             if (e.OldItems != null)
             {
@@ -73,6 +73,18 @@ namespace TelnoTor.Mobile.MelleMex.Collections
                     ((INotifyPropertyChanged)item).PropertyChanged -= ItemPropertyChanged;
                 }
             }
+        }
+
+        /// <summary>
+        /// Releases item listeners before the items are cleared.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                ((INotifyPropertyChanged)item).PropertyChanged -= ItemPropertyChanged;
+            }
+            base.ClearItems();
         }
 
         /// <summary>
