@@ -15,7 +15,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
         /// The inner editor binds back to this property two-way, so typed text arrives through
         /// SetValue and skips the setter below.
         /// </summary>
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(AddEditFieldPageLayout), default, BindingMode.OneWay);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(AddEditFieldPageLayout), default, BindingMode.TwoWay);
         public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(AddEditFieldPageLayout), Keyboard.Default, BindingMode.OneWay);
 
         public ExtendedEditor EditorField => this.editor;
