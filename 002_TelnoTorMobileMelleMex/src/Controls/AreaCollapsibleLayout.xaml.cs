@@ -43,6 +43,9 @@ namespace TelnoTor.Mobile.MelleMex.Controls
             if (control?.footerButton == null || control.collapsableArea == null)
                 return;
 
+            if (control._isCollapled == isCollapsed)
+                return;
+
             control?.ChangeCollapseState();
         }
 
@@ -134,6 +137,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
             // The flag flips right after the animation starts, not in its callback, so a second
             // click mid-animation reverses from the new state.
             _isCollapled = !_isCollapled;
+            IsCollapsed = _isCollapled;
 
             ChangeFooterButtonTitle();
         }
