@@ -46,7 +46,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
          Task
          LongPressAsync()
         {
-            if (!CopyTextOnLongTap)
+            if (!CopyTextOnLongTap || Text == null)
             {
                 return;
             }
