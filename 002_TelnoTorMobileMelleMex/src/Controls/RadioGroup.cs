@@ -96,7 +96,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
         /// are built.
         /// </summary>
         public static BindableProperty SelectedItemProperty = BindableProperty.Create("SelectedItem", typeof(string), typeof(RadioGroup), "N/A",
-        propertyChanged: SelectedItemChange, defaultBindingMode: BindingMode.OneWay, validateValue: null, coerceValue: null, defaultValueCreator: null, propertyChanging: null);
+        propertyChanged: SelectedItemChange, defaultBindingMode: BindingMode.TwoWay, validateValue: null, coerceValue: null, defaultValueCreator: null, propertyChanging: null);
         public static BindableProperty SelectedIndexProperty = BindableProperty.Create("SelectedIndex", typeof(int), typeof(RadioGroup), -1,
         propertyChanged: null, defaultBindingMode: BindingMode.OneWay, validateValue: null, coerceValue: null, defaultValueCreator: null, propertyChanging: null);
         public static BindableProperty CheckedBackgroundColorProperty = BindableProperty.Create("CheckedBackgroundColor", typeof(Color), typeof(RadioGroup), null,
@@ -238,7 +238,7 @@ namespace TelnoTor.Mobile.MelleMex.Controls
         {
             Children.Clear();
             Buttons.Clear();
-            for (int i = 0; i < Items.Count(); i++)
+            for (int i = 0; i < (Items?.Count() ?? 0); i++)
             {
                 string item = Items.ElementAt(i);
 
