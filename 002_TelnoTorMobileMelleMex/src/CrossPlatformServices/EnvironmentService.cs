@@ -68,10 +68,10 @@ namespace TelnoTor.Mobile.MelleMex.CrossPlatformServices
                             }
                         }
                     }
-                    else
+                    if (!environments.Any(el => el.IsActive))
                     {
                         // Used only when there is no active local environment and the server
-                        // returns none.
+                        // returns no active one.
                         SetEnvironment(new EnvironmentSettingsModel()
                         {
                             Url = "https://portal.example/TechPortalGEN2/",
