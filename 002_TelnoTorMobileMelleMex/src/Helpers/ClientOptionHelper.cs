@@ -238,8 +238,8 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
         {
             TDictionary json = default;
 
-            // The finally block sets the default when the value is missing or deserializes to
-            // null, but a JSON exception is still thrown to the caller after it runs.
+            // The finally block sets the default when the value is missing, deserializes to
+            // null or is not valid JSON.
             try
             {
                 var value = list.FirstOrDefault(x => x.Key == key)?.Value;
@@ -247,6 +247,10 @@ namespace TelnoTor.Mobile.MelleMex.Helpers
                 {
                     json = JsonConvert.DeserializeObject<TDictionary>(value);
                 }
+            }
+            catch (JsonException)
+            {
+                json = null;
             }
             finally
             {
