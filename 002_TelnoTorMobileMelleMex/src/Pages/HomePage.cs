@@ -78,6 +78,27 @@ namespace TelnoTor.Mobile.MelleMex.Pages
         }
 
         /// <summary>
+        /// Badge handlers stay attached only while the page has a parent, so a detached page can be collected.
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+
+            BadgesService.Instance.MoreTabBadgeCounterChanged -= OnChangeMoreTabBadgeCounter;
+            BadgesService.Instance.NotificationBadgesCounterChanged -= OnChangeNotificationBadgeCounter;
+            BadgesService.Instance.TimeRecordBadgesCounterChanged -= OnChangeTimeCardBadgeCounter;
+
+            if (Parent == null) return;
+
+            BadgesService.Instance.MoreTabBadgeCounterChanged += OnChangeMoreTabBadgeCounter;
+            BadgesService.Instance.NotificationBadgesCounterChanged += OnChangeNotificationBadgeCounter;
+            if (!ClientOptions.IsDemoUser)
+            {
+                BadgesService.Instance.TimeRecordBadgesCounterChanged += OnChangeTimeCardBadgeCounter;
+            }
+        }
+
+        /// <summary>
         /// This runs on every tab switch. The job view model lookup happens after the first await,
         /// so it reads the navigation stack as it is at that point.
         /// </summary>
