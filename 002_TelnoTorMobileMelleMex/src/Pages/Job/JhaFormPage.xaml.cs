@@ -127,7 +127,8 @@ namespace TelnoTor.Mobile.MelleMex.Pages.Job
 
             IOrderedEnumerable<Models.UI.JhaFormEquipmentItemUiModel> items = form.RequiredEquipmentItems?
                 .SelectMany(g => g.Items)
-                .OrderBy(g => g.SeqNo);
+                .OrderBy(g => g.SeqNo)
+                ?? Enumerable.Empty<Models.UI.JhaFormEquipmentItemUiModel>().OrderBy(g => g.SeqNo);
 
             // Count enumerates the sorted sequence separately. With no items, last is -1, so no
             // switch is treated as last.
