@@ -74,7 +74,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
         protected string GeoQuery = "&longitude={0}&latitude={1}";
 
-        protected string GetGeoQuery(double longitude, double latitude) => string.Format(GeoQuery, longitude, latitude);
+        protected string GetGeoQuery(double longitude, double latitude) => string.Format(System.Globalization.CultureInfo.InvariantCulture, GeoQuery, longitude, latitude);
 
         protected string RequestToService = "{0}{1}{2}";
 
