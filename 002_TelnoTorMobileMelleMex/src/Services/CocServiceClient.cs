@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using AutoMapper;
 using Newtonsoft.Json;
@@ -51,7 +52,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         public async Task<List<CocFormListItemModel>> GetChangedCocFormItems(DateTime changedDate, int langId)
         {
             var cocForms = await GetObjectFromServiceWithCatchExceptionAsync<List<CocFormListItemModel>>("GetChangedCocFormItems"
-                , $"&changedDate={changedDate}&langId={langId}");
+                , $"&changedDate={Uri.EscapeDataString(changedDate.ToString(CultureInfo.InvariantCulture))}&langId={langId}");
 
             // Never returns null, so callers can enumerate the result directly.
             return cocForms ?? new List<CocFormListItemModel>();
