@@ -33,7 +33,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             }
             else
             {
-                fireWatch = await Db.FirstOrDefault<FireWatchModel>(x => x.EmpNo == App.empNo && x.JobNo == jobNo && x.SeqNo == seqNo).ConfigureAwait(false);
+                fireWatch = await Db.FirstOrDefault<FireWatchModel>(x => x.EmpNo == empNo && x.JobNo == jobNo && x.SeqNo == seqNo).ConfigureAwait(false);
             }
 
             return fireWatch;
