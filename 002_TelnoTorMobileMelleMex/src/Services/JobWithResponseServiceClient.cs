@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -33,8 +34,8 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
         public Task<List<JobRequestModel>> GetJobRequestsAsync(DateTime changeDate)
         {
-            // The change date is formatted with the default ToString, as in the certificate call.
-            return GetListFromServiceAsync<JobRequestModel>("GetJobRequests", $"&changeDate={changeDate}");
+            // The change date is formatted with the invariant culture and escaped for the query string.
+            return GetListFromServiceAsync<JobRequestModel>("GetJobRequests", $"&changeDate={Uri.EscapeDataString(changeDate.ToString(CultureInfo.InvariantCulture))}");
         }
     }
 }
