@@ -87,6 +87,8 @@ namespace TelnoTor.Mobile.MelleMex.Services
         // Update the notification badges
         private async void SaveNotification(int entityId, EntityStatus entityStatus)
         {
+            try
+            {
             // Delete
             if (entityStatus == EntityStatus.Synchronized)
             {
@@ -107,6 +109,11 @@ namespace TelnoTor.Mobile.MelleMex.Services
             }
 
             await BadgesService.Instance.UpdateNotificationBadgesCounter().ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                ReportService.Report(e);
+            }
         }
 
         /// <summary>
@@ -475,9 +482,9 @@ namespace TelnoTor.Mobile.MelleMex.Services
                         .DefaultIfEmpty()
                         .Min();
 
-                    // A smallest line of 1 is treated as 0, so the first local line is -1 and not
+                    // A positive smallest line is treated as 0, so the first local line is -1 and not
                     // 0. Zero means a new line.
-                    if (jl == 1)
+                    if (jl > 0)
                         jl = 0;
 
                     jl--;
@@ -810,7 +817,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             {
                 document.EntityStatus = EntityStatus.SynchronizedWithError;
                 document.NotifyOptions = PostObjectNotifyOption.Alert | PostObjectNotifyOption.Notification;
-                document.Message = response.Response.Message;
+                document.Message = response.Response?.Message;
             }
 
             return false;
