@@ -210,6 +210,11 @@ namespace TelnoTor.Mobile.MelleMex.Services
             var responseTask = sendRequestDelegate();
             var result = await processResponseFunc(responseTask).ConfigureAwait(false);
 
+            if (responseTask.Status != TaskStatus.RanToCompletion)
+            {
+                return result;
+            }
+
             // The same task is awaited a second time only to read its status code;
             // processResponseFunc has already awaited it, so no second request is sent.
             var response = await responseTask.ConfigureAwait(false);
