@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using TechPortal.Common.Models;
@@ -35,9 +36,9 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
     public Task<List<SystemTypeModel>> GetSystemTypes(DateTime changeDate)
 		{
-			// The date is formatted with the current culture's default format, so the query text
-			// varies by device locale.
-			return GetListFromServiceAsync<SystemTypeModel>("GetSystemTypes", $"&changeDate={changeDate}");
+			// The date is formatted with the invariant culture's default format and escaped, so the query text
+			// does not vary by device locale.
+			return GetListFromServiceAsync<SystemTypeModel>("GetSystemTypes", $"&changeDate={Uri.EscapeDataString(changeDate.ToString(CultureInfo.InvariantCulture))}");
 		}
 
 		public Task<List<SystemInfoModel>> GetSystemsInfoForSiteAsync(int jobNo, int siteNo)
