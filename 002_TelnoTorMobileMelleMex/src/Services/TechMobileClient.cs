@@ -261,7 +261,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             var trackRecord = GetTrackRecord(methodName);
             try
             {
-                var commentEncode = BinaryHelper.Base64Encode(comment);
+                var commentEncode = Uri.EscapeDataString(BinaryHelper.Base64Encode(comment));
 
                 // The request task goes to ProcessResponse unawaited; ProcessResponse awaits it
                 // and reads the result.
