@@ -27,7 +27,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         {
             try
             {
-                return await GetObjectFromService<TimePunch>("RecordOutTimePunch", $"&reason={reason}&reasonId={reasonId}&duration={duration}&additionalInformation={additionalInformation}&punchTime={myTime}&punchDate={myDate}" +
+                return await GetObjectFromService<TimePunch>("RecordOutTimePunch", $"&reason={reason}&reasonId={reasonId}&duration={duration}&additionalInformation={Uri.EscapeDataString(additionalInformation ?? string.Empty)}&punchTime={myTime}&punchDate={myDate}" +
                                                                                     $"&timeOffSubTypeId={timeOffSubTypeId}&associatedJobNumber={associatedJobNumber}&caller={caller}");
             }
             catch (Exception ex)
@@ -44,7 +44,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         {
             try
             {
-                return await GetObjectFromService<TimePunch>("RecordInTimePunch", $"&reason={reason}&reasonId={reasonId}&additionalInformation={additionalInformation}&punchTime={myTime}&punchDate={myDate}&outRecordID={outRecordID}" +
+                return await GetObjectFromService<TimePunch>("RecordInTimePunch", $"&reason={reason}&reasonId={reasonId}&additionalInformation={Uri.EscapeDataString(additionalInformation ?? string.Empty)}&punchTime={myTime}&punchDate={myDate}&outRecordID={outRecordID}" +
                                                                                     $"&timeOffSubTypeId={timeOffSubTypeId}&associatedJobNumber={associatedJobNumber}&caller={caller}");
             }
             catch (Exception ex)
@@ -62,7 +62,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         {
             try
             {
-                return await GetObjectFromService<TimePunch>("RecordTimePunchOutAndIn", $"&reason={reason}&reasonId={reasonId}&duration={duration}&additionalInformation={additionalInformation}&punchOutDate={punchDate}&punchOutTime={punchOutTime}&punchInTime={punchInTime}" +
+                return await GetObjectFromService<TimePunch>("RecordTimePunchOutAndIn", $"&reason={reason}&reasonId={reasonId}&duration={duration}&additionalInformation={Uri.EscapeDataString(additionalInformation ?? string.Empty)}&punchOutDate={punchDate}&punchOutTime={punchOutTime}&punchInTime={punchInTime}" +
                                                                                     $"&timeOffSubTypeId={timeOffSubTypeId}&associatedJobNumber={associatedJobNumber}&caller={caller}");
             }
             catch (Exception ex)
@@ -235,12 +235,12 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
         public async Task<Boolean> SubmitTimeCardData(DateTime timeCardDate, decimal ptoBackfillHours = 0)
         {
-            return await GetObjectFromService<Boolean>("SubmitTimeCardData", $"&timeCardDate={TimeHelper.ToTransferDateString(timeCardDate)}&ptoBackfillHours={ptoBackfillHours}");
+            return await GetObjectFromService<Boolean>("SubmitTimeCardData", $"&timeCardDate={TimeHelper.ToTransferDateString(timeCardDate)}&ptoBackfillHours={ptoBackfillHours.ToString(CultureInfo.InvariantCulture)}");
         }
 
         public async Task<decimal> UsePTOMinutes(decimal minutes)
         {
-            return await GetObjectFromService<decimal>("UsePTOMinutes", $"&minutes={minutes}", -1, null);
+            return await GetObjectFromService<decimal>("UsePTOMinutes", $"&minutes={minutes.ToString(CultureInfo.InvariantCulture)}", -1, null);
         }
 
         public async Task<decimal> GetAccrualBalanceTotalMinutes()
@@ -255,7 +255,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
         public async Task<Boolean> SubmitHomeArrivalTimeOff(DateTime workDay, DateTime drivingStart, DateTime drivingEnd)
         {
-            return await GetObjectFromService<Boolean>("SubmitHomeArrivalTimeOff", $"&workDay={workDay}&drivingStart={drivingStart}&drivingEnd={drivingEnd}");
+            return await GetObjectFromService<Boolean>("SubmitHomeArrivalTimeOff", $"&workDay={workDay.ToString(CultureInfo.InvariantCulture)}&drivingStart={drivingStart.ToString(CultureInfo.InvariantCulture)}&drivingEnd={drivingEnd.ToString(CultureInfo.InvariantCulture)}");
         }
 
         public async Task<List<HomeArrivalReport>> GetHomeArrivalReports()
@@ -304,7 +304,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         {
             // Both bounds are the same date with the time dropped, so the request covers that
             // single day.
-            return await GetObjectFromService<List<JobClearedItem>>("GetDailyActivitiesList", $"&startDate={startDate.Date}&endDate={startDate.Date}");
+            return await GetObjectFromService<List<JobClearedItem>>("GetDailyActivitiesList", $"&startDate={startDate.Date.ToString(CultureInfo.InvariantCulture)}&endDate={startDate.Date.ToString(CultureInfo.InvariantCulture)}");
         }
 
         public async Task<List<JobClearedItem>> GetMonthlyActivities(DateTime endDate)
@@ -313,17 +313,17 @@ namespace TelnoTor.Mobile.MelleMex.Services
             // month. An endDate on the 17th at 15:00 gives a range from the 1st at 00:00 to the
             // 17th at 15:00.
             var dateEnd = new DateTime(endDate.Year, endDate.Month, 1);
-            return await GetObjectFromService<List<JobClearedItem>>("GetDailyActivitiesList", $"&startDate={dateEnd}&endDate={endDate}");
+            return await GetObjectFromService<List<JobClearedItem>>("GetDailyActivitiesList", $"&startDate={dateEnd.ToString(CultureInfo.InvariantCulture)}&endDate={endDate.ToString(CultureInfo.InvariantCulture)}");
         }
 
         public async Task<List<EndOfDay>> GetEndOfDays(DateTime workDate)
         {
-            return await GetObjectFromService<List<EndOfDay>>("GetEndOfDays", $"&workDate={workDate}");
+            return await GetObjectFromService<List<EndOfDay>>("GetEndOfDays", $"&workDate={workDate.ToString(CultureInfo.InvariantCulture)}");
         }
 
         public async Task<Boolean> SubmitEndOfDayTime(DateTime endOfDayTime)
         {
-            return await GetObjectFromService<bool>("SubmitEndOfDayTime", $"&endOfDayTime={endOfDayTime}");
+            return await GetObjectFromService<bool>("SubmitEndOfDayTime", $"&endOfDayTime={endOfDayTime.ToString(CultureInfo.InvariantCulture)}");
         }
         
         public async Task<RmrCommission> GetRmrCommissionForJob(int jobNo)
