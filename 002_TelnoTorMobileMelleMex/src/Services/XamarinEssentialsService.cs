@@ -87,7 +87,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
                 var isOnline = false;
 
-                if (Configuration.ClientOptions.IsWifiCheckWithXamarinEssentialsEnabled)
+                if (Configuration.ClientOptions.IsWifiCheckWithXamarinEssentialsEnabled || !Configuration.ClientOptions.IsWifiCheckJobEnabled)
                 {
                     // In Essentials mode the argument must be ConnectivityChangedEventArgs; other
                     // event args make this cast null and the access throws, which is then
@@ -139,9 +139,13 @@ namespace TelnoTor.Mobile.MelleMex.Services
         async Task<bool> CheckOnlineStatusAsync()
         {
             var result = false;
-            // Waits only for the first ping task to finish; the others keep running. The shared
-            // result is true if any task validated a response before that point.
-            await Task.WhenAny(_pingEndpointsAndValidators.Select(u => TryPingAsync(u.Key, u.Value))).ConfigureAwait(false);
+            // Waits until any ping task has validated a response or all have finished; the others
+            // keep running. The shared result is true if any task validated a response before that point.
+            var pingTasks = _pingEndpointsAndValidators.Select(u => TryPingAsync(u.Key, u.Value)).ToList();
+            while (!result && pingTasks.Count > 0)
+            {
+                pingTasks.Remove(await Task.WhenAny(pingTasks).ConfigureAwait(false));
+            }
             return result;
 
             async Task TryPingAsync(string host, Func<string, bool> getIsValid)
