@@ -48,13 +48,22 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.AlarmCom
         async Task GetSystems()
         {
             IsBusy = true;
-            var servClient = DependencyResolutionManager.Resolve<ISystemsServiceClient>();
-            var list = await servClient.GetSystemsForSiteAsync(siteId);
+            try
+            {
+                var servClient = DependencyResolutionManager.Resolve<ISystemsServiceClient>();
+                var list = await servClient.GetSystemsForSiteAsync(siteId);
 
-            // Null when the site has no system with this number; a null list throws here and
-            // IsBusy stays true.
-            SystemDetail = list.FirstOrDefault(s => s.SystemNo == systemNo);
-            IsBusy = false;
+                // Null when the site has no system with this number or no list is returned.
+                SystemDetail = list?.FirstOrDefault(s => s.SystemNo == systemNo);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
     }
 }
