@@ -194,7 +194,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         /// </summary>
         public Xamarin.Forms.Command GetThrottledCommand(Func<object, Task> func, Func<bool> canExecute = null, [CallerMemberName] string callingMethod = null, [CallerFilePath] string callerFilePath = null, [CallerLineNumber] int callerLineNumber = 0)
         {
-            return GetThrottledCommand<object>(async o => await func(o), canExecute, callingMethod, callerFilePath, callerLineNumber);
+            return GetThrottledCommand<object>(async o => await func(o), _ => canExecute?.Invoke() ?? true, callingMethod, callerFilePath, callerLineNumber);
         }
 
 
