@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex.CrossPlatformServices;
 using TelnoTor.Mobile.MelleMex.Helpers;
@@ -61,17 +63,28 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Environment
         {
             IsBusy = true;
 
-            await LoadLocalEnvironments();
-
-            // Environments are fetched from the service only when the local store is empty. They
-            // are then read back from the store so the list holds the stored records.
-            if (Environments.Count == 0)
+            try
             {
-                await LoadExternalEnvironments();
                 await LoadLocalEnvironments();
-            }
 
-            IsBusy = false;
+                // Environments are fetched from the service only when the local store is empty. They
+                // are then read back from the store so the list holds the stored records.
+                if (Environments.Count == 0)
+                {
+                    await LoadExternalEnvironments();
+                    await LoadLocalEnvironments();
+                }
+            }
+            catch (Exception ex)
+            {
+                Debug.WriteLine(ex);
+                if (Environments == null)
+                    Environments = new List<EnvironmentSettingsModel>();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         async Task LoadExternalEnvironments()
