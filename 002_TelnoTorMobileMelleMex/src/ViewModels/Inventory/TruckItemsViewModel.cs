@@ -347,7 +347,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Inventory
 
             if (techJob?.JobNo > 0)
             {
-                var allJobParts = await InventoryHelper.GetJobPartsOfActiveAndAssignedJobsAsync().ConfigureAwait(false);
+                var allJobParts = await InventoryHelper.GetJobPartsOfActiveAndAssignedJobsAsync();
                 //subtract items needed to do other jobs from avaible to make it more accurate
                 if (allJobParts != null && allJobParts.Any())
                 {
