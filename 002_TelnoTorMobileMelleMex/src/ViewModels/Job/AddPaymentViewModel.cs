@@ -145,8 +145,16 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         async Task GetExistingPayments()
         {
             IsBusy = true;
-            var result = await DependencyResolutionManager
-                .Resolve<IPaymentServiceClient>().GetCustomersPaymentTypes(custNumber).ConfigureAwait(false);
+            List<string> result = null;
+            try
+            {
+                result = await DependencyResolutionManager
+                    .Resolve<IPaymentServiceClient>().GetCustomersPaymentTypes(custNumber).ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                // A failed call is treated like a null result.
+            }
 
             // ExistingPayments is set first because the bank and card setters raise
             // IsUsedAllSaveAccountSlotsVisible, which reads ExistingPayments.Count.
@@ -489,15 +497,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 
         /// <summary>
         /// The reader's ExpDate is year first and then month, for example "2707" is year 27 and
-        /// month 07. A null ExpDate leaves both null. A shorter string throws here.
+        /// month 07. A null ExpDate leaves both null. A shorter string leaves the missing parts null.
         /// </summary>
         private void SetCCModel(CCInfo obj)
         {
             CCNumber = obj.Number;
             CCHolder = obj.Holder;
             CVV = obj.Cvv;
-            CCYear = obj.ExpDate?.Substring(0, 2);
-            CCMonth = obj.ExpDate?.Substring(2, 2);
+            CCYear = obj.ExpDate?.Length >= 2 ? obj.ExpDate.Substring(0, 2) : null;
+            CCMonth = obj.ExpDate?.Length >= 4 ? obj.ExpDate.Substring(2, 2) : null;
         }
 
         /// <summary>
@@ -755,7 +763,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                     .CreateCCPayment(expDate, CCNumber, CCHolder, ccToken, Amount, custNumber,
                     techJob?.siteZip ?? string.Empty, CVV,
                     IsSavePaymentAllowed ? IsSaveNewPayment : false,
-                    UseJobNo ? JobNo.ToString() : string.Empty);
+                    UseJobNo && IsApplyPaymentAllowed ? JobNo.ToString() : string.Empty);
             }
             else
             {
@@ -1170,10 +1178,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         public bool IsCCDateErrorVisible => IsValidationCCErrorEnabled && CreditCardErrorMessage?.Length > 0;
         bool CcMonthFormatValid => CCMonth?.Length == 2;
         /// <summary>
-        /// Safe to parse only after the two-character check. Two non-digit characters still throw
-        /// from int.Parse.
+        /// Parsed only after the two-character check. Non-digit characters count as out of
+        /// range.
         /// </summary>
-        bool CcMonthValid => CcMonthFormatValid && int.Parse(CCMonth) > 0 && int.Parse(CCMonth) <= 12;
+        bool CcMonthValid => CcMonthFormatValid && int.TryParse(CCMonth, out var month) && month > 0 && month <= 12;
         bool CcYearValid => CCYear?.Length == 2;
 
         /// <summary>
