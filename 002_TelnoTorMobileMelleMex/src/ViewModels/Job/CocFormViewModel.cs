@@ -479,7 +479,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         /// </summary>
         private List<int> GetCheckedCocFormItemsIds(ObservableCollectionEx<CocFormListItemUiModel> lst)
         {
-            return lst.Where(x=>x.IsChecked==true).Select(x => x.Id).ToList();
+            return lst?.Where(x=>x.IsChecked==true).Select(x => x.Id).ToList() ?? new List<int>();
         }
 
         /// <summary>
