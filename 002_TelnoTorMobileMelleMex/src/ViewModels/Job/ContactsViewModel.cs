@@ -148,6 +148,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             finally
             {
                 IsProgress = false;
+                InvokeOnMainThread(() => IsBusy = false);
             }
         }
 
