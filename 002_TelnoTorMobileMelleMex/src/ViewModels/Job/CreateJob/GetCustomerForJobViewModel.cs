@@ -106,11 +106,11 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job.CreateJob
         {
             // Case-insensitive substring match on name, city or either address line; null fields
             // never match, and a null or empty filter keeps every item.
-            var items = AllItems.Where(el => el.Name?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0 ||
+            var items = AllItems.Where(el => string.IsNullOrEmpty(filter) ||
+                                             el.Name?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0 ||
                                              el.City?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0 ||
                                              el.Address1?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0 ||
-                                             el.Address2?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0 ||
-                                             string.IsNullOrEmpty(filter)).ToList();
+                                             el.Address2?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0).ToList();
             Items = items;
         }
 
