@@ -420,7 +420,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             {
                 _techJob = jobModel;
                 SearchCriteria = jobModel.CustomerName;
-                await SearchAsync(SearchCriteria);
+                try
+                {
+                    await SearchAsync(SearchCriteria);
+                }
+                catch (Exception exception)
+                {
+                    ReportService.Report(exception);
+                    IsBusy = false;
+                }
             }
         }
 
@@ -554,9 +562,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
                 UnassignedReason = UnassignedComments,
                 AssignDate = DateTime.SpecifyKind(AssignDateTime, DateTimeKind.Utc)
             };
-            await DependencyResolutionManager.Resolve<IJobWithResponseServiceClient>().CreateJobAsync(newJob);
-            // IsBusy stays set if the service call throws, because there is no try/finally here.
-            IsBusy = false;
+            try
+            {
+                await DependencyResolutionManager.Resolve<IJobWithResponseServiceClient>().CreateJobAsync(newJob);
+            }
+            finally
+            {
+                // IsBusy is cleared whether or not the service call throws.
+                IsBusy = false;
+            }
             await BackAsync();
         }
 
