@@ -45,7 +45,14 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			IsBusy = true;
 			
 			techJob = job;
-			GEtEsignLink();
+			GEtEsignLink().ContinueWith(t =>
+			{
+				IsBusy = false;
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					await PopupService.ShowAlert(t.Exception?.GetBaseException().Message);
+				});
+			}, TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		#endregion
@@ -71,8 +78,12 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			}
 			else if(link.StartsWith("http"))
 			{
-				ESignFormUrl = link;
-				Device.OpenUri(new Uri(link));
+				var uri = new Uri(link);
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					ESignFormUrl = link;
+					Device.OpenUri(uri);
+				});
 			}
 			else
 			{
