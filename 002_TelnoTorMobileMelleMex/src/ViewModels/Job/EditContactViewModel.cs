@@ -187,7 +187,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 			// A stored phone (Seqno 0 or above) whose Seqno no longer appears in the edited list
 			// counts as deleted.
 			var deletedPhones = 
-				contact.PhoneNumbers
+				contact.PhoneNumbers?
 				.Where(pa => pa.Seqno >= 0 && contactEdited.Phones.All(pb => pa.Seqno != pb.Seqno))
 				.Select(p => new PhoneInfoModel 
 					{
@@ -195,7 +195,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 						PhoneType = p.PhoneType,
 						Seqno = p.Seqno
 					})
-				.ToList();
+				.ToList() ?? new List<PhoneInfoModel>();
 
 			// Phones with a negative Seqno were added in this session and have never been stored.
 			var insertedPhones = contactEdited.Phones.Where(p => p.Seqno < 0).ToList();
