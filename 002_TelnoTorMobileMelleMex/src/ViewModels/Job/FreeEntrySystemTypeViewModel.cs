@@ -112,10 +112,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 
         private async Task UpdateSystem(string systemId)
         {
-            // The typed text is stored as the requested id and the description is cleared, the
-            // reverse of a list selection.
+            // The typed text is stored as the requested description, as in the change request that
+            // was sent, and stands as the requested id, which marks the system type as updated.
             _system.NewSysTypeRequestedId = systemId;
-            _system.NewSysTypeRequestedDesc = null;
+            _system.NewSysTypeRequestedDesc = systemId;
             await StorageClient.Save(_system).ConfigureAwait(false);
         }
     }
