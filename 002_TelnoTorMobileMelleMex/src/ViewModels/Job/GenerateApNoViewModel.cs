@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -139,17 +140,27 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
 		{
 			IsBusy = true;
 
-			var systemsSrv = new SystemsServiceClient();
-
-			// Zones load only for a positive SiteNo; otherwise Zones stays null and both commands
-			// are disabled.
-			if (techJob.SiteNo > 0)
+			try
 			{
-				// A missing system number is passed as -1.
-				Zones = new ObservableCollection<ZoneTemplateItemColored>(AutoMapper.Map<List<ZoneTemplateItemColored>>(await systemsSrv.GetZoneTemplateForSystemAsync(techJob.systemNo ?? -1)));
+				var systemsSrv = new SystemsServiceClient();
+
+				// Zones load only for a positive SiteNo; otherwise Zones stays null and both commands
+				// are disabled.
+				if (techJob.SiteNo > 0)
+				{
+					// A missing system number is passed as -1.
+					Zones = new ObservableCollection<ZoneTemplateItemColored>(AutoMapper.Map<List<ZoneTemplateItemColored>>(await systemsSrv.GetZoneTemplateForSystemAsync(techJob.systemNo ?? -1)));
+				}
 			}
-			
-			IsBusy = false;
+			catch (Exception ex)
+			{
+				IsBusy = false;
+				await PopupService.ShowErrorAlert(ex.Message);
+			}
+			finally
+			{
+				IsBusy = false;
+			}
 		}
 	}
 }
