@@ -171,9 +171,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
         {
             Items = _allItems
                 .Where(el =>
-                    el.SysTypeId?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0
-                    || el.Description?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0
-                    || string.IsNullOrEmpty(filter))
+                    string.IsNullOrEmpty(filter)
+                    || el.SysTypeId?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0
+                    || el.Description?.IndexOf(filter, StringComparison.InvariantCultureIgnoreCase) >= 0)
                 .Take(DisplayLimit).ToList();
         }
 
