@@ -222,7 +222,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 // filter changes again, any earlier search still in its delay or matching step
                 // stops with OperationCanceledException and leaves the list unchanged. Only the
                 // most recent keystroke within the 500 ms window reaches the screen.
-                var oldThrottler = Interlocked.Exchange(ref _throttleCts, new CancellationTokenSource());
+                var throttler = new CancellationTokenSource();
+                var oldThrottler = Interlocked.Exchange(ref _throttleCts, throttler);
                 oldThrottler.Cancel();
 
                 List<IInventoryItem> items = null;
@@ -233,10 +234,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                         : (await GetTruckItemsAsync().ConfigureAwait(false)).Cast<ISearchModel>();
 
                     // delay to be able to cancel
-                    await Task.Delay(TimeSpan.FromMilliseconds(500), _throttleCts.Token).ConfigureAwait(false);
+                    await Task.Delay(TimeSpan.FromMilliseconds(500), throttler.Token).ConfigureAwait(false);
 
                     items = SearchHelper.GetMatchingItems(_filterString, itemsToFilter, filterCondition,
-                        _throttleCts.Token
+                        throttler.Token
                         , 100).Cast<IInventoryItem>().ToList();
 
                     // A null result from the search falls back to the whole current source, so the
@@ -365,10 +366,18 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             {
                 await App.CurrentPage.Navigation.PushAsync(scanPage);
                 ZXingScannerPage.ScanResultDelegate onScanResult = null;
+                var handled = false;
                 // The delegate is declared first and assigned afterwards so the lambda can refer
                 // to itself when it unsubscribes.
                 onScanResult = result => Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (handled)
+                    {
+                        return;
+                    }
+
+                    handled = true;
+                    scanPage.OnScanResult -= onScanResult;
                     scanPage.IsScanning = false;
                     await App.CurrentPage.Navigation.PopAsync();
 
@@ -384,9 +393,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                     // Scanned text is matched with the SearchItem1 condition rather than All.
                     DoFilterItems(SearchFilterCondition.SearchItem1);
 
-                    // The handler removes itself only after a non-empty scan. A blank result
-                    // returns early and leaves it attached, so the next frame that decodes text
-                    // can still complete the selection.
+                    // The handler removes itself when the first queued result is handled, so
+                    // later frames do not pop further pages.
                     scanPage.OnScanResult -= onScanResult; // to prevent calling the action more than once
                 });
                 scanPage.OnScanResult += onScanResult;
