@@ -142,16 +142,16 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.JobParts
             {
                 if (isOnline)
                 {
-                    var remoteSysConfig = await DependencyResolutionManager.Resolve<IJobPartsServiceClient>().GetSystemConfiguration(systemNo).ConfigureAwait(false);
+                    var remoteSysConfig = await DependencyResolutionManager.Resolve<IJobPartsServiceClient>().GetSystemConfiguration(systemNo).ConfigureAwait(true);
                     // Local rows with no remote match on system number and sequence number are
                     // deleted, so the server list decides which rows exist.
                     var unsyncSysConfig = (await _db.Get<SystemConfigurationModel>(x => x.SystemNo == systemNo))
                         .Where(lp => !remoteSysConfig.Exists(rp => rp.SystemNo == lp.SystemNo && rp.SyscfgSeqno == lp.SyscfgSeqno)).ToList();
                     foreach (var unsyncSc in unsyncSysConfig)
-                        await _db.Delete<SystemConfigurationModel>(unsyncSc.Id).ConfigureAwait(false);
+                        await _db.Delete<SystemConfigurationModel>(unsyncSc.Id).ConfigureAwait(true);
 
                     foreach (var config in remoteSysConfig)
-                        await _db.Save(config, x => x.SystemNo == config.SystemNo && x.SyscfgSeqno == config.SyscfgSeqno).ConfigureAwait(false);
+                        await _db.Save(config, x => x.SystemNo == config.SystemNo && x.SyscfgSeqno == config.SyscfgSeqno).ConfigureAwait(true);
                 }
             }
             finally
