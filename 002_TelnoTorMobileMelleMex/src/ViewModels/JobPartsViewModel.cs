@@ -200,7 +200,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                 // value.
                 if (!string.IsNullOrEmpty(clonedPart.item_no))
                 {
-                    var item = await this.StorageClient.FirstOrDefault<JobItemModel>(x => x.Code == clonedPart.item_no).ConfigureAwait(false);
+                    var item = await this.StorageClient.FirstOrDefault<JobItemModel>(x => x.Code == clonedPart.item_no).ConfigureAwait(true);
 
                     if (item != null)
                     {
