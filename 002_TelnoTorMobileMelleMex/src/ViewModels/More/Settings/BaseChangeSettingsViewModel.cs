@@ -100,10 +100,14 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.More.Settings
 
             if (!confirmed)
             {
-                // On cancel the item saved at Init is restored; if it was not found the index is
-                // -1 and ElementAtOrDefault gives null.
+                // On cancel the item saved at Init or at the last confirmed change is restored; if it
+                // was not found the index is -1 and ElementAtOrDefault gives null.
                 SelectedItem = Items.ElementAtOrDefault(_originalSelectedItemIndex);
                 UpdateSelectedItemInternal(SelectedItem);
+            }
+            else
+            {
+                SavePreviousSelectedItem();
             }
 
             return confirmed;
