@@ -136,16 +136,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Notifications
             var appointments = await StorageClient.Get<TimeOffAppointmentModel>(el => el.EmpNo == empNo);
 
             var notifications = new List<Notification>();
-            // Every appointment becomes a private Achivements notification with the appointment
+            // Every appointment becomes a private Appointments notification with the appointment
             // details as its text.
-            appointments.ForEach(a => notifications.Add(new Notification {Type = NotificationType.Achivements, Mode=NotificationMode.Private, Description=a.Details} ));
+            appointments.ForEach(a => notifications.Add(new Notification {Type = NotificationType.Appointments, Mode=NotificationMode.Private, Description=a.Details} ));
 
-            // The list is changed in place, so the Notifications setter never runs. Re-setting
-            // SelectedMode is meant to trigger a refresh, but it does nothing when the value is
-            // already All.
+            // The new list goes through the Notifications setter, which raises the change notices;
+            // each load replaces the list, so a second load adds no appointment twice.
             InvokeOnMainThread(() =>
             {
-                Notifications.AddRange(notifications);
+                Notifications = notifications;
                 SelectedMode = All;
             });
         }
