@@ -151,7 +151,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
             }
             catch (Exception ex)
             {
-                // On an exception IsBusy is not reset here.
+                // On an exception IsBusy is reset here.
+                IsBusy = false;
                 ReportService.Report(ex);
             }
         }
