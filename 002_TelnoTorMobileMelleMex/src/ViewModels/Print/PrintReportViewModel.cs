@@ -528,15 +528,22 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
         private async Task LoadData()
         {
             IsBusy = true;
-            List<string> emailsFromServer = await DependencyResolutionManager.Resolve<Services.IMiscServiceClient>().GetCustomerEmailAddressesBySiteNo(custNo, siteNo);
-
-            foreach (string el in emailsFromServer)
+            try
             {
-                Emails.Add(new EmailForReceipt
+                List<string> emailsFromServer = await DependencyResolutionManager.Resolve<Services.IMiscServiceClient>().GetCustomerEmailAddressesBySiteNo(custNo, siteNo);
+
+                foreach (string el in emailsFromServer)
                 {
-                    Email = el,
-                    IsChecked = emailsFromServer.Count == 1
-                });
+                    Emails.Add(new EmailForReceipt
+                    {
+                        Email = el,
+                        IsChecked = emailsFromServer.Count == 1
+                    });
+                }
+            }
+            catch (Exception e)
+            {
+                ReportService.Report(e);
             }
 
             IsBusy = false;
