@@ -326,7 +326,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                 byte[] bytes;
                 // The picked stream is copied to memory so it can be both saved and turned into a
                 // byte array.
-                using (var ioStream = await file.OpenReadAsync().ConfigureAwait(false))
+                using (var ioStream = await file.OpenReadAsync())
                 using (var fileStream = BinaryHelper.StreamToMemoryStream(ioStream))
                 {
                     // The local copy is what FilePath points to, which the packing-slip step uses
