@@ -290,7 +290,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Print
                 // A null result means the user dismissed the picker, and nothing is changed.
                 if (file == null) return;
 
-                using (var ioStream = await file.OpenReadAsync().ConfigureAwait(false))
+                using (var ioStream = await file.OpenReadAsync())
                 {
                     // The stream is copied into memory once so the same bytes can be both saved
                     // locally and base64-encoded.
