@@ -29,7 +29,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             this.SendCommand = this.GetThrottledCommand(async () =>
             {
                 // An empty list sends nothing, so no request and no alert happen.
-                if (this.Trackrecords.Count > 0)
+                if (this.Trackrecords != null && this.Trackrecords.Count > 0)
                 {
                     try
                     {
@@ -50,6 +50,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                             // Saving the flag locally keeps these logs out of the next load, whose
                             // query filters on IsSynch being false.
                             await this._db.UpdateAll(this.Trackrecords);
+                            await this.LoadTrackRecords();
                             await PopupService.ShowAlert("Success", "Records have been sent");
                         }
                     }
@@ -64,8 +65,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                                 
             });
 
-            // Not awaited. The list starts null and fills in later, so Trackrecords.Count in the
-            // send command would throw if it ran before the load finished.
+            // Not awaited. The list starts null and fills in later, so the send command sends
+            // nothing if it runs before the load has finished.
             this.LoadTrackRecords();
 
         }
