@@ -472,8 +472,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.SendImage
                     // Images are posted one after another; PostSendActionAsync runs after each
                     // post, not once at the end.
                     statuses[i] = await dataClient
-                        .PostObjectTask(await PrepareImageAsync(stringImage), PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification)
-                        .ConfigureAwait(false);
+                        .PostObjectTask(await PrepareImageAsync(stringImage), PostObjectNotifyOption.Toast | PostObjectNotifyOption.Notification);
 
                     await PostSendActionAsync();
                 }
