@@ -82,8 +82,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             if (!confirmation)
                 return;
 
-            // A failed delete is reported, not rethrown; the finally block still clears the busy
-            // state and navigates back, whether the delete succeeded or not.
+            // A failed delete is reported, not rethrown: the user is told and the page stays open with
+            // the part shown; the finally block clears the busy state, and only a successful delete
+            // navigates back.
             try
             {
                 IsBusy = true;
@@ -92,12 +93,15 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             catch (Exception e)
             {
                 ReportService.Report(e);
+                await PopupService.ShowAlert(Texts.JobPartErrorWhileProcessingRequest);
+                return;
             }
             finally
             {
                 IsBusy = false;
-                await BackAsync();
             }
+
+            await BackAsync();
         }
     }
 }
