@@ -88,7 +88,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Systems
             _searchCommand ?? (_searchCommand = base.GetThrottledCommand(query =>
             {
                 if (query is string queryStr)
-                    EquipmentLocations = EquipmentLocationsOriginal.Where(x => x.descr.ToLower().Contains(queryStr.ToLower()));
+                    EquipmentLocations = EquipmentLocationsOriginal?.Where(x => x.descr?.ToLower().Contains(queryStr.ToLower()) == true);
             }));
 
         private ICommand _clearSearchQueryCommand;
@@ -158,9 +158,8 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Systems
             if (!(selected is ZoneEquipmentLocationUiModel uiModel))
                 return;
 
-            // Only one location can be selected; hidden items are cleared only if they are in the
-            // current list.
-            EquipmentLocations.ForEach(x => x.Selected = false);
+            // Only one location can be selected; hidden items are cleared as well as shown ones.
+            EquipmentLocationsOriginal.ForEach(x => x.Selected = false);
             uiModel.Selected = true;
             NotifyPropertyChanged(nameof(IsValid));
             (SaveCommand as Xamarin.Forms.Command)?.ChangeCanExecute();
