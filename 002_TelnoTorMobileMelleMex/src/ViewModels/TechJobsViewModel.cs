@@ -342,7 +342,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
             var token = (CancellationToken) arg[2];
 
             var localData = await GetLocalJobsAndAppointments(fromDate, toDate, token).ConfigureAwait(false);
-            InvokeOnMainThread(() => { Jobs = localData; });
+            InvokeOnMainThread(() => { if (!token.IsCancellationRequested) Jobs = localData; });
 
             Task.Run(async () =>
             {
@@ -355,7 +355,13 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                     if (localData.Count > 0)
                     {
                         var jobsWithInventory = await InventoryHelper.CalculateMissingInventoriesForJobsAsync<ITechJob>(localData, fromDate).ConfigureAwait(false);
-                        InvokeOnMainThread(() => Jobs = jobsWithInventory);
+                        InvokeOnMainThread(() =>
+                        {
+                            if (!token.IsCancellationRequested)
+                            {
+                                Jobs = jobsWithInventory;
+                            }
+                        });
                         _loadDataCounter = 0; // to calculate inventory only on first tab open
                     }
                 }
@@ -393,7 +399,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
         {
             // Only install jobs that are not ADT and whose employee status is not "Cleared" need
             // COC forms.
-            var jobs = remoteJobs.Where(x => x.IsInstall && !x.IsAdtJob && x.EmployeeStatus != "Cleared");
+            var jobs = (remoteJobs ?? new List<TechJobModel>()).Where(x => x.IsInstall && !x.IsAdtJob && x.EmployeeStatus != "Cleared");
             
             // Past tab: keeps jobs assigned on or after today plus PastTab days. For example, -7
             // keeps the last week. Future tab: keeps jobs assigned up to today plus FutureTab
