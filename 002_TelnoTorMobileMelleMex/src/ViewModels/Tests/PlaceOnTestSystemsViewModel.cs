@@ -155,6 +155,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Tests
             NotifyPropertyChanged(nameof(Systems));
             NotifyPropertyChanged(nameof(IsValid));
             NotifyPropertyChanged(nameof(SelectDeselectAllButtonTitle));
+            (PlaceOnTestCommand as Command)?.ChangeCanExecute();
         }
 
         private void SystemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
