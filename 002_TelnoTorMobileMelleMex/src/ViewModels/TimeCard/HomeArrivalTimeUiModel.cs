@@ -11,9 +11,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
 
         readonly HomeArrivalTime _initialArrivalTime;
         /// <summary>
-        /// Read fresh on every access, so it is not a fixed value.
+        /// Read once when the model is created, so it is a fixed value.
         /// </summary>
-        TimeSpan _defaultHomeArrival => DateTime.Now.TimeOfDay;
+        readonly TimeSpan _defaultHomeArrival = DateTime.Now.TimeOfDay;
         DateTime _arrivalDate;
         TimeSpan _arrivalTime;
         bool _isDeclined;
@@ -41,18 +41,18 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
             }
             else
             {
-                ArrivalTime = ArrivalDate.Date == DateTime.Today ? DateTime.Now.TimeOfDay : _defaultHomeArrival;
+                ArrivalTime = _defaultHomeArrival;
                 PersonalStop = 0;
             }
         }
 
         /// <summary>
-        /// &amp;&amp; binds before ||, so the first pair applies only to a new entry. An existing
-        /// entry is rebuilt from its initial data and compared field by field through Equals.
+        /// A new entry counts as edited when its time, date or stop choice differs from the defaults. An
+        /// existing entry is rebuilt from its initial data and compared field by field through Equals.
         /// </summary>
         public bool IsEdited => _initialArrivalTime == null
-            && (ArrivalTime != _defaultHomeArrival || AddStop != _initialAddStop)
-            || this != new HomeArrivalTimeUiModel(_initialArrivalTime);
+            ? (ArrivalTime != _defaultHomeArrival || AddStop != _initialAddStop || ArrivalDate != DateTime.Today)
+            : this != new HomeArrivalTimeUiModel(_initialArrivalTime);
 
         public int PersonalStop
         {
