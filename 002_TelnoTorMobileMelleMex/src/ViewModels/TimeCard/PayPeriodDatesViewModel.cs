@@ -102,7 +102,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                                              // Non-string or null parameters leave the current
                                              // list unchanged.
                                              var query = obj as string;
-                                             if (query != null)
+                                             if (query != null && PayPeriodDatesOriginal != null)
                                              {
                                                  // Case-insensitive substring match on the range
                                                  // text; the result is deferred and runs again each
