@@ -56,9 +56,9 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
             {
                 IsBusy = true;
                 ITimeCardServiceClient timeCardDataService = DependencyResolutionManager.Resolve<ITimeCardServiceClient>();
-                // ConfigureAwait(false) means the property is set, and its change is raised, on a
-                // worker thread rather than the UI thread.
-                TimeCardPunches = await timeCardDataService.GetTimeCardDayDataForEmployee(TimeCardDay.TCDate).ConfigureAwait(false);
+                // The await resumes on the calling context, so the property is set, and its change is
+                // raised, on the UI thread.
+                TimeCardPunches = await timeCardDataService.GetTimeCardDayDataForEmployee(TimeCardDay.TCDate);
             }
             catch (Exception ex)
             {
