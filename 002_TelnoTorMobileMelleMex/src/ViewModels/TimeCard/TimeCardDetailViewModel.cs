@@ -225,24 +225,23 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
                 // Cleared on success and failure, so the busy state cannot stick after a failed
                 // load.
                 IsBusy = false;
+                NotifyPropertyChanged(nameof(SubmitTcIsEnabled));
             }
         }
 
         private async Task GetPayPeriodTotals(DateTime date)
         {
-            // ConfigureAwait(false) lets the property set below run off the UI thread; change
-            // notifications then fire from that thread.
+            // The await resumes on the calling context, so the property is set, and its change is
+            // raised, on the UI thread.
             var ret = await DependencyResolutionManager.Resolve<ITimeCardServiceClient>()
-                .GetPayPeriodTotals(date)
-                .ConfigureAwait(false);
+                .GetPayPeriodTotals(date);
             TimeCardSummary = ret;
         }
 
         private async Task GetThisTimeCardData(DateTime date)
         {
             var ret = await DependencyResolutionManager.Resolve<ITimeCardServiceClient>()
-                .GetTimeCardDataForEmployee(date)
-                .ConfigureAwait(false);
+                .GetTimeCardDataForEmployee(date);
             TimeCardDays = ret;
         }
 
@@ -287,7 +286,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         private async Task InitPayPeriodByEndDate(DateTime date)
         {
             var payPeriod = (await DependencyResolutionManager.Resolve<ITimeCardDataServiceClient>().GetPayPeriodsAsync())
-                .FirstOrDefault(p => p.Start.Date <= date.Date && p.End.Date >= date.Date);
+                ?.FirstOrDefault(p => p.Start.Date <= date.Date && p.End.Date >= date.Date);
             if (payPeriod != null)
             {
                 await GetTimeCardDataAsync(payPeriod);
