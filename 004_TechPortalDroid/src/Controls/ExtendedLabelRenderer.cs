@@ -21,7 +21,11 @@ namespace TechPortal.Droid.Controls
         {
             base.OnElementChanged(e);
             // The cast holds because the renderer is registered only for ExtendedLabel. A null
-            // Element or Control is not guarded here.
+            // Element is skipped, a null Control is not guarded here.
+            if (Element == null)
+            {
+                return;
+            }
             var label = (ExtendedLabel)Element;
             var control = Control;
             UpdateUi(label, control);
