@@ -47,6 +47,10 @@ namespace TechPortal.Droid.Controls
         /// text until an item is picked from the dialog.
         /// </summary>
         private bool _textIsManuallyEntered;
+        /// <summary>
+        /// True while typed text is being written into the selection properties.
+        /// </summary>
+        private bool _isApplyingTypedText;
 
         public MultilineTextPickerRenderer(Context context) : base(context)
         {
@@ -150,7 +154,7 @@ namespace TechPortal.Droid.Controls
                 {
                     // The hint is kept only while the text is at least as long as the placeholder,
                     // and dropped when the text is shorter.
-                    Control.Hint = Control.Text.Length < Placeholder.Length
+                    Control.Hint = Control.Text.Length < (Placeholder?.Length ?? 0)
                         ? null
                         : Placeholder;
                 }
@@ -170,8 +174,9 @@ namespace TechPortal.Droid.Controls
             base.OnElementPropertyChanged(sender, e);
 
             // With ShowItemsCommand set, selection is driven externally, so the text is refreshed
-            // even while typed text is active. The checks below still run afterwards.
-            if (Element.ShowItemsCommand != null)
+            // even while typed text is active, but not while the renderer writes the typed text
+            // into the selection. The checks below still run afterwards.
+            if (Element.ShowItemsCommand != null && !_isApplyingTypedText)
             {
                 if (e.PropertyName == Picker.SelectedItemProperty.PropertyName || e.PropertyName == Picker.SelectedIndexProperty.PropertyName)
                 {
@@ -278,7 +283,7 @@ namespace TechPortal.Droid.Controls
                 }
                 else
                 {
-                    Control.Hint = Control.Text.Length < Placeholder.Length
+                    Control.Hint = Control.Text.Length < (Placeholder?.Length ?? 0)
                         ? null
                         : Placeholder;
                 }
@@ -294,6 +299,7 @@ namespace TechPortal.Droid.Controls
                 return;
             }
 
+            _isApplyingTypedText = true;
             if (Element.IsFreeEntryEnabled)
             {
                 if (_textIsManuallyEntered)
@@ -309,6 +315,7 @@ namespace TechPortal.Droid.Controls
                     SetSelectedItemPropertyFromControlText();
                 }
             }
+            _isApplyingTypedText = false;
         }
 
         private void SetSelectedItemPropertyFromControlText()
