@@ -41,6 +41,7 @@ namespace TechPortal.Droid
 					NotificationCompat.BigTextStyle bigTextStyle = new NotificationCompat.BigTextStyle();
 					bigTextStyle.BigText(message);
 					bigTextStyle.SetSummaryText(message.Substring(0, 49) + "...");
+					builder.SetContentText(message.Substring(0, 49) + "...");
 					builder.SetStyle(bigTextStyle);
 				}
 				else
