@@ -79,9 +79,8 @@ namespace TechPortal.Droid.Effects
             // each change.
             int paddingInPixels = LayoutHelper.GetPixels(Dimensions.DefaultControlLeftPadding / 2d - 2d);
 
-            // Count is the number of characters just inserted, so a deletion hides the icon even
-            // if text remains.
-            if (count != 0 && _editText.IsFocused)
+            // The icon shows while any text remains, whether characters were inserted or deleted.
+            if (s.Length() != 0 && _editText.IsFocused)
             {
                 _editText.SetCompoundDrawablesRelativeWithIntrinsicBounds(0, 0, Resource.Drawable.clearEntryBtn, 0);
                 _editText.SetOnTouchListener(new OnDrawableTouchListener());
@@ -117,9 +116,8 @@ namespace TechPortal.Droid.Effects
                     int clearButtonWidth = editText.GetCompoundDrawables()[2].Bounds.Width();
                     float eventX = e.GetX();
                     int paddingRight = editText.PaddingRight;
-                    // Uses the view's Right, a position in the parent, while eventX is
-                    // view-relative.
-                    int clearButtonArea = editText.Right - paddingRight;
+                    // Uses the view's Width, so the area is view-relative like eventX.
+                    int clearButtonArea = editText.Width - paddingRight;
 
                     // The hit zone is twice the icon width wide, ending at the right padding edge.
                     if (editText.IsFocused && eventX >= (clearButtonArea - (2 * clearButtonWidth)) && eventX <= clearButtonArea)
