@@ -25,7 +25,8 @@ namespace TechPortal.Droid
 
 				// After a fresh copy, every other file matching "TechPortalLocalData.db3*" is
 				// deleted, leaving only the new copy.
-				DeleteFiles(sqldbPath);
+				if (File.Exists(sqldbPath))
+					DeleteFiles(sqldbPath);
 			}
 			return sqldbPath;
 		}
@@ -34,6 +35,7 @@ namespace TechPortal.Droid
 		{
 			if (!source.CanRead)
 				return;
+			bool created = false;
 			try
 			{
 				using (var br = new BinaryReader(source))
@@ -42,6 +44,7 @@ namespace TechPortal.Droid
 					// swallowed.
 					using (var fs = new FileStream(destPath, FileMode.CreateNew))
 					{
+						created = true;
 						using (var bw = new BinaryWriter(fs))
 						{
 							var buffer = new byte[2048];
@@ -58,6 +61,10 @@ namespace TechPortal.Droid
 			catch (Exception ex)
 			{
 				ReportService.Report(ex);
+				if (created)
+				{
+					try { File.Delete(destPath); } catch (Exception delEx) { ReportService.Report(delEx); }
+				}
 			}
 		}
 		private static void DeleteFiles(string dbPath)
