@@ -59,15 +59,17 @@ namespace TechPortal.Droid.Helpers
                         output.Write(buf, 0, bytesRead);
                 }
 
-                // Reached only after a successful copy; on any exception the callback is never
-                // called.
+                // Reached only after a successful copy; on any exception the callback is told the
+                // write failed.
                 callback.OnWriteFinished(new PageRange[] { PageRange.AllPages });
             }
-            catch (FileNotFoundException)
+            catch (FileNotFoundException e)
             {
+                callback.OnWriteFailed(e.Message);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                callback.OnWriteFailed(e.Message);
             }
         }
     }
