@@ -50,8 +50,8 @@ namespace TechPortal.Droid
 					{
 						if (image != null)
 						{
-							Size originalSize = new Size((int)image.GetBitmapInfo().Height,
-							 (int)image.GetBitmapInfo().Width);
+							Size originalSize = new Size((int)image.GetBitmapInfo().Width,
+							 (int)image.GetBitmapInfo().Height);
 							// The smaller ratio is used so both limits hold.
 							float scaleFactor = Math.Min((float)maxWidth / originalSize.Width,
 												 (float)maxHeight / originalSize.Height);
@@ -73,7 +73,7 @@ namespace TechPortal.Droid
 								int width = (int)(scaleFactor * originalSize.Width);
 								int height = (int)(scaleFactor * originalSize.Height);
 
-								using (var scaledImage = Bitmap.CreateScaledBitmap(image, height, width, filter: true))
+								using (var scaledImage = Bitmap.CreateScaledBitmap(image, width, height, filter: true))
 								{
 									using (Stream destination = File.Create(targetFile))
 									{
