@@ -11,14 +11,14 @@ namespace TechPortal.Droid.Services
         public void OpenMap(string address)
         {
             // Tries a geo URI first. The user is offered the web map only when no app handles it.
-            var hasMapApp = UriHelper.OpenUri("geo:0,0?q=" + address);
+            var hasMapApp = UriHelper.OpenUri("geo:0,0?q=" + Uri.Encode(address));
 
             if (hasMapApp == true)
                 return;
 
             AlertHelper.ShowDialog("You don't have a program associated with geolocation for performing this action. Would you like to open map in the web browser?", () =>
             {
-                if (UriHelper.OpenUri("http://maps.google.com?q=" + address) == false)
+                if (UriHelper.OpenUri("http://maps.google.com?q=" + Uri.Encode(address)) == false)
                     AlertHelper.ShowAlert("Can't open map");
             });
         }
