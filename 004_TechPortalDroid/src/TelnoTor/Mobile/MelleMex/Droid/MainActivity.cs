@@ -152,6 +152,12 @@ namespace TelnoTor.Mobile.MelleMex.Droid
 			ReportService.Report(new InvalidProgramException(e.ExceptionObject.ToString()));
 		}
 
+		protected override void OnDestroy()
+		{
+			AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+			base.OnDestroy();
+		}
+
 		public override void OnWindowFocusChanged(bool hasFocus)
 		{
 			base.OnWindowFocusChanged(hasFocus);
