@@ -212,15 +212,31 @@ namespace TechPortal.Tests
             phone.Shown<SiteSystemsListViewModel>(mark);
             Assert.Equal("FIRE", phone.WaitFor(() => Fire()?.NewSysTypeRequestedId));
 
-            select = phone.Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
-            var typed = phone.Show<FreeEntrySystemTypeViewModel>(() => select.OpenFreeEntryPageCommand.Execute(null));
-            Do(() => typed.Text = "Addressable fire panel");
-            mark = Mark;
-            Do(() => typed.SaveCommand.Execute(null));
-            Answer(mark, "to Addressable fire panel", "1");
+            void TypeIn(string text)
+            {
+                select = phone.Show<SelectSystemTypeViewModel>(() => list.UpdateSystemTypeCommand.Execute(Fire()));
+                var typed = phone.Show<FreeEntrySystemTypeViewModel>(() => select.OpenFreeEntryPageCommand.Execute(null));
+                Do(() => typed.Text = text);
+                mark = Mark;
+                Do(() => typed.SaveCommand.Execute(null));
+                Answer(mark, "to " + text, "1");
 
-            phone.Shown<SiteSystemsListViewModel>(mark);
-            Assert.Equal("Addressable fire panel", phone.WaitFor(() => Fire()?.NewSysTypeRequestedDesc));
+                phone.Shown<SiteSystemsListViewModel>(mark);
+                Assert.Equal(text, phone.WaitFor(() => Fire()?.NewSysTypeRequestedDesc));
+            }
+            TypeIn("Addressable fire panel");
+
+            // Offline the list shows what the phone stored for the typed-in type.
+            App.SetIsOnline(false);
+            try
+            {
+                TypeIn("Wireless fire panel");
+                Assert.True(Fire().IsSysTypeUpdated);
+            }
+            finally
+            {
+                App.SetIsOnline(true);
+            }
         }
 
         [Fact]

@@ -108,6 +108,7 @@ namespace TechPortal.Tests
 
             var mail = phone.Show<LiftInspectionSendViewModel>(() => pdf.MailCommand.Execute(null));
             var from = phone.Printed.Length;
+            Assert.True(phone.OnMain(() => { mail.NewEmail = "Site.Manager@Northgate.example"; return mail.IsNewEmailValid; }));
             phone.OnMain(() => { mail.NewEmail = "site.manager@northgate.example"; mail.AddEmailCommand.Execute(null); return 0; });
             phone.TouchUntil(() => mail.SendEmailCommand.Execute(null), () => phone.Printed.IndexOf("Do you want to send the email?", from, StringComparison.Ordinal) >= 0);
             phone.Type("1");

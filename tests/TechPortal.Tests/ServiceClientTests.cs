@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using TelnoTor.Mobile.MelleMex;
@@ -47,6 +48,25 @@ namespace TechPortal.Tests
 
             Assert.True(posted);
             Assert.Equal("En-Route", (await jobService.GetTechJob(first.JobNo)).EmployeeStatus);
+        }
+
+        [Fact]
+        public async Task TheTimeCardsPtoMinutesAreReadAlikeOnADeviceWithADecimalComma()
+        {
+            await phone.LogInAs("5550101002", "5678");
+            var timeCards = DependencyResolutionManager.Resolve<ITimeCardServiceClient>();
+            var before = await timeCards.GetAccrualBalanceTotalMinutes();
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(await timeCards.SubmitTimeCardData(new DateTime(2020, 1, 15), 90.6m));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(before - 90.6m, await timeCards.GetAccrualBalanceTotalMinutes());
         }
 
         [Fact]
