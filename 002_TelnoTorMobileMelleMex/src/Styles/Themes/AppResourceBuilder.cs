@@ -27,7 +27,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
             _colorResources = new ColorResourceRegistrator();
             _convertorResources = new ConverterResourceRegistrator();
             _labelStyle = new MultiThemeLabelStyle();
-            _editableControlStyle = new MutiThemeEditableControlStyle();
+            _editableControlStyle = new MultiThemeEditableControlStyle();
         }
 
         internal ResourceDictionary GetResourcesForTheme(IColorSet set)

@@ -12,7 +12,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Controls
     /// so a setter on a base style reaches every derived style unless a derived style sets the same
     /// property again.
     /// </summary>
-    internal class MutiThemeEditableControlStyle : IMultiThemeControlStyle
+    internal class MultiThemeEditableControlStyle : IMultiThemeControlStyle
     {
         public ResourceDictionary CreateControlsStyles(double fontSize, Style fixedTitleControlBaseStyle, IColorSet colorSet)
         {
