@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Threading.Tasks;
 using AutoMapper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.SQL;
 using TelnoTor.Mobile.MelleMex.Services.Base;
@@ -52,7 +52,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
         public async Task<List<CocFormListItemModel>> GetChangedCocFormItems(DateTime changedDate, int langId)
         {
             var cocForms = await GetObjectFromServiceWithCatchExceptionAsync<List<CocFormListItemModel>>("GetChangedCocFormItems"
-                , $"&changedDate={Uri.EscapeDataString(changedDate.ToString(CultureInfo.InvariantCulture))}&langId={langId}");
+                , $"&changedDate={TimeHelper.ToTransferDateTimeString(changedDate)}&langId={langId}");
 
             // Never returns null, so callers can enumerate the result directly.
             return cocForms ?? new List<CocFormListItemModel>();

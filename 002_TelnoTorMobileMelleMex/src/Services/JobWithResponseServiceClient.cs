@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TechPortal.Common.Models;
+using TelnoTor.Mobile.MelleMex.Helper;
 using TelnoTor.Mobile.MelleMex.Managers;
 using TelnoTor.Mobile.MelleMex.Models;
 using TelnoTor.Mobile.MelleMex.Models.Enums;
@@ -34,8 +34,8 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
         public Task<List<JobRequestModel>> GetJobRequestsAsync(DateTime changeDate)
         {
-            // The change date is formatted with the invariant culture and escaped for the query string.
-            return GetListFromServiceAsync<JobRequestModel>("GetJobRequests", $"&changeDate={Uri.EscapeDataString(changeDate.ToString(CultureInfo.InvariantCulture))}");
+            // The change date goes in the app's transfer format, whatever the device culture.
+            return GetListFromServiceAsync<JobRequestModel>("GetJobRequests", $"&changeDate={TimeHelper.ToTransferDateTimeString(changeDate)}");
         }
     }
 }

@@ -41,7 +41,7 @@ namespace TelnoTor.Mobile.MelleMex.Services
             await GetListFromService<TechMessage>("GetUnreadP1Messages");
 
         public async Task<List<TimeOffAppointmentModel>> GetTimeOffAppointmens() =>
-            await GetListFromService<TimeOffAppointmentModel>("GetTimeOffAppointments", $"&startDate={Uri.EscapeDataString(DateTime.Now.Date.ToString(dateFormat, CultureInfo.InvariantCulture))}");
+            await GetListFromService<TimeOffAppointmentModel>("GetTimeOffAppointments", $"&startDate={DateTime.Now.Date.ToString(dateFormat, CultureInfo.InvariantCulture)}");
 
         public Task<List<TimeOffAppointmentModel>> GetTimeOffAppointmentsByDateRange(DateTime startDate,
             DateTime endDate)

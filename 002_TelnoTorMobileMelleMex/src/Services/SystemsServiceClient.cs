@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using TechPortal.Common.Models;
@@ -36,9 +35,8 @@ namespace TelnoTor.Mobile.MelleMex.Services
 
     public Task<List<SystemTypeModel>> GetSystemTypes(DateTime changeDate)
 		{
-			// The date is formatted with the invariant culture's default format and escaped, so the query text
-			// does not vary by device locale.
-			return GetListFromServiceAsync<SystemTypeModel>("GetSystemTypes", $"&changeDate={Uri.EscapeDataString(changeDate.ToString(CultureInfo.InvariantCulture))}");
+			// The date goes in the app's transfer format, so the query text does not vary by device locale.
+			return GetListFromServiceAsync<SystemTypeModel>("GetSystemTypes", $"&changeDate={TimeHelper.ToTransferDateTimeString(changeDate)}");
 		}
 
 		public Task<List<SystemInfoModel>> GetSystemsInfoForSiteAsync(int jobNo, int siteNo)
