@@ -376,8 +376,10 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
                         return;
                     }
 
+                    // The handler removes itself when the first queued result is handled, so
+                    // later frames do not pop further pages.
                     handled = true;
-                    scanPage.OnScanResult -= onScanResult;
+                    scanPage.OnScanResult -= onScanResult; // to prevent calling the action more than once
                     scanPage.IsScanning = false;
                     await App.CurrentPage.Navigation.PopAsync();
 
@@ -392,10 +394,6 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels
 
                     // Scanned text is matched with the SearchItem1 condition rather than All.
                     DoFilterItems(SearchFilterCondition.SearchItem1);
-
-                    // The handler removes itself when the first queued result is handled, so
-                    // later frames do not pop further pages.
-                    scanPage.OnScanResult -= onScanResult; // to prevent calling the action more than once
                 });
                 scanPage.OnScanResult += onScanResult;
             });
