@@ -379,7 +379,7 @@ Get(T + "GetBillingSummary", c =>
 Get(T + "GetCustomersPaymentTypes", c => Customer(c, c.Qi("custNumber"))?["SavedPayments"] ?? new JArray());
 Get(T + "GetMaxSavedPaymentTypes", c => (int)c.S.Settings["MaxSavedPaymentTypes"]);
 Get(T + "IsPaymentEnabled", c => (bool)c.S.Settings["PaymentEnabled"]);
-Get(T + "CreateGetCCToken", c => "TK" + c.Qi("custNumber") + Last4(c.Q("CreditCardNumber")));
+Post(T + "CreateGetCCToken", c => "TK" + c.Bi("custNumber") + Last4(c.Bs("CreditCardNumber")));
 Post(T + "RemovePaymentRequest", c =>
 {
     var saved = (JArray)Customer(c, c.Bi("custNumber"))?["SavedPayments"];

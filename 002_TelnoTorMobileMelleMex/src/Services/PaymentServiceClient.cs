@@ -75,8 +75,9 @@ namespace TelnoTor.Mobile.MelleMex.Services
         }
 
         public Task<string> CreateGetCCToken(int custNumber, string CreditCardExpDate, string CreditCardNumber, string securityCode) =>
-            GetObjectFromService<string>("CreateGetCCToken", $"&custNumber={custNumber}&CreditCardExpDate={CreditCardExpDate}" + 
-                $"&CreditCardNumber={CreditCardNumber}&securityCode={securityCode}");
+            PostObjectToSrvice<string>("CreateGetCCToken", new JObjectWithStatus(false) {
+                { "custNumber", custNumber }, { "CreditCardExpDate", CreditCardExpDate },
+                { "CreditCardNumber", CreditCardNumber }, { "securityCode", securityCode } });
 
         public async Task<List<JobPayment>> GetJobPayment(int jobNo) =>
             await GetListFromService<JobPayment>("GetJobPayment", $"&jobNo={jobNo}");
