@@ -112,6 +112,18 @@ namespace TechPortal.Tests
         public async Task AnRmrClaimIsLookedUpOnTheFirstTapAndAClaimedJobIsShownAsClaimed()
         {
             await phone.LogInAs("5550101001", "1234");
+            // A number typed before the cleared jobs are loaded (offline they never are) is taken.
+            App.SetIsOnline(false);
+            try
+            {
+                var offline = phone.OnMain(() => new RmrCommissionViewModel());
+                phone.OnMain(() => offline.JobNoManual = "100005011");
+                Assert.Equal("100005011", offline.JobNoString);
+            }
+            finally
+            {
+                App.SetIsOnline(true);
+            }
             var rmr = phone.OnMain(() => new RmrCommissionViewModel());
             phone.WaitFor(() => rmr.Rmrs?.Count > 0 && !rmr.IsBusy ? "" : null);
             var shown = false;

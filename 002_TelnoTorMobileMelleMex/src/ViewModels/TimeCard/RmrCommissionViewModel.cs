@@ -30,7 +30,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.TimeCard
         private string _selectedItemString;
         private List<string> _jobsString = new List<string>();
         private List<TechJobModel> _jobs = new List<TechJobModel>();
-        private List<TechJobModel> jobsLocal;
+        private List<TechJobModel> jobsLocal = new List<TechJobModel>();
         
         private List<RmrCommission> _rmrs;
         private DateTime _commissionDate;
