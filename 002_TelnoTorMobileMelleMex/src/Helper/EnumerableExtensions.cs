@@ -13,7 +13,6 @@ namespace TelnoTor.Mobile.MelleMex.Helper
         {
             int index = -1; int count = 0;
             IEnumerator PetEnumerator = self.GetEnumerator();
-            PetEnumerator.Reset();
             while (PetEnumerator.MoveNext())
             {
                 if (PetEnumerator.Current == obj)
