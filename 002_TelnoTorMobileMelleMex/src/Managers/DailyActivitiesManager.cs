@@ -32,9 +32,9 @@ namespace TelnoTor.Mobile.MelleMex.Managers
                 item.TotalJobHours = (item.ClearDateSiteTime ?? item.OnSiteDateSiteTime ?? item.EnRouteDateSiteTime) -
                                      item.EnRouteDateSiteTime;
 
-                totalTicks += item.TotalJobHours?.Ticks ?? default;
-
                 SubtractOverlaps(item, nonProdActivities);
+
+                totalTicks += item.TotalJobHours?.Ticks ?? default;
             }
 
             return new TimeSpan(totalTicks).FormatTime();
