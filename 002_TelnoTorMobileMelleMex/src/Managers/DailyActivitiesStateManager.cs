@@ -113,7 +113,7 @@ namespace TelnoTor.Mobile.MelleMex.Managers
         }
 
         /// <summary>
-        /// An AM arrival counts only if it comes after the latest job, or after the latest
+        /// An AM arrival counts only if it comes after the latest job, if any, and after the latest
         /// non-productive time. A completed entry uses its end and a started one its start; on-call
         /// drive entries are skipped.
         /// </summary>
@@ -138,11 +138,11 @@ namespace TelnoTor.Mobile.MelleMex.Managers
                     lastNonProdTime?.TimeOffState == (int)BusinessObjects.Enums.ETimeOffAppointmentState.Completed 
                         ? lastNonProdTime.TimeOffEnd : lastNonProdTime?.TimeOffStart ?? DateTime.Today;
 
-                // && binds tighter than ||. The arrival must be after the last job only when a job
-                // exists, and having no non-productive entry is enough on its own.
-                if (lastJobTime != null && amArrivalTime.ArrivalTime > lastJobTime.GetActivityTime() 
-                    || lastNonProdTime == null 
-                    || amArrivalTime.ArrivalTime.TimeOfDay > soFarLastTime.TimeOfDay)
+                // The arrival must be after the last job when a job exists, and after the last
+                // non-productive entry when one exists.
+                if ((lastJobTime == null || amArrivalTime.ArrivalTime > lastJobTime.GetActivityTime())
+                    && (lastNonProdTime == null 
+                    || amArrivalTime.ArrivalTime.TimeOfDay > soFarLastTime.TimeOfDay))
                 {
                     return true;
                 }
