@@ -90,6 +90,11 @@ namespace TechPortal.Tests
             {
                 var row = Descendants(App.CurrentPage).OfType<FixedTitleRadioGroup>().Single(g => (g.BindingContext as InspectionRow)?.Code == "Manual");
                 ((IButtonController)Descendants(row).OfType<Button>().Single(b => b.Text == "FAIL")).SendClicked();
+                // An "other" row answered FAIL keeps its answer while its label is typed, through "PASS".
+                var other = Descendants(App.CurrentPage).OfType<FixedTitleRadioGroup>().Single(g => (g.BindingContext as InspectionRow)?.Code == "Other1");
+                ((IButtonController)Descendants(other).OfType<Button>().Single(b => b.Text == "FAIL")).SendClicked();
+                foreach (var typed in new[] { "PASS", "PASSENGER GATE" })
+                    Descendants(other).OfType<Entry>().Single().Text = typed;
                 form.OperatorName = "Jamie Ortiz";
                 return 0;
             });
@@ -99,6 +104,8 @@ namespace TechPortal.Tests
             var jobs = DependencyResolutionManager.Resolve<IJobServiceClient>();
             var sent = (await Until(() => jobs.GetLiftInspections(5012, 1), docs => docs.Count == 2)).Last();
             Assert.Contains("\"Manual\":\"FAIL\"", sent.FormContent);
+            Assert.Contains("\"Other1\":\"FAIL\"", sent.FormContent);
+            Assert.Contains("\"Other1Comment\":\"PASSENGER GATE\"", sent.FormContent);
 
             list = phone.WaitFor(() => App.CurrentViewModel is LiftInspectionListViewModel l && l.LiftInspections.Count == 2 ? l : null);
             var pdf = phone.Show<LiftInspectionPdfViewModel>(() => list.PdfCommand.Execute(list.LiftInspections.First()), p => p.ReportUri != null);

@@ -112,10 +112,9 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
                 // Check if currently assigned value is same as assigned value
                 // If true return to avoid property changed
                 if (string.Equals(_otherComments, value)) return;
-                // This runs the comment through the Value setter. A blank comment becomes
-                // string.Empty, which clears Pass, Fail and NA. A non-blank comment changes the
-                // answer only if it equals one of the button texts.
-                Value = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
+                // A blank comment sets Value to string.Empty, which clears Pass, Fail and NA. A
+                // non-blank comment keeps the answer, and only re-raises it.
+                Value = string.IsNullOrWhiteSpace(value) ? string.Empty : Value;
                 _otherComments = value;
                 OnPropertyChanged(nameof(hasComments));
                 OnPropertyChanged(nameof(IsValid));
