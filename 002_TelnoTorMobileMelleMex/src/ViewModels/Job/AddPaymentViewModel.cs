@@ -149,7 +149,7 @@ namespace TelnoTor.Mobile.MelleMex.ViewModels.Job
             try
             {
                 result = await DependencyResolutionManager
-                    .Resolve<IPaymentServiceClient>().GetCustomersPaymentTypes(custNumber).ConfigureAwait(false);
+                    .Resolve<IPaymentServiceClient>().GetCustomersPaymentTypes(custNumber);
             }
             catch (Exception)
             {
