@@ -178,9 +178,10 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
                 return true;
             }
 
-            // Name takes no part in equality. Items match on Id, checked state, requirement, order
-            // and group.
+            // Items match on Id, name, checked state, requirement, order and group, as in
+            // GetHashCode.
             return Id.Equals(other.Id)
+                && Equals(Name, other.Name)
                 && Checked.Equals(other.Checked)
                 && IsRequired.Equals(other.IsRequired)
                 && SeqNo.Equals(other.SeqNo)
