@@ -16,10 +16,7 @@ namespace TelnoTor.Mobile.MelleMex.Styles.Themes
             // only once here.
             var colorResource = new ResourceDictionary();
 
-            // The literal key is kept alongside the nameof keys and maps to
-            // EditableBackgroundColor, not to PageBackgroundDisabled, so the two keys can resolve
-            // to different colours.
-            colorResource.Add("PageBackgroundDisabledColor", colorSet.EditableBackgroundColor);
+            colorResource.Add(nameof(colorSet.PageBackgroundDisabledColor), colorSet.PageBackgroundDisabledColor);
             colorResource.Add(nameof(colorSet.EditableBackgroundColor), colorSet.EditableBackgroundColor);
             colorResource.Add(nameof(colorSet.CustomVioletColor), colorSet.CustomVioletColor);
             colorResource.Add(nameof(colorSet.TextFieldTextColor), colorSet.TextFieldTextColor);
