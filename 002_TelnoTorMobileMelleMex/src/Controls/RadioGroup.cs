@@ -247,6 +247,12 @@ namespace TelnoTor.Mobile.MelleMex.Controls
                     Text = item
                 };
 
+                // Colours set on the group replace the button style's; unset ones leave it.
+                if (IsSet(CheckedBackgroundColorProperty)) radioButton.CheckedBackgroundColor = CheckedBackgroundColor;
+                if (IsSet(CheckedTextColorProperty)) radioButton.CheckedTextColor = CheckedTextColor;
+                if (IsSet(ItemBackgroundColorProperty)) radioButton.ItemBackgroundColor = ItemBackgroundColor;
+                if (IsSet(TextColorProperty)) radioButton.TextColor = radioButton.UncheckedTextColor = TextColor;
+
                 if (radioButton.Text == SelectedItem)
                 {
                     radioButton.Checked = true;
