@@ -112,9 +112,9 @@ namespace TelnoTor.Mobile.MelleMex.Models.UI
                 // Check if currently assigned value is same as assigned value
                 // If true return to avoid property changed
                 if (string.Equals(_otherComments, value)) return;
-                // A blank comment sets Value to string.Empty, which clears Pass, Fail and NA. A
-                // non-blank comment keeps the answer, and only re-raises it.
-                Value = string.IsNullOrWhiteSpace(value) ? string.Empty : Value;
+                // A blank comment clears Pass, Fail and NA through the Value setter; a non-blank
+                // one leaves the answer as it is.
+                if (string.IsNullOrWhiteSpace(value)) Value = string.Empty;
                 _otherComments = value;
                 OnPropertyChanged(nameof(hasComments));
                 OnPropertyChanged(nameof(IsValid));
